@@ -1,0 +1,32 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+/// <summary>
+/// Finishing hook for the fire effect, meant to be called at the end of its animation.
+/// </summary>
+public class FireAniSetActive : MonoBehaviour
+{
+    public RectTransform PosIni; // 불꽃연출 위치초기화용
+    void Start()
+    {
+
+    }
+
+    /// <summary>
+    /// Resets the trigger, position and scale after deactivating, so the next activation starts
+    /// from PosIni's layout.
+    /// </summary>
+    public void SetOff()
+    {
+        gameObject.SetActive(false);
+        gameObject.GetComponent<Animator>().SetTrigger("Idle");
+        gameObject.GetComponent<RectTransform>().anchoredPosition = PosIni.anchoredPosition;
+        gameObject.GetComponent<RectTransform>().localScale = PosIni.localScale;
+    }
+
+    public void SetTextOff()
+    {
+        // Looks for the world-space TextMeshPro; a TextMeshProUGUI child is not matched.
+        gameObject.GetComponentInChildren<TMPro.TextMeshPro>().text = string.Empty;
+    }
+}

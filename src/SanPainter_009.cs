@@ -1,0 +1,225 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+/// <summary>
+/// Paints into a runtime copy of baseTexture_Tex while the guide pen moves, and counts opaque
+/// pixels once the guide ends.
+/// </summary>
+public class SanPainter_009 : MonoBehaviour {
+
+    public GameObject objectToBePainted;
+
+    public Texture2D baseTexture_Tex;
+
+    public Texture2D baseTexture_Tex_Used;
+
+    private Color[] brushUV_Col;
+
+    public Texture2D brushTexture;
+
+    public GameObject GuidePen;
+
+    public float brushOpacity;
+
+    private Vector2 pixelUV_Tex;
+
+    public Color colour;
+
+    public bool paintable;
+
+    public bool GuideStart;
+
+    public bool GuideEnd;
+
+    public bool HintStart;
+
+    public bool HintEnd;
+
+    private bool proceed;
+
+    private bool areaCheck;
+
+    private int i;
+
+    private int j;
+
+    public int _count;
+
+    public int draw_count;
+
+    public Vector2 Offset;
+
+	private void Start () 
+	{ 
+        paintable = false;
+        GuideStart = false;
+        GuideEnd = false;
+
+        HintStart = false;
+        HintEnd = false;
+    }
+
+    public void CreatePaintPanel()
+    {
+       
+
+        baseTexture_Tex_Used = null;
+        // Paints a copy so the source asset stays unchanged; the copy then replaces the shared
+        // material's main texture.
+        baseTexture_Tex_Used = (Texture2D)Instantiate(baseTexture_Tex, Vector3.zero, Quaternion.identity);
+
+        BrushInit();
+
+        if (baseTexture_Tex_Used != null)
+        {
+            objectToBePainted.GetComponent<Renderer>().sharedMaterial.mainTexture = baseTexture_Tex_Used;
+            proceed = true;
+        }
+        else
+        {
+            print("The Object That You Wanted To Paint On Does Not Have A Main Texture Applied. Please Add One.");
+            proceed = false;
+
+        }
+    }
+
+
+   
+
+
+    private void BrushInit()
+    {
+        brushUV_Col = null;
+        brushUV_Col = new Color[brushTexture.width * brushTexture.height];
+
+        _count = 0;
+    }
+
+    private void Update()
+    {
+        if (GuideStart)
+        {
+            if (GuideEnd)
+            {
+
+                // Counts pixels with alpha above 0.6 as painted. This runs once, on the first
+                // frame after GuideEnd is set, and it scans every pixel.
+                for (int a = 0; a < baseTexture_Tex_Used.height; a++)
+                {
+                    for (int b = 0; b < baseTexture_Tex_Used.width; b++)
+                    {
+
+                        if (baseTexture_Tex_Used.GetPixel(b, a).a > 0.6f)
+                        {
+                            // _count is not reset here, so repeated guides add to the total left
+                            // by BrushInit.
+                            _count++;
+                        }
+                    }
+                }
+                
+                GuideStart = false;
+                GuideEnd = false;
+            }
+
+           
+
+            if (DetectGuideStartTex())
+            {
+                PaintBrushCol((int)pixelUV_Tex.x, (int)pixelUV_Tex.y, brushTexture);
+            }
+
+
+        }
+
+
+    }
+
+   
+
+    private void PaintBrushCol(int x, int y, Texture2D texture)
+    {
+        if (!areaCheck)
+        {
+
+            for (int a = 0; a < texture.height; a++)
+            {
+                for (int b = 0; b < texture.width; b++)
+                {
+                    // Alpha blend per brush texel: weight = brush alpha * brushOpacity, result =
+                    // colour*weight + existing*(1-weight). With alpha 1 and opacity 0.9, the
+                    // result is 90% colour and 10% existing pixel.
+                    brushUV_Col[i] = colour * texture.GetPixel(b, a).a * brushOpacity + baseTexture_Tex_Used.GetPixel(x - texture.width / 2 + b, y - texture.height / 2 + a) * (1.0f - texture.GetPixel(b, a).a * brushOpacity);
+                    i++;
+                }
+            }
+            // Must run after the whole blend pass, because the blend reads pixels that this pass
+            // overwrites.
+            for (int r = 0; r < texture.height; r++)
+            {
+                for (int v = 0; v < texture.width; v++)
+                {
+
+                    // No bounds check, so a stroke near the edge depends on the texture's wrap
+                    // mode for SetPixel and GetPixel outside the picture.
+                    baseTexture_Tex_Used.SetPixel(x - texture.width / 2 + v, y + r - texture.height / 2, brushUV_Col[j]);
+                    j++;
+                }
+            }
+        }
+
+        baseTexture_Tex_Used.Apply();
+        areaCheck = false;
+        // i and j index brushUV_Col in row order, so they must be back at zero before the next
+        // stamp.
+        i = 0;
+        j = 0;
+    }
+
+    private void PaintBaseTextureAll()
+    {
+        for (int a = 0; a < baseTexture_Tex_Used.height; a++)
+        {
+            for (int b = 0; b < baseTexture_Tex_Used.width; b++)
+            {
+                baseTexture_Tex_Used.SetPixel(b, a, colour);
+            }
+        }
+        baseTexture_Tex_Used.Apply();
+    }
+
+   
+
+    private bool DetectGuideStartTex()
+    {
+        RaycastHit hit;
+
+        Vector3 posPen = GetComponent<Camera>().WorldToScreenPoint(GuidePen.transform.position);
+        // The ray starts at the pen's screen x,y; the depth is dropped.
+        posPen.z = 0;
+
+        Ray ray = GetComponent<Camera>().ScreenPointToRay(posPen);
+
+
+        if (Physics.Raycast(ray, out hit, Mathf.Infinity))
+        {
+            Debug.DrawLine(ray.origin, hit.point);
+
+            if (baseTexture_Tex_Used == null)
+            {
+                return false;
+            }
+
+            pixelUV_Tex = hit.textureCoord;
+            // textureCoord is 0..1, scaled to pixels; for example 0.5 on a 512-wide texture gives
+            // x = 256. This needs a MeshCollider hit.
+            pixelUV_Tex.x *= baseTexture_Tex_Used.width;
+            pixelUV_Tex.y *= baseTexture_Tex_Used.height;
+
+            return true;
+        }
+
+
+        return false;
+    }
+}

@@ -1,0 +1,592 @@
+using UnityEngine;
+using UnityEngine.SceneManagement;
+
+/// <summary>
+/// Paints onto a runtime copy of one panel's texture, following either the player's drag or a guide
+/// pen that is moved elsewhere. When a stroke, guide or hint ends, it counts the opaque pixels as a
+/// coverage measure.
+/// </summary>
+public class SanPainter_034 : MonoBehaviour
+{
+    public GameObject[] objectToBePainted; //Surface that gets painted on
+
+    public Texture2D[] baseTexture_Tex; //Empty base texture
+    public Texture2D baseTexture_Tex_Used; //Empty base texture
+    /// <summary>
+    /// Scratch buffer holding one blended brush stamp. Its size is always brush width times brush
+    /// height of the current panel's brush.
+    /// </summary>
+    Color[] brushUV_Col; //Base Texture Array
+
+    public Texture2D[] brushTexture; //Give Your Brush A Texture
+    public GameObject[] GuidePen;
+    public GameObject paintingSound;
+    public GameObject hitPanel;
+    public float brushOpacity; //How Strong Is Your Brush
+
+    Vector2 pixelUV_Tex; //The Pixel UV On The Texture
+
+    public Color[] colour;
+
+    public int colorIndex;
+    public int panelIndex;
+    public bool paintable; //Can you paint on the texture?
+
+    public bool GuideStart;
+    public bool GuideEnd;
+    public bool HintStart;
+    public bool HintEnd;
+    
+    bool proceed;
+
+    bool areaCheck = false;
+    bool isMove = false;
+
+    /// <summary>
+    /// Added to every ray hit before the pen is placed, and added again to the pen position when
+    /// the guide ray is cast.
+    /// </summary>
+    public Vector3 GuidePen_GapPosition = new Vector3(0, 0, 0);
+    public Vector3 GuidePen_BasicAngle = new Vector3(0, 0, 0);
+    public Vector3 GuidePen_DrawAngle = new Vector3(0, 0, 0);
+
+    /// <summary>
+    /// Shared write cursors for brushUV_Col. PaintBrushCol resets both to 0 before it returns.
+    /// </summary>
+    int i = 0;
+    int j = 0;
+    /// <summary>
+    /// Count of pixels with alpha above 0.6. It is recomputed when a stroke, guide or hint ends and
+    /// reset by BrushInit.
+    /// </summary>
+    public int _count;
+    public int _count_Max = 14000;
+
+    Vector3 lastMousePosition = Vector3.zero;
+    Vector3 currentMousePosition = Vector3.zero;
+    /// <summary>
+    /// Screen-pixel shift added to the touch point before casting.
+    /// </summary>
+    public Vector2 Offset;
+
+    void Start()
+    {
+        paintable = false;
+        GuideStart = false;
+        GuideEnd = false;
+        HintStart = false;
+        HintEnd = false;
+        isMove = false;
+
+        AcitveGuidePen(false, false);
+
+        CreatePaintPanel(0);
+    }
+
+    public void CreatePaintPanel(int panel)
+    {
+
+        panelIndex = panel;
+        baseTexture_Tex_Used = null;
+
+        // The asset is copied so painting never alters the source texture.
+        baseTexture_Tex_Used = Instantiate(baseTexture_Tex[panelIndex], Vector3.zero, Quaternion.identity) as Texture2D;
+
+
+        BrushInit();
+
+        if (baseTexture_Tex_Used != null)
+        {
+            // sharedMaterial is changed, so every renderer that uses it shows the working copy.
+            objectToBePainted[panelIndex].GetComponent<Renderer>().sharedMaterial.mainTexture = baseTexture_Tex_Used;
+            proceed = true;
+        }
+
+        else
+        {
+            print("The Object That You Wanted To Paint On Does Not Have A Main Texture Applied. Please Add One.");
+            proceed = false;
+            return;
+        }
+
+
+    }
+
+
+    /// <summary>
+    /// Acts on the pen for the current colorIndex, so the colour must be chosen first.
+    /// </summary>
+    public void AcitveGuidePen(bool isDrawing, bool isActive)
+    {
+        if (isDrawing)
+        {
+            GuidePen[colorIndex].transform.eulerAngles = GuidePen_DrawAngle;
+        }
+        else
+        {
+            GuidePen[colorIndex].transform.eulerAngles = GuidePen_BasicAngle;
+        }
+
+        GuidePen[colorIndex].SetActive(isActive);
+    }
+
+    public void SetPainterStart(int color)
+    {
+        // Colour 1 shows objectToBePainted entries 3, 4 and 5. The array needs at least six
+        // entries for this branch.
+        if (color == 1)
+        {
+            objectToBePainted[3].SetActive(true);
+            objectToBePainted[4].SetActive(true);
+            objectToBePainted[5].SetActive(true);
+        }
+        AcitveGuidePen(true, true);
+        brushOpacity = 0.9f;
+        paintable = true; //게임전체에서 그릴 수 있는지 선언합니다. true일때 그림.
+    }
+    public void SetPainterEnd()
+    {
+        AcitveGuidePen(false, false);
+        paintable = false; //게임전체에서 그릴 수 있는지 선언합니다. true일때 그림.
+
+        ActivePaintingSound(false);
+    }
+
+    //provides a pattern that can be working out painting work
+    public void SetGuideStart()
+    {
+        // Colour 0 is set before the pen is shown, so the guide always uses pen 0.
+        ChangeColor(0);
+        AcitveGuidePen(true, true);
+        brushOpacity = 0.9f;
+        GuideStart = true;
+        GuideEnd = false;
+        ActivePaintingSound(true);
+    }
+    public void SetGuideEnd(bool isActivePen, bool isActviePanel)
+    {
+        AcitveGuidePen(false, isActivePen);
+        GuideEnd = true;
+        ActivePaintingSound(false);
+        // The caller decides whether the panel stays visible. The count on the next frame reads
+        // the texture either way.
+        objectToBePainted[panelIndex].SetActive(isActviePanel);
+    }
+    public void SetHintStart()
+    {
+        AcitveGuidePen(true, true);
+        brushOpacity = 0.9f;
+        HintStart = true;
+        HintEnd = false;
+        ActivePaintingSound(true);
+    }
+    public void SetHintEnd(bool isActivePen)
+    {
+        AcitveGuidePen(false, isActivePen);
+        HintEnd = true;
+        ActivePaintingSound(false);
+    }
+    //============================
+
+    public void ActivePaintingSound(bool isActive)
+    {
+        // activeSelf is checked so the sound object is toggled only on a change.
+        if (paintingSound != null)
+        {
+            if (isActive)
+            {
+                if (!paintingSound.activeSelf)
+                {
+                    paintingSound.SetActive(true);
+                }
+
+            }
+            else
+            {
+                if (paintingSound.activeSelf)
+                {
+                    paintingSound.SetActive(false);
+                }
+            }
+        }
+        else
+        {
+            Debug.Log("ActivePaintingSound:: PaintSound is Null................");
+        }
+    }
+
+
+    public void ChangeColor(int color)
+    {
+        // Values at or above colour.Length fall back to colour 0.
+        if (color < colour.Length)
+        {
+            colorIndex = color;
+        }
+        else
+        {
+            Debug.Log("ChangeColor :: No Color....................");
+            colorIndex = 0;
+        }
+    }
+
+    void BrushInit()
+    {
+
+
+        brushUV_Col = null;
+
+        brushUV_Col = new Color[brushTexture[panelIndex].width * brushTexture[panelIndex].height];
+
+        _count = 0;
+
+        Debug.Log("BrushInit :: brushTexture width=" + brushTexture[panelIndex].width + " height=" + brushTexture[panelIndex].height + " baseTexture_Tex_Used Width=" + baseTexture_Tex_Used.width + " Height=" + baseTexture_Tex_Used.height);
+    }
+
+
+    void Update()
+    {
+        // Hint takes priority. The return keeps guide and free painting out of this frame.
+        if (HintStart)
+        {
+            // One-time count in the first frame after SetHintEnd. It reads pixel (y, x), so x
+            // walks rows. A 512x512 texture costs 262,144 GetPixel calls.
+            if (HintEnd)
+            {
+                _count = 0;
+                for (int x = 0; x < baseTexture_Tex_Used.height; x++)
+                {
+                    for (int y = 0; y < baseTexture_Tex_Used.width; y++)
+                    {
+                        if (baseTexture_Tex_Used.GetPixel(y, x).a > 0.6f)
+                        {
+                            _count += 1;
+
+                        }
+                    }
+                }
+
+                HintStart = false;
+                HintEnd = false;
+            }
+
+            //Send Out The Raycast
+            if (DetectGuideStartTex() == true)
+            {
+                //Paint The Texture
+                PaintBrushCol((int)pixelUV_Tex.x, (int)pixelUV_Tex.y, brushTexture[panelIndex]);
+            }
+
+            return;
+        }
+
+        if (GuideStart)
+        {
+            // Same one-frame coverage count, triggered by SetGuideEnd.
+            if (GuideEnd)
+            {
+                _count = 0;
+                for (int x = 0; x < baseTexture_Tex_Used.height; x++)
+                {
+                    for (int y = 0; y < baseTexture_Tex_Used.width; y++)
+                    {
+                        if (baseTexture_Tex_Used.GetPixel(y, x).a > 0.6f)
+                        {
+                            _count += 1;
+
+                        }
+                    }
+                }
+
+                GuideStart = false;
+                GuideEnd = false;
+            }
+
+            //Send Out The Raycast
+            if (DetectGuideStartTex() == true)
+            {
+                //Paint The Texture
+                PaintBrushCol((int)pixelUV_Tex.x, (int)pixelUV_Tex.y, brushTexture[panelIndex]);
+            }
+        }
+
+        else
+        {
+            //If the object can be painted on, Continue
+
+            if (paintable == false)
+                return;
+
+            //Is the Objects Texture null?
+
+            if (proceed == false)
+                return;
+
+            //If there isn't a Brush Texture For Painting, Return
+            if (brushTexture[panelIndex] == null)
+                return;
+
+            // Unlike a touch-down-only check, the ray here is cast every frame while no stroke is
+            // active. Any frame in which the point is over the panel starts a stroke.
+            if (isMove == false)
+            {
+                if (TouchControl.IsTouchDown())
+                {
+                    lastMousePosition = TouchControl.GetScreenPoint();
+                    currentMousePosition = TouchControl.GetScreenPoint();
+                }
+
+                //Detect 3D 캐릭터 Click And move to paint point
+
+                //Create a Ray from the mouse.
+                RaycastHit hit;
+                // The touch point is shifted by Offset in screen pixels.
+                Ray ray = GetComponent<Camera>().ScreenPointToRay(new Vector3(TouchControl.GetScreenPoint().x + Offset.x, TouchControl.GetScreenPoint().y + Offset.y, TouchControl.GetScreenPoint().z));
+                if (Physics.Raycast(ray, out hit, Mathf.Infinity)) //this is mouse to 3d random object
+                {
+                    //if the raycast has hit our one of our Paintable Object to Be Painted On
+                    if (hit.transform.gameObject == objectToBePainted[panelIndex])
+                    {
+                        GuidePen[colorIndex].transform.position = SetBrushPoint(true, hit.point);
+
+                        ActivePaintingSound(true);
+
+
+
+                        isMove = true;
+                    }
+
+                    Debug.Log("DetectPaintableTex :: GuidePen.transform.position = " + GuidePen[colorIndex].transform.position);
+                }
+
+            }
+
+            else
+            {
+                // Touch-up is only checked once a stroke is active. At that point, pixels with
+                // alpha above 0.6 are counted.
+                if (TouchControl.IsTouchUp())
+                {
+                    _count = 0;
+                    for (int x = 0; x < baseTexture_Tex_Used.height; x++)
+                    {
+                        for (int y = 0; y < baseTexture_Tex_Used.width; y++)
+                        {
+                            if (baseTexture_Tex_Used.GetPixel(y, x).a > 0.6f)
+                            {
+                                _count += 1;
+
+                            }
+                        }
+                    }
+
+                    ActivePaintingSound(false);
+                    isMove = false;
+                }
+            }
+
+
+            //Send Out The Raycast
+
+            if (DetectPaintableTex() == true)
+            {
+                //Paint The Texture
+                PaintBrushCol((int)pixelUV_Tex.x, (int)pixelUV_Tex.y, brushTexture[panelIndex]);
+
+            }
+        }
+    }
+    /// <summary>
+    /// Both branches add the same offset.
+    /// </summary>
+    Vector3 SetBrushPoint(bool isHitToBrush, Vector3 posPen)
+    {
+        if (isHitToBrush)
+        {
+            posPen += GuidePen_GapPosition;
+        }
+        else
+        {
+            posPen += GuidePen_GapPosition;
+        }
+
+        return posPen;
+    }
+
+    /// <summary>
+    /// Stamps the brush centred on (x, y). For a 32-wide brush at x = 100, columns 84 to 115 are
+    /// covered.
+    /// </summary>
+    void PaintBrushCol(int x, int y, Texture2D texture)
+    {
+
+        if (areaCheck == false)
+        {
+            //Draw The Part Of The Texture To The BrushUV. This Is The 'Brush'.
+            for (int W = 0; W < texture.height; W++)
+            {
+                for (int E = 0; E < texture.width; E++)
+                {
+                    // 色 = 아이템의 색 * 파렛트 텍스츠의 상지점에 그려지게 되는 픽셀의 알파값  * 드래그에 의한 알파값  + 아이템의 픽셀 * (1.0f - 파렛트 텍스츠의 상지점에 그려지게 되는 픽셀의 알파값  * 드래그에 의한 알파값 )
+
+                    brushUV_Col[i] = colour[colorIndex] * texture.GetPixel(E, W).a * brushOpacity + baseTexture_Tex_Used.GetPixel(x - texture.width / 2 + E, y - texture.height / 2 + W) * (1.0f - (texture.GetPixel(E, W).a * brushOpacity)); //Send out the part of the brush texture, the texture to be painted and the brush colour
+                    i++;
+
+                }
+
+            }
+            //Send out the part of the brush texture, and paint in to the UV Map
+            int pixelX;
+            int pixelY;
+            //Go through The UV Texture and apply the set colour.
+            //Instead of having to set the pixels around the brush created,
+            //this is way quicker. This is because the color data is already
+            //created, we just need to set it.
+            for (int row = 0; row < texture.height; row++)
+            {
+                for (int column = 0; column < texture.width; column++)
+                {
+                    pixelX = x - texture.width / 2 + column;
+                    pixelY = y + row - texture.height / 2;
+
+                    // Stamp pixels outside the texture are skipped, so edge stamps are clipped.
+                    if (pixelX >= 0 && pixelX < baseTexture_Tex_Used.width)
+                    {
+                        if (pixelY >= 0 && pixelY < baseTexture_Tex_Used.height)
+                        {
+                            baseTexture_Tex_Used.SetPixel(pixelX, pixelY, brushUV_Col[j]); //Set the pixel to the new texture
+                            j++;
+                        }
+                    }
+
+                }
+            }
+        }
+        //Apply.
+        baseTexture_Tex_Used.Apply();
+        areaCheck = false;
+        i = 0;
+        j = 0;
+
+    }
+
+    //Color Base Texture All
+    void PaintBaseTextureAll()
+    {
+        for (int x = 0; x < baseTexture_Tex_Used.height; x++)
+        {
+            for (int y = 0; y < baseTexture_Tex_Used.width; y++)
+            {
+                baseTexture_Tex_Used.SetPixel(y, x, colour[colorIndex]);
+
+            }
+        }
+
+        baseTexture_Tex_Used.Apply();
+    }
+
+    //공통함수_스마트폰 (터치/드레그)를 체크 
+    bool DetectPaintableTex()
+    {
+        // Only drag frames paint.
+        if (TouchControl.IsTouchDrag() == false)
+        {
+            return false;
+        }
+
+        lastMousePosition = currentMousePosition;
+        currentMousePosition = TouchControl.GetScreenPoint();
+
+        //Send Out The Raycast
+        RaycastHit hit;
+        Ray ray = GetComponent<Camera>().ScreenPointToRay(new Vector3(TouchControl.GetScreenPoint().x + Offset.x, TouchControl.GetScreenPoint().y + Offset.y, TouchControl.GetScreenPoint().z));
+
+
+        if (Physics.Raycast(ray, out hit, Mathf.Infinity))
+        {
+            if (hit.transform.gameObject == objectToBePainted[panelIndex])
+            {
+                ActivePaintingSound(true);
+
+                Debug.DrawLine(ray.origin, hit.point);
+
+                GuidePen[colorIndex].transform.position = SetBrushPoint(true, hit.point);
+
+                if (isMove == false)
+                {
+                    isMove = true;
+                }
+
+
+                //Is the Objects Texture null?
+
+                if (baseTexture_Tex_Used == null)
+                    return false;
+                //If it is, return.
+
+                //Grab the Pixel UV co-ordinates from the raycast.
+                pixelUV_Tex = hit.textureCoord;
+
+                //Set They pixelUV to be a whole number.
+                //We times the UV by the texture width
+                //(lets say the UV was at 0.75, if our texture was 512 x 512
+                // that would then make the UV in pixels 384 x 384)
+                pixelUV_Tex.x *= baseTexture_Tex_Used.width;
+                // UV 0.25 on a 1024-wide texture gives pixel 256. Update truncates it to an int.
+                pixelUV_Tex.y *= baseTexture_Tex_Used.height;
+
+                return true;
+            }
+
+        }
+
+        return false;
+
+    }
+    bool DetectGuideStartTex()
+    {
+        //Send Out The Raycast
+        RaycastHit hit;
+
+        // The ray goes through the guide pen's screen position, so the pen's motion drives
+        // painting in guide and hint modes.
+        Vector3 pos = GetComponent<Camera>().WorldToScreenPoint(SetBrushPoint(false, GuidePen[colorIndex].transform.position));
+        pos.z = 0;
+        Ray ray = GetComponent<Camera>().ScreenPointToRay(pos);
+
+        if (Physics.Raycast(ray, out hit, Mathf.Infinity))
+        {
+            if (hit.transform.gameObject == objectToBePainted[panelIndex])
+            {
+                // Records the collider last struck by the guide ray on the current panel.
+                hitPanel = hit.collider.gameObject;
+
+                Debug.DrawLine(ray.origin, hit.point);
+
+
+
+                //Is the Objects Texture null?
+                if (baseTexture_Tex_Used == null)
+                    return false;
+                //If it is, return.
+
+                //Grab the Pixel UV co-ordinates from the raycast.
+                pixelUV_Tex = hit.textureCoord;
+
+                //Set They pixelUV to be a whole number.
+                //We times the UV by the texture width
+                //(lets say the UV was at 0.75, if our texture was 512 x 512
+                // that would then make the UV in pixels 384 x 384)
+                pixelUV_Tex.x *= baseTexture_Tex_Used.width;
+                pixelUV_Tex.y *= baseTexture_Tex_Used.height;
+
+                return true;
+            }
+
+        }
+
+        return false;
+
+    }
+
+}
