@@ -1,0 +1,2 @@
+// The engine has global state: tests run one at a time.
+[assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
