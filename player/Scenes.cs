@@ -16,6 +16,12 @@ namespace Player
         {
             { "Logo", LogoScene.Build },
             { "Main", MainScene.Build },
+            { "HangulTrace_00", () => TraceScene.Build(0) },
+            { "HangulTrace_01", () => TraceScene.Build(1) },
+            { "HangulTrace_02", () => TraceScene.Build(2) },
+            { "Game_01", Game01Scene.Build },
+            { "Game_02", Game02Scene.Build },
+            { "ColoringExercise", ColoringScene.Build },
         };
 
         /// <summary>A clean engine with the scene builders registered.</summary>
