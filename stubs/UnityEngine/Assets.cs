@@ -18,8 +18,8 @@ namespace UnityEngine
         public TextureWrapMode wrapMode { get; set; } = TextureWrapMode.Clamp;
     }
 
-    /// <summary>A texture with real pixels. Out-of-range coordinates clamp, as with the
-    /// default Clamp wrap mode.</summary>
+    /// <summary>A texture with real pixels. Out-of-range coordinates of GetPixel and SetPixel
+    /// clamp to the edge, as with the Clamp wrap mode.</summary>
     public class Texture2D : Texture
     {
         Color[] pixels;
@@ -45,11 +45,7 @@ namespace UnityEngine
             return y * w + x;
         }
         public Color GetPixel(int x, int y) { return pixels[Index(x, y)]; }
-        public void SetPixel(int x, int y, Color color)
-        {
-            if (x < 0 || y < 0 || x >= w || y >= h) return;
-            pixels[y * w + x] = color;
-        }
+        public void SetPixel(int x, int y, Color color) { pixels[Index(x, y)] = color; }
         public Color GetPixelBilinear(float u, float v) { return GetPixel((int)(u * w), (int)(v * h)); }
         public Color[] GetPixels() { return (Color[])pixels.Clone(); }
         public Color[] GetPixels(int x, int y, int blockWidth, int blockHeight)

@@ -56,7 +56,8 @@ namespace UnityEngine
                 GameObject[] list = deferred.ToArray();
                 deferred.Clear();
                 foreach (GameObject go in list)
-                    if (go.activeInHierarchy) ActivateObject(go);
+                    foreach (GameObject o in Subtree(go))
+                        if (o.activeInHierarchy) ActivateObject(o);
             }
         }
         internal static IDisposable Defer() { deferDepth++; return new DeferScope(); }
@@ -68,7 +69,8 @@ namespace UnityEngine
             if (c is MonoBehaviour mb)
             {
                 behaviours.Add(mb);
-                if (deferDepth == 0 && c.gameObject.activeInHierarchy) Activate(mb);
+                if (deferDepth > 0) { if (!deferred.Contains(c.gameObject)) deferred.Add(c.gameObject); }
+                else if (c.gameObject.activeInHierarchy) Activate(mb);
             }
         }
 
@@ -113,7 +115,7 @@ namespace UnityEngine
             if (now == wasActive || go.isAsset || go.destroyed) return;
             if (now)
             {
-                if (deferDepth > 0) return;
+                if (deferDepth > 0) { deferred.Add(go); return; }
                 foreach (GameObject o in Subtree(go))
                     if (o.activeInHierarchy) ActivateObject(o);
             }
