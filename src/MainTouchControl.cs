@@ -51,6 +51,7 @@ public class MainTouchControl : MonoBehaviour
     {
         // Loading in Awake lets Start open the saved panel.
         LoadMainUserData();
+        SetDragThreshold();
     }
 	
 	// Use for initialization
