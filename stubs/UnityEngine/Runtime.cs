@@ -323,7 +323,8 @@ namespace UnityEngine
                 if (!invokes.Contains(call) || Time.time < call.at) continue;
                 if (call.owner.destroyed) { invokes.Remove(call); continue; }
                 if (call.repeat > 0) call.at += call.repeat; else invokes.Remove(call);
-                if (call.owner.gameObject.activeInHierarchy) CallByName(call.owner, call.name, null, false);
+                // Unlike coroutines, an Invoke still fires on a deactivated object.
+                CallByName(call.owner, call.name, null, false);
             }
         }
 
@@ -480,6 +481,10 @@ namespace UnityEngine
             Time.Advance(dt);
             Input.BeginFrame();
 
+            // Start comes before a behaviour's first FixedUpdate or Update.
+            foreach (MonoBehaviour mb in Live())
+                if (!mb.started && !mb.destroyed && mb.isActiveAndEnabled) { mb.started = true; Call(mb, "Start"); }
+
             fixedAccumulator += Time.deltaTime;
             while (Time.fixedDeltaTime > 0 && fixedAccumulator >= Time.fixedDeltaTime)
             {
@@ -487,7 +492,8 @@ namespace UnityEngine
                 inFixedUpdate = true;
                 try
                 {
-                    foreach (MonoBehaviour mb in Live()) Call(mb, "FixedUpdate");
+                    foreach (MonoBehaviour mb in Live())
+                        if (mb.started && mb.isActiveAndEnabled) Call(mb, "FixedUpdate");
                     Physics2D.Step(Time.fixedDeltaTime);
                 }
                 finally { inFixedUpdate = false; }
