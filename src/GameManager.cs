@@ -175,8 +175,8 @@ public class GameManager : MonoBehaviour {
 
         //리스트에 오브젝트(Hp)를 추가
         Touchobj_list.Clear();
-        // Only the visible tiles enter the list, and Quit and Pause scan its count for a tile that
-        // is mid-answer.
+        // Only the visible tiles enter the list, and Quit and Pause scan it for a tile that is
+        // mid-answer.
         for (int i = 0; i < hangul_Word_ArrCount; i++) {
             Touchobj_list.Add(TouchObj[i]);
         }
@@ -492,7 +492,7 @@ public class GameManager : MonoBehaviour {
     public void Quit(int num) { // 1-홈으로, 2-뒤로가기
         // Leaving or pausing is refused while any shown tile is handling a touch.
         for (int i = 0; i < Touchobj_list.Count; i++) {
-            if (TouchObj[i].GetComponent<objMove>().TouchOn) { // 정답 처리중엔 못 나가게 막기
+            if (Touchobj_list[i].GetComponent<objMove>().TouchOn) { // 정답 처리중엔 못 나가게 막기
                 return;
             }
 
@@ -540,7 +540,7 @@ public class GameManager : MonoBehaviour {
 
     public void Pause() { // 일시정지
         for (int i = 0; i < Touchobj_list.Count; i++) {
-            if (TouchObj[i].GetComponent<objMove>().TouchOn) { // 정답 처리중엔 못 나가게 막기
+            if (Touchobj_list[i].GetComponent<objMove>().TouchOn) { // 정답 처리중엔 못 나가게 막기
                 return;
             }
 
