@@ -274,9 +274,8 @@ public class TouchUI_MainControl : MonoBehaviour
 
     void ChangeTouchAni(int index, bool isTouch)
     {
-        // Checks the tag of the point at dragIndex, not at index, so during an undo loop every
-        // point follows the tag of the current drag position.
-        if (objTouchIn[dragIndex].CompareTag("TargetInPoint"))
+        // Only visible points (tagged "TargetInPoint") change; untagged path points stay as they are.
+        if (objTouchIn[index].CompareTag("TargetInPoint"))
         {
             if (isTouch)
             {

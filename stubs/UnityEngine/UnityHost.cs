@@ -175,12 +175,18 @@ namespace UnityEngine
             return true;
         }
 
-        /// <summary>The active object with that name, searched through the whole scene.</summary>
+        /// <summary>The active object with that name, searched through the whole scene; of several,
+        /// the first that pointer events reach (the one a touch would hit).</summary>
         public static GameObject FindActive(string name)
         {
+            GameObject first = null;
             foreach (GameObject go in Runtime.SceneObjects())
-                if (go.name == name && go.activeInHierarchy) return go;
-            return null;
+                if (go.name == name && go.activeInHierarchy)
+                {
+                    if (Reachable(go)) return go;
+                    if (first == null) first = go;
+                }
+            return first;
         }
         /// <summary>Any scene object with that name, active or not.</summary>
         public static GameObject FindAny(string name)
