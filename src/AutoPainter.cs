@@ -340,8 +340,8 @@ public class AutoPainter : MonoBehaviour {
 
             // TEXTURE - Used  
             int setx, sety;
-            // j advances only for in-bounds pixels while i advanced for all, so near the edges
-            // buffer entries pair with shifted canvas positions.
+            // j advances for every brush pixel, as i did, so each buffer entry pairs with its own
+            // canvas position; pixels outside the canvas are skipped.
             for (int height = 0; height < texture.height; height++)
             {
                 for (int width = 0; width < texture.width; width++)
@@ -351,8 +351,8 @@ public class AutoPainter : MonoBehaviour {
                     if (setx >= 0 && setx < baseTexture_Tex_Used.width && sety >= 0 && sety < baseTexture_Tex_Used.height)
                     {
                         baseTexture_Tex_Used.SetPixel(setx, sety, brushUV_Col[j]);
-                        j++;
                     }
+                    j++;
                 }
             }			
         }

@@ -417,15 +417,16 @@ public class SanPainter_031 : MonoBehaviour
                     pixelX = x - texture.width / 2 + column;
                     pixelY = y + row - texture.height / 2;
 
-                    // Stamp pixels outside the texture are skipped, so edge stamps are clipped.
+                    // Stamp pixels outside the texture are skipped, so edge stamps are clipped; j
+                    // still advances for every brush pixel so each keeps its own blended colour.
                     if (pixelX >= 0 && pixelX < baseTexture_Tex_Used.width)
                     {
                         if (pixelY >= 0 && pixelY < baseTexture_Tex_Used.height)
                         {
                             baseTexture_Tex_Used.SetPixel(pixelX, pixelY, brushUV_Col[j]); //Set the pixel to the new texture
-                            j++;
                         }
                     }
+                    j++;
                 }
             }
         }

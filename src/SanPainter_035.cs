@@ -463,15 +463,15 @@ public class SanPainter_035 : MonoBehaviour
                     pixelY = y + row - texture.height / 2;
 
                     // Pixels outside the texture are skipped, so a stamp near an edge is clipped
-                    // rather than wrapped.
+                    // rather than wrapped; j still advances for every brush pixel.
                     if (pixelX >= 0 && pixelX < baseTexture_Tex_Used.width)
                     {
                         if (pixelY >= 0 && pixelY < baseTexture_Tex_Used.height)
                         {
                             baseTexture_Tex_Used.SetPixel(pixelX, pixelY, brushUV_Col[j]); //Set the pixel to the new texture
-                            j++;
                         }
                     }
+                    j++;
 
                 }
             }
