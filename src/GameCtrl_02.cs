@@ -315,9 +315,9 @@ public class GameCtrl_02 : MonoBehaviour
         QuestionNum = int.Parse(data[TotalStageNum * EntireStageNum + currentQuestionNum]["QuestionNum"].ToString());
 
         //중복없이 난수 생성
-        int[] values = SimpleMath.SetRandomValue(0, ModeTotalNum[ModeNum] - 1, QuestionNum);
-        // The values are distinct word rows in 0..ModeTotalNum[ModeNum]-1, so no two fires show
-        // the same word.
+        int[] values = SimpleMath.SetRandomValue(0, ModeTotalNum[ModeNum], QuestionNum);
+        // The max is exclusive, so the values are distinct word rows in 0..ModeTotalNum[ModeNum]-1,
+        // the last word included, and no two fires show the same word.
         QuestionCreate(values);
     }
     void QuestionCreate(int[] array)
