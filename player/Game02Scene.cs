@@ -169,6 +169,10 @@ namespace Player
         static void Fires(GameCtrl_02 ctrl, Transform game, RectTransform mouth)
         {
             ctrl.Fire = new GameObject[FireCount];
+            // The pop clip ends in the animation event that puts the fire away.
+            var pung = new AnimationClip { name = "Pung", length = 0.5f };
+            pung.AddEvent(new AnimationEvent { time = 0.5f, functionName = "SetOff" });
+            var fireAnimations = new RuntimeAnimatorController { animationClips = new[] { pung } };
             ctrl.TextList = new GameObject[FireCount];
             ctrl.TMPBend = new TextMeshPro[FireCount];
             ctrl.TMPFireScoreBend = new TextMeshPro[FireCount];
@@ -184,7 +188,7 @@ namespace Player
                 var box = fire.AddComponent<BoxCollider>();
                 box.size = new Vector3(120, 120, 10);
                 box.enabled = false;
-                fire.AddComponent<Animator>();
+                fire.AddComponent<Animator>().runtimeAnimatorController = fireAnimations;
                 fire.AddComponent<ScaleObject>().enabled = false;
                 fire.AddComponent<FireAniSetActive>().PosIni = mouth;
                 // The word sits on the fire itself, where SetTextOff finds it once the fire is off.

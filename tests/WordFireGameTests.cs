@@ -94,6 +94,8 @@ public class WordFireGameTests
         Assert.True(c.BibiCtrl.WaterEffect.activeSelf);
         Assert.Contains(new[] { "Up", "Middle", "Down" }[fire], c.BibiCtrl.WaterEffect.GetComponent<Animator>().history);
         Assert.All(fires, i => Assert.Contains("Pung", c.Fire[i].GetComponent<Animator>().history));
+        UnityHost.Run(0.6f);
+        Assert.All(fires, i => Assert.False(c.Fire[i].activeSelf));  // the pop's SetOff event
         Next(c);
         Assert.Equal("2", c.StepTMP.text);
     }

@@ -248,7 +248,21 @@ namespace UnityEngine
         public static void PlayClipAtPoint(AudioClip clip, Vector3 position) { }
     }
 
-    public class RuntimeAnimatorController : Object { }
+    /// <summary>The controller's clips. A state is taken to be named as its clip, and a trigger
+    /// enters the state of the same name when there is one.</summary>
+    public class RuntimeAnimatorController : Object
+    {
+        public AnimationClip[] animationClips { get; set; } = new AnimationClip[0];
+    }
+
+    /// <summary>A call to the object's scripts at a time in a clip.</summary>
+    public sealed class AnimationEvent
+    {
+        public float time { get; set; }
+        public string functionName { get; set; }
+        public string stringParameter { get; set; }
+        public Object objectReferenceParameter { get; set; }
+    }
 
     public struct AnimatorStateInfo
     {
@@ -269,7 +283,10 @@ namespace UnityEngine
         public string currentState { get; private set; } = "";
         public float speed { get; set; } = 1f;
         public RuntimeAnimatorController runtimeAnimatorController { get; set; }
-        public void SetTrigger(string name) { triggers.Add(name); history.Add(name); }
+        AnimationClip clip;
+        float clipTime;
+        int nextEvent;
+        public void SetTrigger(string name) { triggers.Add(name); history.Add(name); Enter(name); }
         public void ResetTrigger(string name) { triggers.Remove(name); }
         public void SetInteger(string name, int value) { parameters[name] = value; history.Add(name + "=" + value); }
         public int GetInteger(string name) { return parameters.TryGetValue(name, out object v) ? (int)v : 0; }
@@ -279,7 +296,36 @@ namespace UnityEngine
         public bool GetBool(string name) { return parameters.TryGetValue(name, out object v) && (bool)v; }
         public void Play(string stateName) { Play(stateName, -1, 0f); }
         public void Play(string stateName, int layer) { Play(stateName, layer, 0f); }
-        public void Play(string stateName, int layer, float normalizedTime) { currentState = stateName; history.Add("Play " + stateName); }
+        public void Play(string stateName, int layer, float normalizedTime)
+        {
+            currentState = stateName;
+            history.Add("Play " + stateName);
+            Enter(stateName);
+        }
+        void Enter(string state)
+        {
+            AnimationClip found = null;
+            foreach (AnimationClip c in runtimeAnimatorController?.animationClips ?? new AnimationClip[0])
+                if (c != null && c.name == state) found = c;
+            if (found == null) return;
+            currentState = state;
+            clip = found; clipTime = 0; nextEvent = 0;
+        }
+        /// <summary>Advances the playing clip and sends its events that fall due, in order.</summary>
+        internal void Tick(float dt)
+        {
+            if (clip == null) return;
+            clipTime += dt * speed;
+            AnimationClip playing = clip;
+            while (clip == playing && nextEvent < playing.events.Length && playing.events[nextEvent].time <= clipTime)
+            {
+                AnimationEvent e = playing.events[nextEvent++];
+                object arg = (object)e.objectReferenceParameter ?? e.stringParameter;
+                if (!Runtime.Deliver(gameObject, e.functionName, arg))
+                    Debug.LogError("'" + name + "' AnimationEvent '" + e.functionName + "' has no receiver!");
+            }
+            if (clip == playing && clipTime >= playing.length) clip = null;
+        }
         public void CrossFade(string stateName, float transitionDuration) { Play(stateName); }
         public void Rebind() { parameters.Clear(); triggers.Clear(); currentState = ""; }
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex)
@@ -289,7 +335,17 @@ namespace UnityEngine
     }
 
     public enum WrapMode { Default = 0, Once = 1, Loop = 2, PingPong = 4, ClampForever = 8 }
-    public class AnimationClip : Object { public float length { get; set; } = 1f; }
+    public class AnimationClip : Object
+    {
+        public float length { get; set; } = 1f;
+        public AnimationEvent[] events { get; set; } = new AnimationEvent[0];
+        public void AddEvent(AnimationEvent evt)
+        {
+            var list = new List<AnimationEvent>(events) { evt };
+            list.Sort((a, b) => a.time.CompareTo(b.time));
+            events = list.ToArray();
+        }
+    }
 
     /// <summary>Legacy Animation: which clip plays and since when; a clip lasts its length.</summary>
     public class Animation : Behaviour

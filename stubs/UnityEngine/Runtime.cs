@@ -506,6 +506,10 @@ namespace UnityEngine
                 if (mb.started && mb.isActiveAndEnabled) Call(mb, "Update");
             RunInvokes();
             RunCoroutines(null);
+            foreach (GameObject go in SceneObjects())
+                if (go.activeInHierarchy)
+                    foreach (Component c in go.components.ToArray())
+                        if (c is Animator a && a.enabled) a.Tick(Time.deltaTime);
             foreach (MonoBehaviour mb in Live())
                 if (mb.started && mb.isActiveAndEnabled) Call(mb, "LateUpdate");
             RunCoroutines(new WaitForEndOfFrame());
