@@ -298,9 +298,8 @@ public class LineMoveController_008_c2_game_back : MonoBehaviour
     {
         for(int i=0; i<MoveObjects.Length; i++)
         {
-            // Calls the mover on the source pieces, not on the ring parents the mover was added
-            // to.
-            MoveObjects[i].GetComponent<CycleMove_008>().MoveOriginalPos(MoveObject_EndPoints[i].position);
+            // Calls the mover on the ring parents, where SetMoveObject added it.
+            Cycles[i].GetComponent<CycleMove_008>().MoveOriginalPos(MoveObject_EndPoints[i].position);
             yield return new WaitForSeconds(moveObject_StopTime);
         }
     }
