@@ -128,12 +128,20 @@ namespace UnityEngine
     {
         public Vector3 center { get; set; } = Vector3.zero;
         public Vector3 size { get; set; } = Vector3.one;
+        /// <summary>The world axis-aligned box around the turned, scaled box.</summary>
         public override Bounds bounds
         {
             get
             {
-                Vector3 s = transform.lossyScale;
-                return new Bounds(transform.TransformPoint(center), new Vector3(Math.Abs(s.x * size.x), Math.Abs(s.y * size.y), Math.Abs(s.z * size.z)));
+                Vector3 ext = Vector3.zero;
+                for (int i = 0; i < 3; i++)
+                {
+                    Vector3 half = Vector3.zero;
+                    half[i] = size[i] / 2f;
+                    Vector3 w = transform.TransformVector(half);
+                    ext += new Vector3(Math.Abs(w.x), Math.Abs(w.y), Math.Abs(w.z));
+                }
+                return new Bounds(transform.TransformPoint(center), ext * 2f);
             }
         }
         internal override bool Intersect(Ray ray, out float t, out Vector3 normal, out Vector2 uv)
