@@ -38,7 +38,6 @@ namespace UnityEngine.SceneManagement
             Runtime.UnloadScene();
             if (old.name != null) sceneUnloaded?.Invoke(old);
             active = new Scene { name = sceneName, buildIndex = -1 };
-            Time.levelLoadTime = Time.time;
             using (Runtime.Defer())
                 sceneLoaded?.Invoke(active, LoadSceneMode.Single);
         }

@@ -7,14 +7,12 @@ using System.Collections.Generic;
 namespace UnityEngine
 {
     public enum TextureFormat { Alpha8 = 1, RGB24 = 3, RGBA32 = 4, ARGB32 = 5 }
-    public enum FilterMode { Point, Bilinear, Trilinear }
     public enum TextureWrapMode { Repeat, Clamp, Mirror, MirrorOnce }
 
     public class Texture : Object
     {
         public virtual int width { get; set; }
         public virtual int height { get; set; }
-        public FilterMode filterMode { get; set; } = FilterMode.Bilinear;
         public TextureWrapMode wrapMode { get; set; } = TextureWrapMode.Clamp;
     }
 
@@ -46,7 +44,6 @@ namespace UnityEngine
         }
         public Color GetPixel(int x, int y) { return pixels[Index(x, y)]; }
         public void SetPixel(int x, int y, Color color) { pixels[Index(x, y)] = color; }
-        public Color GetPixelBilinear(float u, float v) { return GetPixel((int)(u * w), (int)(v * h)); }
         public Color[] GetPixels() { return (Color[])pixels.Clone(); }
         public Color[] GetPixels(int x, int y, int blockWidth, int blockHeight)
         {
@@ -67,12 +64,6 @@ namespace UnityEngine
         }
         public void Apply() { appliedCount++; }
         public void Apply(bool updateMipmaps) { Apply(); }
-        public void Apply(bool updateMipmaps, bool makeNoLongerReadable) { Apply(); }
-        public bool Resize(int width, int height)
-        {
-            w = width; h = height; pixels = new Color[w * h];
-            return true;
-        }
         protected override Object CloneAsset()
         {
             var copy = (Texture2D)MemberwiseClone();
@@ -123,14 +114,6 @@ namespace UnityEngine
         }
         public Color color { get { return GetColor("_Color"); } set { SetColor("_Color", value); } }
         public Texture mainTexture { get { return GetTexture("_MainTex"); } set { SetTexture("_MainTex", value); } }
-        public Vector2 mainTextureOffset { get { return GetTextureOffset("_MainTex"); } set { SetTextureOffset("_MainTex", value); } }
-        public Vector2 mainTextureScale
-        {
-            get { return props.TryGetValue("_MainTex_ST", out object v) ? (Vector2)v : Vector2.one; }
-            set { props["_MainTex_ST"] = value; }
-        }
-        public int renderQueue { get; set; } = 2000;
-        public bool HasProperty(string name) { return props.ContainsKey(name) || name == "_Color" || name == "_MainTex" || name == "_TintColor"; }
         public Color GetColor(string name) { return props.TryGetValue(name, out object v) ? (Color)v : Color.white; }
         public void SetColor(string name, Color value) { props[name] = value; }
         public Texture GetTexture(string name) { return props.TryGetValue(name, out object v) ? (Texture)v : null; }
@@ -154,9 +137,6 @@ namespace UnityEngine
         Material shared;
         bool instanced;
         public bool enabled { get; set; } = true;
-        public bool isVisible { get { return enabled && gameObject.activeInHierarchy; } }
-        public int sortingOrder { get; set; }
-        public string sortingLayerName { get; set; } = "Default";
         /// <summary>The renderer's own copy of its material, made on first use as in Unity.</summary>
         public Material material
         {
@@ -169,8 +149,6 @@ namespace UnityEngine
             set { shared = value; instanced = true; }
         }
         public Material sharedMaterial { get { return shared; } set { shared = value; instanced = false; } }
-        public Material[] materials { get { return new[] { material }; } set { material = value.Length > 0 ? value[0] : null; } }
-        public Material[] sharedMaterials { get { return new[] { shared }; } set { sharedMaterial = value.Length > 0 ? value[0] : null; } }
         /// <summary>World bounds: the unit quad or cube scaled by the transform.</summary>
         public virtual Bounds bounds
         {
@@ -187,7 +165,6 @@ namespace UnityEngine
         public Sprite sprite { get; set; }
         public Color color { get; set; } = Color.white;
         public bool flipX { get; set; }
-        public bool flipY { get; set; }
         public override Bounds bounds
         {
             get
@@ -204,7 +181,6 @@ namespace UnityEngine
         public float length { get; private set; }
         public int frequency { get; private set; } = 44100;
         public int channels { get; private set; } = 1;
-        public int samples { get { return (int)(length * frequency); } }
         public static AudioClip Create(string name, int lengthSamples, int channels, int frequency, bool stream)
         {
             return new AudioClip { name = name, length = (float)lengthSamples / frequency, channels = channels, frequency = frequency };
@@ -218,8 +194,6 @@ namespace UnityEngine
         public AudioClip clip { get; set; }
         public bool loop { get; set; }
         public float volume { get; set; } = 1f;
-        public float pitch { get; set; } = 1f;
-        public bool mute { get; set; }
         public bool playOnAwake { get; set; } = true;
         /// <summary>Every clip started on this source, in order (Play and PlayOneShot).</summary>
         public readonly List<AudioClip> played = new List<AudioClip>();
@@ -233,10 +207,7 @@ namespace UnityEngine
         }
         public float time { get { return playStart < 0 ? 0 : Time.time - playStart; } set { playStart = Time.time - value; } }
         public void Play() { playStart = Time.time; pausedAt = -1; played.Add(clip); }
-        public void Play(ulong delay) { Play(); }
-        public void PlayDelayed(float delay) { Play(); }
         public void PlayOneShot(AudioClip clip) { played.Add(clip); }
-        public void PlayOneShot(AudioClip clip, float volumeScale) { played.Add(clip); }
         public void Stop() { playStart = -1; pausedAt = -1; }
         public void Pause() { if (playStart >= 0 && pausedAt < 0) pausedAt = Time.time; }
         public void UnPause()
@@ -245,7 +216,6 @@ namespace UnityEngine
             playStart += Time.time - pausedAt;
             pausedAt = -1;
         }
-        public static void PlayClipAtPoint(AudioClip clip, Vector3 position) { }
     }
 
     /// <summary>The controller's clips. A state is taken to be named as its clip, and a trigger
@@ -264,14 +234,6 @@ namespace UnityEngine
         public Object objectReferenceParameter { get; set; }
     }
 
-    public struct AnimatorStateInfo
-    {
-        internal string state;
-        internal float normalized;
-        public bool IsName(string name) { return state == name; }
-        public float normalizedTime { get { return normalized; } }
-        public float length { get { return 1f; } }
-    }
 
     /// <summary>Animator parameters and the state last asked for; no animation is evaluated.</summary>
     public class Animator : Behaviour
@@ -287,13 +249,10 @@ namespace UnityEngine
         float clipTime;
         int nextEvent;
         public void SetTrigger(string name) { triggers.Add(name); history.Add(name); Enter(name); }
-        public void ResetTrigger(string name) { triggers.Remove(name); }
         public void SetInteger(string name, int value) { parameters[name] = value; history.Add(name + "=" + value); }
         public int GetInteger(string name) { return parameters.TryGetValue(name, out object v) ? (int)v : 0; }
         public void SetFloat(string name, float value) { parameters[name] = value; }
         public float GetFloat(string name) { return parameters.TryGetValue(name, out object v) ? (float)v : 0f; }
-        public void SetBool(string name, bool value) { parameters[name] = value; history.Add(name + "=" + value); }
-        public bool GetBool(string name) { return parameters.TryGetValue(name, out object v) && (bool)v; }
         public void Play(string stateName) { Play(stateName, -1, 0f); }
         public void Play(string stateName, int layer) { Play(stateName, layer, 0f); }
         public void Play(string stateName, int layer, float normalizedTime)
@@ -326,12 +285,6 @@ namespace UnityEngine
             }
             if (clip == playing && clipTime >= playing.length) clip = null;
         }
-        public void CrossFade(string stateName, float transitionDuration) { Play(stateName); }
-        public void Rebind() { parameters.Clear(); triggers.Clear(); currentState = ""; }
-        public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex)
-        {
-            return new AnimatorStateInfo { state = currentState, normalized = 1f };
-        }
     }
 
     public enum WrapMode { Default = 0, Once = 1, Loop = 2, PingPong = 4, ClampForever = 8 }
@@ -352,7 +305,6 @@ namespace UnityEngine
     {
         float started = -1;
         public AnimationClip clip { get; set; }
-        public bool playAutomatically { get; set; } = true;
         public WrapMode wrapMode { get; set; }
         public string playing { get; private set; }
         public readonly List<string> history = new List<string>();
@@ -366,19 +318,14 @@ namespace UnityEngine
             playing = animation; started = Time.time; history.Add(animation);
             return true;
         }
-        public void CrossFade(string animation) { Play(animation); }
-        public bool IsPlaying(string name) { return isPlaying && playing == name; }
         public void Stop() { started = -1; }
         public void Stop(string name) { if (playing == name) started = -1; }
-        public void Rewind() { if (started >= 0) started = Time.time; }
-        public void Rewind(string name) { if (playing == name) Rewind(); }
     }
 
     /// <summary>Particle system state: playing or not, emission settings.</summary>
     public class ParticleSystem : Component
     {
         public bool isPlaying { get; private set; }
-        public bool isStopped { get { return !isPlaying; } }
         public int particleCount { get; private set; }
         public int emitted { get; private set; }
         [Obsolete("maxParticles property is deprecated. Use main.maxParticles instead.")]
@@ -426,7 +373,6 @@ namespace UnityEngine
         public int particleCount { get; private set; }
         public void Emit() { particleCount++; }
         public void Emit(int count) { particleCount += count; }
-        public void ClearParticles() { particleCount = 0; }
     }
 
     public class CanvasGroup : Behaviour
@@ -434,6 +380,5 @@ namespace UnityEngine
         public float alpha { get; set; } = 1f;
         public bool interactable { get; set; } = true;
         public bool blocksRaycasts { get; set; } = true;
-        public bool ignoreParentGroups { get; set; }
     }
 }

@@ -275,7 +275,6 @@ namespace UnityEngine
                 co.until = 0;
                 if (cur is IEnumerator nested) { co.wait = null; co.stack.Push(nested); continue; }
                 if (cur is WaitForSeconds w) co.until = Time.time + w.seconds;
-                else if (cur is WaitForSecondsRealtime wr) co.until = Time.realtimeSinceStartup + wr.waitTime;
                 return;
             }
         }
@@ -291,7 +290,6 @@ namespace UnityEngine
             switch (w)
             {
                 case WaitForSeconds _: return Time.time >= co.until;
-                case WaitForSecondsRealtime _: return Time.realtimeSinceStartup >= co.until;
                 case Coroutine c: return c.done;
                 case CustomYieldInstruction y: return !y.keepWaiting;
                 default: return true;
@@ -314,8 +312,6 @@ namespace UnityEngine
         {
             invokes.Add(new InvokeCall { owner = mb, name = name, at = Time.time + time, repeat = repeat });
         }
-        internal static void CancelInvoke(MonoBehaviour mb, string name) { invokes.RemoveAll(i => i.owner == mb && (name == null || i.name == name)); }
-        internal static bool IsInvoking(MonoBehaviour mb, string name) { return invokes.Any(i => i.owner == mb && (name == null || i.name == name)); }
         static void RunInvokes()
         {
             foreach (InvokeCall call in invokes.ToArray())
@@ -411,7 +407,7 @@ namespace UnityEngine
             if (src.transform is RectTransform srt)
             {
                 var rt = (RectTransform)go.transform;
-                rt.sizeDelta = srt.sizeDelta; rt.pivot = srt.pivot; rt.anchorMin = srt.anchorMin; rt.anchorMax = srt.anchorMax;
+                rt.sizeDelta = srt.sizeDelta;
             }
             foreach (Component c in src.components)
             {

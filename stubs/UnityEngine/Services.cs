@@ -13,15 +13,11 @@ namespace UnityEngine
         static float dt, unscaledDt, scale = 1f;
         public static float time { get; private set; }
         public static float unscaledTime { get; private set; }
-        public static float realtimeSinceStartup { get { return unscaledTime; } }
-        public static float timeSinceLevelLoad { get { return time - levelLoadTime; } }
-        internal static float levelLoadTime;
         public static int frameCount { get; private set; }
         public static float deltaTime { get { return Runtime.inFixedUpdate ? fixedDeltaTime : dt; } }
         public static float unscaledDeltaTime { get { return unscaledDt; } }
         public static float smoothDeltaTime { get { return dt; } }
         public static float fixedDeltaTime { get; set; } = 0.02f;
-        public static float fixedTime { get { return time - Runtime.fixedAccumulator; } }
         public static float timeScale
         {
             get { return scale; }
@@ -38,7 +34,7 @@ namespace UnityEngine
         }
         internal static void Reset()
         {
-            dt = unscaledDt = 0; scale = 1f; time = unscaledTime = levelLoadTime = 0; frameCount = 0; fixedDeltaTime = 0.02f;
+            dt = unscaledDt = 0; scale = 1f; time = unscaledTime = 0; frameCount = 0; fixedDeltaTime = 0.02f;
         }
     }
 
@@ -48,8 +44,6 @@ namespace UnityEngine
     {
         public int fingerId { get; set; }
         public Vector2 position { get; set; }
-        public Vector2 rawPosition { get { return position; } set { position = value; } }
-        public Vector2 deltaPosition { get; set; }
         public float deltaTime { get; set; }
         public int tapCount { get; set; }
         public TouchPhase phase { get; set; }
@@ -68,16 +62,11 @@ namespace UnityEngine
         public static Touch[] touches { get { return (Touch[])current.Clone(); } }
         public static int touchCount { get { return current.Length; } }
         public static Touch GetTouch(int index) { return current[index]; }
-        public static bool touchSupported { get { return true; } }
-        public static bool multiTouchEnabled { get; set; } = true;
         public static Vector3 mousePosition { get; private set; }
         public static bool GetMouseButton(int button) { return buttons[button]; }
         public static bool GetMouseButtonDown(int button) { return down[button]; }
         public static bool GetMouseButtonUp(int button) { return up[button]; }
         public static bool GetKeyDown(KeyCode key) { return keysDown.Contains(key); }
-        public static bool GetKey(KeyCode key) { return keysHeld.Contains(key); }
-        public static bool GetKeyUp(KeyCode key) { return false; }
-        public static bool anyKeyDown { get { return keysDown.Count > 0 || down[0] || down[1]; } }
 
         internal static void SetTouches(Touch[] t) { next = t; }
         internal static void SetMouse(Vector3 position, int button, bool? pressed)
@@ -111,7 +100,6 @@ namespace UnityEngine
     }
 
     public static class SleepTimeout { public const int NeverSleep = -1; public const int SystemSetting = -2; }
-    public enum ScreenOrientation { Unknown, Portrait, PortraitUpsideDown, LandscapeLeft, LandscapeRight, AutoRotation, Landscape = 3 }
 
     public static class Screen
     {
@@ -119,9 +107,6 @@ namespace UnityEngine
         public static int height { get; internal set; } = 800;
         public static float dpi { get; internal set; } = 160f;
         public static int sleepTimeout { get; set; } = SleepTimeout.SystemSetting;
-        public static ScreenOrientation orientation { get; set; } = ScreenOrientation.LandscapeLeft;
-        public static bool fullScreen { get; set; } = true;
-        public static void SetResolution(int w, int h, bool full) { width = w; height = h; fullScreen = full; }
         internal static void Reset() { width = 1280; height = 800; dpi = 160f; sleepTimeout = SleepTimeout.SystemSetting; }
     }
 
@@ -131,20 +116,15 @@ namespace UnityEngine
     {
         /// <summary>Every line logged since the last reset, for the host to read.</summary>
         public static readonly List<string> lines = new List<string>();
-        public static event Action<string, LogType> logged;
 
         static void Write(string text, LogType type)
         {
             string line = type == LogType.Log ? text : type + ": " + text;
             lines.Add(line);
             Console.WriteLine(line);
-            logged?.Invoke(text, type);
         }
         public static void Log(object message) { Write(message == null ? "Null" : message.ToString(), LogType.Log); }
         public static void Log(object message, Object context) { Log(message); }
-        public static void LogFormat(string format, params object[] args) { Log(string.Format(format, args)); }
-        public static void LogWarning(object message) { Write(message?.ToString() ?? "Null", LogType.Warning); }
-        public static void LogWarning(object message, Object context) { LogWarning(message); }
         public static void LogError(object message) { Write(message?.ToString() ?? "Null", LogType.Error); }
         public static void LogError(object message, Object context) { LogError(message); }
         public static void LogException(Exception exception) { Write(exception.GetType().Name + ": " + exception.Message + "\n" + exception.StackTrace, LogType.Exception); }
@@ -152,9 +132,6 @@ namespace UnityEngine
         public static void DrawLine(Vector3 start, Vector3 end) { }
         public static void DrawLine(Vector3 start, Vector3 end, Color color) { }
         public static void DrawLine(Vector3 start, Vector3 end, Color color, float duration) { }
-        public static void DrawRay(Vector3 start, Vector3 dir) { }
-        public static void DrawRay(Vector3 start, Vector3 dir, Color color) { }
-        public static void DrawRay(Vector3 start, Vector3 dir, Color color, float duration) { }
     }
 
     public static class PlayerPrefs
@@ -163,16 +140,9 @@ namespace UnityEngine
         public static bool HasKey(string key) { return values.ContainsKey(key); }
         public static int GetInt(string key, int defaultValue = 0) { return values.TryGetValue(key, out object v) && v is int i ? i : defaultValue; }
         public static void SetInt(string key, int value) { values[key] = value; }
-        public static float GetFloat(string key, float defaultValue = 0f) { return values.TryGetValue(key, out object v) && v is float f ? f : defaultValue; }
-        public static void SetFloat(string key, float value) { values[key] = value; }
-        public static string GetString(string key, string defaultValue = "") { return values.TryGetValue(key, out object v) && v is string s ? s : defaultValue; }
-        public static void SetString(string key, string value) { values[key] = value; }
-        public static void DeleteKey(string key) { values.Remove(key); }
         public static void DeleteAll() { values.Clear(); }
-        public static void Save() { }
     }
 
-    public enum RuntimePlatform { WindowsPlayer = 2, Android = 11, IPhonePlayer = 8, LinuxPlayer = 13 }
 
     public static class Application
     {
@@ -180,11 +150,6 @@ namespace UnityEngine
         public static readonly List<string> openedUrls = new List<string>();
         /// <summary>Set when Quit is called; the host decides what that means.</summary>
         public static bool quitRequested { get; internal set; }
-        public static RuntimePlatform platform { get { return RuntimePlatform.LinuxPlayer; } }
-        public static bool isPlaying { get { return true; } }
-        public static int targetFrameRate { get; set; } = -1;
-        public static bool runInBackground { get; set; }
-        public static string persistentDataPath { get { return Path.GetTempPath(); } }
         public static void OpenURL(string url) { openedUrls.Add(url); Console.WriteLine("Application.OpenURL " + url); }
         public static void Quit() { quitRequested = true; Console.WriteLine("Application.Quit"); }
         [Obsolete("Use SceneManager.GetActiveScene().name")]
@@ -202,9 +167,6 @@ namespace UnityEngine
 
     public class AsyncOperation : YieldInstruction
     {
-        public bool isDone { get { return true; } }
-        public float progress { get { return 1f; } }
-        public bool allowSceneActivation { get; set; } = true;
     }
 
     public static class Resources
@@ -241,26 +203,8 @@ namespace UnityEngine
         internal readonly float seconds;
         public WaitForSeconds(float seconds) { this.seconds = seconds; }
     }
-    public class WaitForSecondsRealtime : CustomYieldInstruction
-    {
-        public float waitTime { get; set; }
-        public WaitForSecondsRealtime(float time) { waitTime = time; }
-        public override bool keepWaiting { get { return false; } }
-    }
     public sealed class WaitForEndOfFrame : YieldInstruction { }
     public sealed class WaitForFixedUpdate : YieldInstruction { }
-    public sealed class WaitUntil : CustomYieldInstruction
-    {
-        readonly Func<bool> predicate;
-        public WaitUntil(Func<bool> predicate) { this.predicate = predicate; }
-        public override bool keepWaiting { get { return !predicate(); } }
-    }
-    public sealed class WaitWhile : CustomYieldInstruction
-    {
-        readonly Func<bool> predicate;
-        public WaitWhile(Func<bool> predicate) { this.predicate = predicate; }
-        public override bool keepWaiting { get { return predicate(); } }
-    }
     public sealed class Coroutine : YieldInstruction
     {
         internal MonoBehaviour owner;

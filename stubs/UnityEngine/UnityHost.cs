@@ -80,21 +80,12 @@ namespace UnityEngine
             }
             return true;
         }
-        static Vector2 ScreenPosition(GameObject go) { return go.transform.position; }
-        static void Aim(GameObject go)
-        {
-            pointer.position = ScreenPosition(go);
-            pointer.pointerCurrentRaycast = new RaycastResult { gameObject = go, screenPosition = pointer.position, worldPosition = go.transform.position };
-        }
+        static void Aim(GameObject go) { pointer.position = go.transform.position; }
 
         public static bool PointerDown(GameObject go)
         {
             if (!Reachable(go)) return false;
             Aim(go);
-            pointer.pressPosition = pointer.position;
-            pointer.dragging = false;
-            pointer.eligibleForClick = true;
-            pointer.rawPointerPress = go;
             pointer.pointerPress = ExecuteEvents.ExecuteHierarchy<IPointerDownHandler>(go, h => h.OnPointerDown(pointer))
                 ?? ExecuteEvents.GetEventHandler<IPointerClickHandler>(go);
             pointer.pointerDrag = ExecuteEvents.GetEventHandler<IDragHandler>(go);
@@ -105,24 +96,19 @@ namespace UnityEngine
             if (go == null) return false;
             Aim(go);
             GameObject press = pointer.pointerPress ?? go;
-            bool any = ExecuteEvents.Execute<IPointerUpHandler>(press, h => h.OnPointerUp(pointer));
             pointer.pointerPress = null;
-            pointer.rawPointerPress = null;
-            pointer.eligibleForClick = false;
-            return any;
+            return ExecuteEvents.Execute<IPointerUpHandler>(press, h => h.OnPointerUp(pointer));
         }
         public static bool PointerEnter(GameObject go)
         {
             if (!Reachable(go)) return false;
             Aim(go);
-            pointer.pointerEnter = go;
             return ExecuteEvents.ExecuteHierarchy<IPointerEnterHandler>(go, h => h.OnPointerEnter(pointer)) != null;
         }
         public static bool PointerExit(GameObject go)
         {
             if (go == null || !go.activeInHierarchy) return false;
             Aim(go);
-            if (pointer.pointerEnter == go) pointer.pointerEnter = null;
             return ExecuteEvents.ExecuteHierarchy<IPointerExitHandler>(go, h => h.OnPointerExit(pointer)) != null;
         }
         /// <summary>A press and release on the object: down, up and click.</summary>
@@ -149,27 +135,19 @@ namespace UnityEngine
         {
             if (!Reachable(from)) return false;
             PointerDown(from);
-            GameObject dragged = ExecuteEvents.GetEventHandler<IDragHandler>(from);
-            pointer.pointerDrag = dragged;
-            if (dragged == null) { PointerUp(from); return false; }
-            Vector2 start = ScreenPosition(from), end = target != null ? ScreenPosition(target) : start;
-            pointer.dragging = true;
+            if (pointer.pointerDrag == null) { PointerUp(from); return false; }
+            Vector2 start = from.transform.position, end = target != null ? (Vector2)target.transform.position : start;
             ExecuteEvents.Execute<IBeginDragHandler>(pointer.pointerDrag, h => h.OnBeginDrag(pointer));
             for (int i = 1; i <= steps && pointer.pointerDrag != null; i++)
             {
-                Vector2 p = Vector2.Lerp(start, end, (float)i / steps);
-                pointer.delta = p - pointer.position;
-                pointer.position = p;
+                pointer.position = Vector2.Lerp(start, end, (float)i / steps);
                 ExecuteEvents.Execute<IDragHandler>(pointer.pointerDrag, h => h.OnDrag(pointer));
             }
-            pointer.pointerCurrentRaycast = new RaycastResult { gameObject = target, screenPosition = end };
-            GameObject press = pointer.pointerPress;
-            if (press != null) ExecuteEvents.Execute<IPointerUpHandler>(press, h => h.OnPointerUp(pointer));
+            if (pointer.pointerPress != null) ExecuteEvents.Execute<IPointerUpHandler>(pointer.pointerPress, h => h.OnPointerUp(pointer));
             if (pointer.pointerDrag != null && target != null && Reachable(target))
                 ExecuteEvents.ExecuteHierarchy<IDropHandler>(target, h => h.OnDrop(pointer));
             if (pointer.pointerDrag != null)
                 ExecuteEvents.Execute<IEndDragHandler>(pointer.pointerDrag, h => h.OnEndDrag(pointer));
-            pointer.dragging = false;
             pointer.pointerDrag = null;
             pointer.pointerPress = null;
             return true;
