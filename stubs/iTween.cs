@@ -2,14 +2,13 @@
 //
 // Each tween is an iTween component added to the tweened GameObject. The engine drives it through
 // Update(), so tweens advance with scaled time (Time.deltaTime) and pause with their object when it
-// is deactivated. A finished tween removes itself with Destroy(this) and then delivers its
-// "oncomplete" message. Supported: MoveTo (position or path), MoveBy, ScaleTo, RotateTo, RotateBy,
-// ColorTo, Stop / StopByName / Pause / Resume, the usual ease curves and loop types.
+// is deactivated. Supported: MoveTo (position or path), MoveBy, ScaleTo, RotateTo, RotateBy,
+// ColorTo, and Stop / StopByName / Pause / Resume on one object. Tweens run once: the callers only
+// ever pass LoopType.none.
 
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using System.Reflection;
 using UnityEngine;
 
 public class iTween : MonoBehaviour
@@ -62,46 +61,22 @@ public class iTween : MonoBehaviour
         pingPong
     }
 
-    /// <summary>Defaults used when a hash does not name them.</summary>
-    public static class Defaults
-    {
-        public static float time = 1f;
-        public static float delay = 0f;
-        public static EaseType easeType = EaseType.easeOutExpo;
-        public static LoopType loopType = LoopType.none;
-    }
-
-    // ------------------------------------------------------------------------------------------
-    // Per-tween state (visible for inspection, like the plug-in's public fields).
-    // ------------------------------------------------------------------------------------------
-
-    /// <summary>"move", "scale", "rotate" or "color".</summary>
-    public string type;
-    /// <summary>"to" or "by".</summary>
-    public string method;
-    /// <summary>The "name" given in the hash (used by StopByName).</summary>
-    public string _name;
-    public float time;
-    public float delay;
-    public EaseType easeType;
-    public LoopType loopType;
-    /// <summary>True once the delay is over and the tween is moving its value.</summary>
-    public bool isRunning;
-    public bool isPaused;
+    // Used when a hash does not name them.
+    private const float DefaultTime = 1f;
+    private const EaseType DefaultEase = EaseType.easeOutExpo;
 
     private enum Kind { MoveTo, MoveBy, ScaleTo, RotateTo, RotateBy, ColorTo }
 
-    private static readonly List<iTween> live = new List<iTween>();
-
     private Kind kind;
     private Hashtable args;
-    private bool configured;
+    private string tweenName;
+    private float time;
+    private EaseType easeType;
+    private bool isPaused;
     private bool started;
     private bool disposed;
-    private bool reverse;
     private float elapsed;
     private float delayLeft;
-    private bool isLocal;
 
     // Captured at start.
     private Vector3 startVec;
@@ -114,13 +89,12 @@ public class iTween : MonoBehaviour
     private bool noop;
 
     // Path movement (arc-length parameterised Catmull-Rom curve through the nodes).
-    private Vector3[] pathPoints;
     private float[] pathTable;   // cumulative length at each sample
     private Vector3[] pathSamples;
     private float pathLength;
 
     // ------------------------------------------------------------------------------------------
-    // Hash
+    // Hash and tween starters
     // ------------------------------------------------------------------------------------------
 
     /// <summary>Builds an argument table from name/value pairs; names are lower-cased.</summary>
@@ -128,10 +102,6 @@ public class iTween : MonoBehaviour
     {
         Hashtable h = new Hashtable();
         if (args == null) return h;
-        if (args.Length % 2 != 0)
-        {
-            Debug.Log("iTween.Hash: odd number of arguments; the last one is ignored.");
-        }
         for (int i = 0; i + 1 < args.Length; i += 2)
         {
             if (args[i] == null) continue;
@@ -140,23 +110,9 @@ public class iTween : MonoBehaviour
         return h;
     }
 
-    // ------------------------------------------------------------------------------------------
-    // Tween starters
-    // ------------------------------------------------------------------------------------------
-
-    public static void MoveTo(GameObject target, Vector3 position, float time)
-    {
-        MoveTo(target, Hash("position", position, "time", time));
-    }
-
     public static void MoveTo(GameObject target, Hashtable args)
     {
         Launch(target, args, Kind.MoveTo);
-    }
-
-    public static void MoveBy(GameObject target, Vector3 amount, float time)
-    {
-        MoveBy(target, Hash("amount", amount, "time", time));
     }
 
     public static void MoveBy(GameObject target, Hashtable args)
@@ -174,19 +130,9 @@ public class iTween : MonoBehaviour
         Launch(target, args, Kind.ScaleTo);
     }
 
-    public static void RotateTo(GameObject target, Vector3 rotation, float time)
-    {
-        RotateTo(target, Hash("rotation", rotation, "time", time));
-    }
-
     public static void RotateTo(GameObject target, Hashtable args)
     {
         Launch(target, args, Kind.RotateTo);
-    }
-
-    public static void RotateBy(GameObject target, Vector3 amount, float time)
-    {
-        RotateBy(target, Hash("amount", amount, "time", time));
     }
 
     public static void RotateBy(GameObject target, Hashtable args)
@@ -194,30 +140,10 @@ public class iTween : MonoBehaviour
         Launch(target, args, Kind.RotateBy);
     }
 
-    public static void ColorTo(GameObject target, Color color, float time)
-    {
-        ColorTo(target, Hash("color", color, "time", time));
-    }
-
+    /// <summary>Tweens the object's own colour only (the one caller passes includechildren false).</summary>
     public static void ColorTo(GameObject target, Hashtable args)
     {
-        Hashtable a = Normalize(args);
-        bool includeChildren = GetBool(a, "includechildren", true);
-        if (includeChildren && target != null)
-        {
-            // Children get the same colour tween, without the callbacks (those come once, from
-            // the parent's tween).
-            Transform t = target.transform;
-            for (int i = 0; i < t.childCount; i++)
-            {
-                Hashtable childArgs = (Hashtable)a.Clone();
-                childArgs.Remove("oncomplete");
-                childArgs.Remove("onstart");
-                childArgs.Remove("onupdate");
-                ColorTo(t.GetChild(i).gameObject, childArgs);
-            }
-        }
-        Launch(target, a, Kind.ColorTo);
+        Launch(target, args, Kind.ColorTo);
     }
 
     private static void Launch(GameObject target, Hashtable args, Kind kind)
@@ -228,192 +154,59 @@ public class iTween : MonoBehaviour
             return;
         }
         iTween tween = target.AddComponent<iTween>();
-        tween.Configure(kind, Normalize(args));
-    }
-
-    private static Hashtable Normalize(Hashtable args)
-    {
-        Hashtable h = new Hashtable();
-        if (args == null) return h;
-        foreach (DictionaryEntry e in args)
-        {
-            if (e.Key == null) continue;
-            h[e.Key.ToString().ToLowerInvariant()] = e.Value;
-        }
-        return h;
-    }
-
-    private void Configure(Kind k, Hashtable a)
-    {
-        kind = k;
-        args = a;
-        switch (k)
-        {
-            case Kind.MoveTo: type = "move"; method = "to"; break;
-            case Kind.MoveBy: type = "move"; method = "by"; break;
-            case Kind.ScaleTo: type = "scale"; method = "to"; break;
-            case Kind.RotateTo: type = "rotate"; method = "to"; break;
-            case Kind.RotateBy: type = "rotate"; method = "by"; break;
-            case Kind.ColorTo: type = "color"; method = "to"; break;
-        }
-        _name = a["name"] as string;
-        time = GetFloat(a, "time", Defaults.time);
-        delay = GetFloat(a, "delay", Defaults.delay);
-        easeType = GetEase(a["easetype"]);
-        loopType = GetLoop(a["looptype"]);
-        // MoveTo/RotateTo default to world space, as the plug-in does.
-        isLocal = GetBool(a, "islocal", false);
-        delayLeft = delay;
-        configured = true;
-        if (!live.Contains(this)) live.Add(this);
+        tween.kind = kind;
+        tween.args = args;
+        tween.tweenName = args["name"] as string;
+        tween.time = GetFloat(args, "time", DefaultTime);
+        tween.delayLeft = GetFloat(args, "delay", 0f);
+        tween.easeType = GetEase(args["easetype"]);
     }
 
     // ------------------------------------------------------------------------------------------
     // Stop / Pause / Resume
     // ------------------------------------------------------------------------------------------
 
-    /// <summary>Stops every tween in the scene.</summary>
-    public static void Stop()
-    {
-        foreach (iTween t in live.ToArray()) t.Dispose();
-    }
-
-    /// <summary>Stops every tween of a type ("move", "scale", "rotate", "color") in the scene.</summary>
-    public static void Stop(string type)
-    {
-        foreach (iTween t in live.ToArray())
-        {
-            if (t.MatchesType(type)) t.Dispose();
-        }
-    }
-
     public static void Stop(GameObject target)
     {
-        Stop(target, false);
+        foreach (iTween t in TweensOn(target)) t.Dispose();
     }
 
-    public static void Stop(GameObject target, bool includechildren)
-    {
-        foreach (iTween t in TweensOn(target, includechildren)) t.Dispose();
-    }
-
-    public static void Stop(GameObject target, string type)
-    {
-        Stop(target, type, false);
-    }
-
-    public static void Stop(GameObject target, string type, bool includechildren)
-    {
-        foreach (iTween t in TweensOn(target, includechildren))
-        {
-            if (t.MatchesType(type)) t.Dispose();
-        }
-    }
-
-    /// <summary>Stops every tween in the scene whose "name" is the given one.</summary>
-    public static void StopByName(string name)
-    {
-        foreach (iTween t in live.ToArray())
-        {
-            if (t._name != null && t._name == name) t.Dispose();
-        }
-    }
-
+    /// <summary>Stops the object's tweens whose "name" is the given one.</summary>
     public static void StopByName(GameObject target, string name)
     {
-        StopByName(target, name, false);
-    }
-
-    public static void StopByName(GameObject target, string name, bool includechildren)
-    {
-        foreach (iTween t in TweensOn(target, includechildren))
+        foreach (iTween t in TweensOn(target))
         {
-            if (t._name != null && t._name == name) t.Dispose();
+            if (t.tweenName != null && t.tweenName == name) t.Dispose();
         }
-    }
-
-    public static void Pause()
-    {
-        foreach (iTween t in live.ToArray()) t.isPaused = true;
     }
 
     public static void Pause(GameObject target)
     {
-        Pause(target, false);
-    }
-
-    public static void Pause(GameObject target, bool includechildren)
-    {
-        foreach (iTween t in TweensOn(target, includechildren)) t.isPaused = true;
-    }
-
-    public static void Resume()
-    {
-        foreach (iTween t in live.ToArray()) t.isPaused = false;
+        foreach (iTween t in TweensOn(target)) t.isPaused = true;
     }
 
     public static void Resume(GameObject target)
     {
-        Resume(target, false);
+        foreach (iTween t in TweensOn(target)) t.isPaused = false;
     }
 
-    public static void Resume(GameObject target, bool includechildren)
-    {
-        foreach (iTween t in TweensOn(target, includechildren)) t.isPaused = false;
-    }
-
-    /// <summary>Number of live tweens on the object.</summary>
-    public static int Count(GameObject target)
-    {
-        return TweensOn(target, false).Count;
-    }
-
-    private bool MatchesType(string t)
-    {
-        if (t == null) return false;
-        string s = t.ToLowerInvariant();
-        return s == type || s == type + method;
-    }
-
-    private static List<iTween> TweensOn(GameObject target, bool includechildren)
+    private static List<iTween> TweensOn(GameObject target)
     {
         List<iTween> result = new List<iTween>();
         if (target == null) return result;
-        Collect(target, includechildren, result);
+        foreach (iTween t in target.GetComponents<iTween>())
+        {
+            // Destroy is deferred to the end of the frame; a stopped tween is skipped until then.
+            if (!t.disposed) result.Add(t);
+        }
         return result;
-    }
-
-    private static void Collect(GameObject go, bool includechildren, List<iTween> result)
-    {
-        iTween[] found = go.GetComponents<iTween>();
-        if (found != null)
-        {
-            foreach (iTween t in found)
-            {
-                if (t != null && !t.disposed) result.Add(t);
-            }
-        }
-        if (includechildren)
-        {
-            Transform tr = go.transform;
-            for (int i = 0; i < tr.childCount; i++) Collect(tr.GetChild(i).gameObject, true, result);
-        }
     }
 
     private void Dispose()
     {
         if (disposed) return;
         disposed = true;
-        isRunning = false;
-        live.Remove(this);
         Destroy(this);
-    }
-
-    private void OnDestroy()
-    {
-        disposed = true;
-        isRunning = false;
-        live.Remove(this);
     }
 
     // ------------------------------------------------------------------------------------------
@@ -422,7 +215,7 @@ public class iTween : MonoBehaviour
 
     private void Update()
     {
-        if (!configured || disposed || isPaused) return;
+        if (disposed || isPaused) return;
 
         float dt = Time.deltaTime;
         if (!started)
@@ -439,56 +232,24 @@ public class iTween : MonoBehaviour
         }
 
         elapsed += dt;
-
-        if (loopType == LoopType.none || time <= 0f)
+        float p = time > 0f ? elapsed / time : 1f;
+        if (p >= 1f)
         {
-            float p = time > 0f ? elapsed / time : 1f;
-            if (p >= 1f)
-            {
-                Complete();
-                return;
-            }
-            Apply(Ease(easeType, p));
-            Send("onupdate");
+            Complete();
             return;
         }
-
-        if (loopType == LoopType.loop)
-        {
-            while (elapsed >= time)
-            {
-                elapsed -= time;
-                if (kind == Kind.MoveBy || kind == Kind.RotateBy)
-                {
-                    // Relative tweens finish this round, then keep going from where they are.
-                    Apply(Ease(easeType, 1f));
-                    lastEase = 0f;
-                }
-            }
-            Apply(Ease(easeType, elapsed / time));
-        }
-        else
-        {
-            while (elapsed >= time)
-            {
-                elapsed -= time;
-                Apply(Ease(easeType, reverse ? 0f : 1f));
-                reverse = !reverse;
-            }
-            float p = elapsed / time;
-            Apply(Ease(easeType, reverse ? 1f - p : p));
-        }
-        Send("onupdate");
+        Apply(Ease(easeType, p));
+        Send("onupdate", null);
     }
 
     private void Complete()
     {
         ApplyFinal();
-        Send("onupdate");
+        Send("onupdate", null);
         // Removed before the message goes out, so a tween started from "oncomplete" on the same
         // object is not taken for a running one.
         Dispose();
-        Send("oncomplete");
+        Send("oncomplete", args["oncompleteparams"]);
     }
 
     /// <summary>Takes start values from the object and resolves the target (after the delay).</summary>
@@ -498,116 +259,69 @@ public class iTween : MonoBehaviour
 
         // A new tween replaces a running one of the same kind on this object; when the running
         // one has exactly the same arguments the new one is dropped instead.
-        iTween[] others = gameObject.GetComponents<iTween>();
-        if (others != null)
+        foreach (iTween o in gameObject.GetComponents<iTween>())
         {
-            foreach (iTween o in others)
+            if (o == this || o.disposed || !o.started || o.kind != kind) continue;
+            if (SameArgs(o.args, args))
             {
-                if (o == null || o == this || o.disposed || !o.started || o.kind != kind) continue;
-                if (SameArgs(o.args, args))
-                {
-                    Dispose();
-                    return;
-                }
-                o.Dispose();
+                Dispose();
+                return;
             }
+            o.Dispose();
         }
 
-        isRunning = true;
         Transform tr = transform;
-        float distance = 0f;
-
         switch (kind)
         {
             case Kind.MoveTo:
             {
-                startVec = isLocal ? tr.localPosition : tr.position;
+                startVec = tr.position;
+                float distance = 0f;
                 if (args.Contains("path"))
                 {
-                    Vector3[] nodes = ToPath(args["path"], isLocal);
+                    Vector3[] nodes = args["path"] as Vector3[];
                     if (nodes == null || nodes.Length == 0)
                     {
                         Debug.Log("iTween.MoveTo: the path is empty or missing; nothing moves.");
                         noop = true;
-                        break;
                     }
-                    bool moveToPath = GetBool(args, "movetopath", true);
-                    List<Vector3> pts = new List<Vector3>();
-                    if (moveToPath) pts.Add(startVec);
-                    pts.AddRange(nodes);
-                    BuildPath(pts.ToArray());
-                    endVec = pathPoints[pathPoints.Length - 1];
-                    distance = pathLength;
+                    else
+                    {
+                        // The path starts from where the object is.
+                        Vector3[] pts = new Vector3[nodes.Length + 1];
+                        pts[0] = startVec;
+                        nodes.CopyTo(pts, 1);
+                        BuildPath(pts);
+                        endVec = pts[pts.Length - 1];
+                        distance = pathLength;
+                    }
                 }
                 else
                 {
-                    endVec = startVec;
                     object pos = args["position"];
-                    if (pos is Transform)
-                    {
-                        Transform pt = (Transform)pos;
-                        endVec = isLocal ? pt.localPosition : pt.position;
-                    }
-                    else if (pos != null)
-                    {
-                        endVec = ToVector3(pos, startVec);
-                    }
+                    endVec = pos is Transform ? ((Transform)pos).position : ToVector3(pos, startVec);
                     endVec = AxisOverride(endVec);
                     distance = Magnitude(endVec - startVec);
                 }
+                float speed;
+                if (TryFloat(args["speed"], out speed) && speed > 0f) time = distance / speed;
                 break;
             }
             case Kind.MoveBy:
-            {
-                Vector3 amount = args.Contains("amount") ? ToVector3(args["amount"], Vector3.zero) : Vector3.zero;
-                endVec = AxisOverride(amount);
-                lastEase = 0f;
-                distance = Magnitude(endVec);
+                endVec = AxisOverride(ToVector3(args["amount"], Vector3.zero));
                 break;
-            }
             case Kind.ScaleTo:
-            {
                 startVec = tr.localScale;
-                endVec = startVec;
-                object sc = args["scale"];
-                if (sc is Transform) endVec = ((Transform)sc).localScale;
-                else if (sc != null) endVec = ToVector3(sc, startVec);
-                endVec = AxisOverride(endVec);
-                distance = Magnitude(endVec - startVec);
+                endVec = AxisOverride(ToVector3(args["scale"], startVec));
                 break;
-            }
             case Kind.RotateTo:
-            {
-                startVec = isLocal ? tr.localEulerAngles : tr.eulerAngles;
-                Vector3 target = startVec;
-                object rot = args["rotation"];
-                if (rot is Transform)
-                {
-                    Transform rt = (Transform)rot;
-                    target = isLocal ? rt.localEulerAngles : rt.eulerAngles;
-                }
-                else if (rot != null)
-                {
-                    target = ToVector3(rot, startVec);
-                }
-                target = AxisOverride(target);
-                endVec = target;
-                distance = Magnitude(new Vector3(
-                    ShortAngle(startVec.x, endVec.x),
-                    ShortAngle(startVec.y, endVec.y),
-                    ShortAngle(startVec.z, endVec.z)));
+                startVec = tr.eulerAngles;
+                endVec = AxisOverride(ToVector3(args["rotation"], startVec));
                 break;
-            }
             case Kind.RotateBy:
-            {
                 // Amounts are in full turns.
-                Vector3 amount = args.Contains("amount") ? ToVector3(args["amount"], Vector3.zero) : Vector3.zero;
-                amount = AxisOverride(amount);
-                endVec = amount * 360f;
-                lastEase = 0f;
-                distance = Magnitude(endVec);
+                endVec = AxisOverride(ToVector3(args["amount"], Vector3.zero)) * 360f;
                 break;
-            }
             case Kind.ColorTo:
             {
                 FindColorAccess();
@@ -617,30 +331,12 @@ public class iTween : MonoBehaviour
                     break;
                 }
                 startColor = getColor();
-                Color target = startColor;
-                if (args["color"] is Color) target = (Color)args["color"];
-                float f;
-                if (TryFloat(args["r"], out f)) target.r = f;
-                if (TryFloat(args["g"], out f)) target.g = f;
-                if (TryFloat(args["b"], out f)) target.b = f;
-                if (TryFloat(args["a"], out f)) target.a = f;
-                endColor = target;
-                distance = (float)Math.Sqrt(
-                    (endColor.r - startColor.r) * (endColor.r - startColor.r) +
-                    (endColor.g - startColor.g) * (endColor.g - startColor.g) +
-                    (endColor.b - startColor.b) * (endColor.b - startColor.b) +
-                    (endColor.a - startColor.a) * (endColor.a - startColor.a));
+                endColor = startColor;
+                float a;
+                if (TryFloat(args["a"], out a)) endColor.a = a;
                 break;
             }
         }
-
-        float speed;
-        if (TryFloat(args["speed"], out speed) && speed > 0f)
-        {
-            time = distance / speed;
-        }
-
-        Send("onstart");
     }
 
     private Vector3 AxisOverride(Vector3 v)
@@ -660,11 +356,8 @@ public class iTween : MonoBehaviour
         switch (kind)
         {
             case Kind.MoveTo:
-            {
-                Vector3 p = pathPoints != null ? PathPoint(e) : Lerp(startVec, endVec, e);
-                if (isLocal) tr.localPosition = p; else tr.position = p;
+                tr.position = pathSamples != null ? PathPoint(e) : Lerp(startVec, endVec, e);
                 break;
-            }
             case Kind.MoveBy:
             {
                 // Relative step in the object's own space, like Translate(delta, Space.Self).
@@ -677,14 +370,11 @@ public class iTween : MonoBehaviour
                 tr.localScale = Lerp(startVec, endVec, e);
                 break;
             case Kind.RotateTo:
-            {
-                Vector3 r = new Vector3(
+                tr.eulerAngles = new Vector3(
                     startVec.x + ShortAngle(startVec.x, endVec.x) * e,
                     startVec.y + ShortAngle(startVec.y, endVec.y) * e,
                     startVec.z + ShortAngle(startVec.z, endVec.z) * e);
-                if (isLocal) tr.localEulerAngles = r; else tr.eulerAngles = r;
                 break;
-            }
             case Kind.RotateBy:
             {
                 // Relative turn in the object's own space, like Rotate(delta, Space.Self).
@@ -716,13 +406,13 @@ public class iTween : MonoBehaviour
         switch (kind)
         {
             case Kind.MoveTo:
-                if (isLocal) tr.localPosition = endVec; else tr.position = endVec;
+                tr.position = endVec;
                 break;
             case Kind.ScaleTo:
                 tr.localScale = endVec;
                 break;
             case Kind.RotateTo:
-                if (isLocal) tr.localEulerAngles = endVec; else tr.eulerAngles = endVec;
+                tr.eulerAngles = endVec;
                 break;
             case Kind.ColorTo:
                 setColor(endColor);
@@ -731,36 +421,18 @@ public class iTween : MonoBehaviour
     }
 
     // ------------------------------------------------------------------------------------------
-    // Callbacks
+    // Callbacks and colour access
     // ------------------------------------------------------------------------------------------
 
-    private void Send(string callback)
+    /// <summary>Sends the method named by "oncomplete" or "onupdate" to its target (default: this object).</summary>
+    private void Send(string callback, object param)
     {
-        object handler = args[callback];
-        if (handler == null) return;
-        object param = args[callback + "params"];
-
-        if (handler is Action<object>)
-        {
-            ((Action<object>)handler)(param);
-            return;
-        }
-        if (handler is Action)
-        {
-            ((Action)handler)();
-            return;
-        }
-
-        string methodName = handler as string;
+        string methodName = args[callback] as string;
         if (string.IsNullOrEmpty(methodName)) return;
 
-        GameObject receiver = args[callback + "target"] as GameObject;
-        if (receiver == null)
-        {
-            if (args.Contains(callback + "target") && args[callback + "target"] != null) return; // target was destroyed
-            receiver = gameObject;
-        }
-        if (receiver == null) return;
+        object target = args[callback + "target"];
+        GameObject receiver = target == null ? gameObject : target as GameObject;
+        if (receiver == null) return; // the target was destroyed
 
         if (param != null)
             receiver.SendMessage(methodName, param, SendMessageOptions.DontRequireReceiver);
@@ -768,15 +440,9 @@ public class iTween : MonoBehaviour
             receiver.SendMessage(methodName, SendMessageOptions.DontRequireReceiver);
     }
 
-    // ------------------------------------------------------------------------------------------
-    // Colour access
-    // ------------------------------------------------------------------------------------------
-
     private void FindColorAccess()
     {
-        GameObject go = gameObject;
-
-        SpriteRenderer sprite = go.GetComponent<SpriteRenderer>();
+        SpriteRenderer sprite = GetComponent<SpriteRenderer>();
         if (sprite != null)
         {
             getColor = () => sprite.color;
@@ -784,38 +450,11 @@ public class iTween : MonoBehaviour
             return;
         }
 
-        Renderer rend = go.GetComponent<Renderer>();
+        Renderer rend = GetComponent<Renderer>();
         if (rend != null && rend.material != null)
         {
             getColor = () => rend.material.color;
             setColor = c => rend.material.color = c;
-            return;
-        }
-
-        // UI graphics (Image, Text, TextMeshPro...) and anything else with a Color "color" property.
-        Component[] comps = go.GetComponents<Component>();
-        if (comps != null)
-        {
-            foreach (Component comp in comps)
-            {
-                if (comp == null || comp is Transform || comp is iTween) continue;
-                PropertyInfo prop = comp.GetType().GetProperty("color", BindingFlags.Public | BindingFlags.Instance);
-                if (prop != null && prop.PropertyType == typeof(Color) && prop.CanRead && prop.CanWrite)
-                {
-                    Component c0 = comp;
-                    getColor = () => (Color)prop.GetValue(c0, null);
-                    setColor = c => prop.SetValue(c0, c, null);
-                    return;
-                }
-                FieldInfo field = comp.GetType().GetField("color", BindingFlags.Public | BindingFlags.Instance);
-                if (field != null && field.FieldType == typeof(Color))
-                {
-                    Component c0 = comp;
-                    getColor = () => (Color)field.GetValue(c0);
-                    setColor = c => field.SetValue(c0, c);
-                    return;
-                }
-            }
         }
     }
 
@@ -823,33 +462,12 @@ public class iTween : MonoBehaviour
     // Path
     // ------------------------------------------------------------------------------------------
 
-    private static Vector3[] ToPath(object value, bool local)
-    {
-        if (value is Vector3[]) return (Vector3[])value;
-        if (value is List<Vector3>) return ((List<Vector3>)value).ToArray();
-        if (value is Transform[])
-        {
-            Transform[] ts = (Transform[])value;
-            Vector3[] r = new Vector3[ts.Length];
-            for (int i = 0; i < ts.Length; i++) r[i] = local ? ts[i].localPosition : ts[i].position;
-            return r;
-        }
-        return null;
-    }
-
     private const int SamplesPerSegment = 24;
 
+    /// <summary>Samples the curve through pts (at least two points).</summary>
     private void BuildPath(Vector3[] pts)
     {
-        pathPoints = pts;
         int n = pts.Length;
-        if (n == 1)
-        {
-            pathSamples = new Vector3[] { pts[0] };
-            pathTable = new float[] { 0f };
-            pathLength = 0f;
-            return;
-        }
         int segments = n - 1;
         int count = segments * SamplesPerSegment + 1;
         pathSamples = new Vector3[count];
@@ -893,9 +511,8 @@ public class iTween : MonoBehaviour
     /// <summary>Point at fraction f of the path's length.</summary>
     private Vector3 PathPoint(float f)
     {
-        if (pathSamples.Length == 1 || pathLength <= 0f) return pathPoints[pathPoints.Length - 1];
+        if (pathLength <= 0f || f >= 1f) return pathSamples[pathSamples.Length - 1];
         if (f <= 0f) return pathSamples[0];
-        if (f >= 1f) return pathSamples[pathSamples.Length - 1];
         float d = f * pathLength;
         int lo = 0, hi = pathTable.Length - 1;
         while (hi - lo > 1)
@@ -914,20 +531,9 @@ public class iTween : MonoBehaviour
 
     private static bool TryFloat(object o, out float f)
     {
-        f = 0f;
-        if (o == null) return false;
         if (o is float) { f = (float)o; return true; }
-        if (o is double || o is int || o is long || o is short || o is byte || o is uint ||
-            o is ulong || o is ushort || o is sbyte || o is decimal)
-        {
-            f = Convert.ToSingle(o);
-            return true;
-        }
-        if (o is string)
-        {
-            return float.TryParse((string)o, System.Globalization.NumberStyles.Float,
-                System.Globalization.CultureInfo.InvariantCulture, out f);
-        }
+        if (o is int) { f = (int)o; return true; }
+        f = 0f;
         return false;
     }
 
@@ -937,53 +543,18 @@ public class iTween : MonoBehaviour
         return TryFloat(a[key], out f) ? f : fallback;
     }
 
-    private static bool GetBool(Hashtable a, string key, bool fallback)
-    {
-        object o = a[key];
-        if (o is bool) return (bool)o;
-        if (o is string)
-        {
-            bool b;
-            if (bool.TryParse((string)o, out b)) return b;
-        }
-        return fallback;
-    }
-
     private static Vector3 ToVector3(object o, Vector3 fallback)
     {
-        if (o is Vector3) return (Vector3)o;
-        if (o is Vector2)
-        {
-            Vector2 v = (Vector2)o;
-            return new Vector3(v.x, v.y, 0f);
-        }
-        if (o is Transform) return ((Transform)o).position;
-        return fallback;
+        return o is Vector3 ? (Vector3)o : fallback;
     }
 
+    /// <summary>An EaseType, or its name as a string (any case).</summary>
     private static EaseType GetEase(object o)
     {
         if (o is EaseType) return (EaseType)o;
-        if (o is string)
-        {
-            EaseType e;
-            if (Enum.TryParse((string)o, true, out e)) return e;
-            Debug.Log("iTween: unknown ease type '" + o + "'; using " + Defaults.easeType + ".");
-        }
-        if (o is int) return (EaseType)(int)o;
-        return Defaults.easeType;
-    }
-
-    private static LoopType GetLoop(object o)
-    {
-        if (o is LoopType) return (LoopType)o;
-        if (o is string)
-        {
-            LoopType l;
-            if (Enum.TryParse((string)o, true, out l)) return l;
-        }
-        if (o is int) return (LoopType)(int)o;
-        return Defaults.loopType;
+        EaseType e;
+        if (o is string && Enum.TryParse((string)o, true, out e)) return e;
+        return DefaultEase;
     }
 
     private static bool SameArgs(Hashtable a, Hashtable b)
@@ -1026,7 +597,7 @@ public class iTween : MonoBehaviour
 
     private const float PI = (float)Math.PI;
 
-    public static float Ease(EaseType ease, float t)
+    private static float Ease(EaseType ease, float t)
     {
         if (ease == EaseType.punch)
         {

@@ -1,9 +1,8 @@
 // Small working replacement of the iTween plug-in's iTweenPath component, written from how this
 // app's scripts call it.
 //
-// An iTweenPath holds a named list of world-space nodes. Every instance registers itself when it
-// wakes or is enabled and unregisters when destroyed; iTweenPath.GetPath(name) looks the name up
-// case-insensitively among the registered paths and returns a copy of the nodes.
+// An iTweenPath holds a named list of world-space nodes. iTweenPath.GetPath(name) looks the name up
+// case-insensitively among the live instances and returns a copy of the nodes.
 
 using System.Collections.Generic;
 using UnityEngine;
@@ -11,12 +10,7 @@ using UnityEngine;
 public class iTweenPath : MonoBehaviour
 {
     public string pathName = "";
-    public Color pathColor = new Color(0f, 1f, 1f, 1f);
     public List<Vector3> nodes = new List<Vector3>() { Vector3.zero, Vector3.zero };
-    public int nodeCount;
-    public bool pathVisible = true;
-    public bool initialized;
-    public string initialName = "";
 
     // Registered instances, in registration order. The name is read at look-up time, so a
     // pathName assigned after Awake/OnEnable is still found.
@@ -52,14 +46,6 @@ public class iTweenPath : MonoBehaviour
             return null;
         }
         return p.nodes != null ? p.nodes.ToArray() : new Vector3[0];
-    }
-
-    /// <summary>Same as GetPath, with the nodes in reverse order.</summary>
-    public static Vector3[] GetPathReversed(string requestedName)
-    {
-        Vector3[] path = GetPath(requestedName);
-        if (path != null) System.Array.Reverse(path);
-        return path;
     }
 
     private static iTweenPath Find(string requestedName)

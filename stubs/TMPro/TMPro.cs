@@ -6,18 +6,10 @@ using UnityEngine.UI;
 namespace TMPro
 {
     public class TMP_SpriteAsset : Object { }
-    public class TMP_FontAsset : Object { }
-    public enum TextAlignmentOptions { TopLeft = 257, Top = 258, Center = 514, Left = 513, Right = 516 }
 
     public abstract class TMP_Text : MaskableGraphic
     {
         public virtual string text { get; set; } = "";
-        public float fontSize { get; set; } = 36f;
-        public TMP_FontAsset font { get; set; }
-        public TMP_SpriteAsset spriteAsset { get; set; }
-        public TextAlignmentOptions alignment { get; set; } = TextAlignmentOptions.TopLeft;
-        public bool richText { get; set; } = true;
-        public void SetText(string value) { text = value; }
     }
 
     public class TextMeshPro : TMP_Text { }

@@ -14,14 +14,9 @@ namespace UnityEngine
         public float orthographicSize { get; set; } = 5f;
         public float fieldOfView { get; set; } = 60f;
         public float nearClipPlane { get; set; } = 0.3f;
-        public float farClipPlane { get; set; } = 1000f;
-        public float depth { get; set; }
-        public Color backgroundColor { get; set; } = new Color(0.19f, 0.3f, 0.47f, 0f);
         /// <summary>The viewport, as fractions of the screen.</summary>
         public Rect rect { get; set; } = new Rect(0, 0, 1, 1);
         public Rect pixelRect { get { return new Rect(rect.x * Screen.width, rect.y * Screen.height, rect.width * Screen.width, rect.height * Screen.height); } }
-        public int pixelWidth { get { return (int)pixelRect.width; } }
-        public int pixelHeight { get { return (int)pixelRect.height; } }
         public float aspect { get { return pixelRect.height == 0 ? 1f : pixelRect.width / pixelRect.height; } }
 
         public static Camera main
@@ -35,10 +30,6 @@ namespace UnityEngine
                 }
                 return null;
             }
-        }
-        public static Camera[] allCameras
-        {
-            get { return Object.FindObjectsOfType<Camera>().Where(c => c.enabled).ToArray(); }
         }
 
         float TanHalf { get { return (float)Math.Tan(fieldOfView * Math.PI / 360.0); } }
@@ -74,16 +65,6 @@ namespace UnityEngine
             Rect r = pixelRect;
             return new Vector3(r.x + (nx + 1f) / 2f * r.width, r.y + (ny + 1f) / 2f * r.height, v.z);
         }
-        public Vector3 ViewportToWorldPoint(Vector3 p)
-        {
-            return transform.position + transform.rotation * ViewOffset(new Vector2(p.x * 2f - 1f, p.y * 2f - 1f), p.z);
-        }
-        public Vector3 WorldToViewportPoint(Vector3 position)
-        {
-            Vector3 s = WorldToScreenPoint(position);
-            Rect r = pixelRect;
-            return new Vector3((s.x - r.x) / r.width, (s.y - r.y) / r.height, s.z);
-        }
     }
 
     public struct RaycastHit
@@ -94,10 +75,8 @@ namespace UnityEngine
         public Vector2 textureCoord { get; set; }
         public Collider collider { get; set; }
         public Transform transform { get { return collider != null ? collider.transform : null; } }
-        public Rigidbody rigidbody { get { return null; } }
     }
 
-    public class Rigidbody : Component { }
 
     public abstract class Collider : Component
     {
@@ -178,8 +157,6 @@ namespace UnityEngine
     /// uv (0,0) at (-0.5,-0.5) and (1,1) at (0.5,0.5).</summary>
     public class MeshCollider : Collider
     {
-        public Mesh sharedMesh { get; set; }
-        public bool convex { get; set; }
         public override Bounds bounds
         {
             get
@@ -204,31 +181,15 @@ namespace UnityEngine
 
     public static class Physics
     {
-        public static Vector3 gravity { get; set; } = new Vector3(0, -9.81f, 0);
         public const int DefaultRaycastLayers = -5;
-        public const int AllLayers = -1;
 
-        public static bool Raycast(Ray ray) { return Raycast(ray, out RaycastHit _); }
         public static bool Raycast(Ray ray, out RaycastHit hitInfo) { return Raycast(ray, out hitInfo, float.PositiveInfinity); }
-        public static bool Raycast(Ray ray, float maxDistance) { return Raycast(ray, out RaycastHit _, maxDistance); }
         public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance) { return Raycast(ray, out hitInfo, maxDistance, DefaultRaycastLayers); }
         public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance, int layerMask)
         {
             RaycastHit[] hits = RaycastAll(ray, maxDistance, layerMask);
             hitInfo = hits.Length > 0 ? hits[0] : new RaycastHit();
             return hits.Length > 0;
-        }
-        public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo)
-        {
-            return Raycast(new Ray(origin, direction), out hitInfo);
-        }
-        public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance)
-        {
-            return Raycast(new Ray(origin, direction), out hitInfo, maxDistance);
-        }
-        public static bool Raycast(Vector3 origin, Vector3 direction, float maxDistance)
-        {
-            return Raycast(new Ray(origin, direction), out RaycastHit _, maxDistance);
         }
 
         /// <summary>Every active, enabled, non-trigger collider the ray meets, nearest first.</summary>
@@ -253,13 +214,11 @@ namespace UnityEngine
     {
         Vector2 force;
         public Vector2 velocity { get; set; }
-        public float angularVelocity { get; set; }
         public float mass { get; set; } = 1f;
         public float drag { get; set; }
         public float gravityScale { get; set; } = 1f;
         public bool simulated { get; set; } = true;
         public RigidbodyType2D bodyType { get; set; }
-        public bool isKinematic { get { return bodyType == RigidbodyType2D.Kinematic; } set { bodyType = value ? RigidbodyType2D.Kinematic : RigidbodyType2D.Dynamic; } }
         public Vector2 position { get { return transform.position; } set { transform.position = value; } }
         public void AddForce(Vector2 f) { AddForce(f, ForceMode2D.Force); }
         public void AddForce(Vector2 f, ForceMode2D mode)
@@ -268,7 +227,6 @@ namespace UnityEngine
         }
         public void AddRelativeForce(Vector2 f) { AddRelativeForce(f, ForceMode2D.Force); }
         public void AddRelativeForce(Vector2 f, ForceMode2D mode) { AddForce(transform.rotation * (Vector3)f, mode); }
-        public void MovePosition(Vector2 p) { position = p; }
 
         internal void Integrate(float dt)
         {
@@ -304,10 +262,8 @@ namespace UnityEngine
     {
         public Collider2D collider { get; internal set; }
         public Collider2D otherCollider { get; internal set; }
-        public Rigidbody2D rigidbody { get { return collider.attachedRigidbody; } }
         public GameObject gameObject { get { return collider.gameObject; } }
         public Transform transform { get { return collider.transform; } }
-        public Vector2 relativeVelocity { get; internal set; }
     }
 
     public static class Physics2D
@@ -357,9 +313,8 @@ namespace UnityEngine
             {
                 StopInto(circle.attachedRigidbody, normal);
                 if (other is CircleCollider2D) StopInto(other.attachedRigidbody, -normal);
-                Vector2 rel = (circle.attachedRigidbody?.velocity ?? Vector2.zero) - (other.attachedRigidbody?.velocity ?? Vector2.zero);
-                circle.gameObject.SendMessage("OnCollisionEnter2D", new Collision2D { collider = other, otherCollider = circle, relativeVelocity = rel }, SendMessageOptions.DontRequireReceiver);
-                other.gameObject.SendMessage("OnCollisionEnter2D", new Collision2D { collider = circle, otherCollider = other, relativeVelocity = -rel }, SendMessageOptions.DontRequireReceiver);
+                circle.gameObject.SendMessage("OnCollisionEnter2D", new Collision2D { collider = other, otherCollider = circle }, SendMessageOptions.DontRequireReceiver);
+                other.gameObject.SendMessage("OnCollisionEnter2D", new Collision2D { collider = circle, otherCollider = other }, SendMessageOptions.DontRequireReceiver);
             }
         }
 
