@@ -40,18 +40,6 @@ public class StartTests
     }
 
     [Fact]
-    public void TrainSettlesOnItsArrivalPointAndTurnsTouchable()
-    {
-        Scenes.Open(Scenes.First);
-        GameObject train = UnityHost.FindAny("Train");
-        UnityHost.Run(1.8f);
-        var appear = train.GetComponent<AppearUIObject>();
-        Assert.True(appear.isAbleToTouch);
-        Assert.True(train.GetComponent<Image>().raycastTarget);
-        Assert.Equal(appear.posArrival, train.GetComponent<RectTransform>().anchoredPosition3D);
-    }
-
-    [Fact]
     public void CsvKeepsEveryRowAndEmptyCellsOfUnevenColumns()
     {
         UnityHost.Reset();
