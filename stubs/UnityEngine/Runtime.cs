@@ -182,7 +182,7 @@ namespace UnityEngine
         {
             MethodInfo m = Match(Methods(mb.GetType(), name), value);
             if (m == null) return null;
-            object[] args = m.GetParameters().Length == 1 ? new[] { ConvertArg(value, m.GetParameters()[0].ParameterType) } : null;
+            object[] args = Args(m, value);
             if (throwErrors) return m.Invoke(mb, args);
             try { return m.Invoke(mb, args); }
             catch (Exception e) { LogException(e); return null; }
@@ -204,6 +204,11 @@ namespace UnityEngine
             if (t.IsInstanceOfType(value)) return true;
             return t.IsPrimitive && value is IConvertible && value.GetType().IsPrimitive;
         }
+        static object[] Args(MethodInfo m, object value)
+        {
+            ParameterInfo[] ps = m.GetParameters();
+            return ps.Length == 1 ? new[] { ConvertArg(value, ps[0].ParameterType) } : null;
+        }
         static object ConvertArg(object value, Type t)
         {
             if (value == null) return t.IsValueType ? Activator.CreateInstance(t) : null;
@@ -223,8 +228,7 @@ namespace UnityEngine
                 received = true;
                 try
                 {
-                    object[] args = m.GetParameters().Length == 1 ? new[] { ConvertArg(value, m.GetParameters()[0].ParameterType) } : null;
-                    object r = m.Invoke(mb, args);
+                    object r = m.Invoke(mb, Args(m, value));
                     if (r is IEnumerator e) StartCoroutine(mb, e, null);
                 }
                 catch (Exception e) { LogException(e); }
@@ -280,29 +284,24 @@ namespace UnityEngine
         }
         static void Finish(Coroutine co) { co.done = true; coroutines.Remove(co); }
 
-        static bool Ready(Coroutine co, object phase)
+        static bool Ready(Coroutine co)
         {
-            object w = co.wait;
-            if (w is WaitForEndOfFrame) return phase is WaitForEndOfFrame && co.frame < Time.frameCount + 1;
-            if (w is WaitForFixedUpdate) return phase is WaitForFixedUpdate;
-            if (phase != null) return false;
             if (co.frame >= Time.frameCount) return false;
-            switch (w)
+            switch (co.wait)
             {
                 case WaitForSeconds _: return Time.time >= co.until;
                 case Coroutine c: return c.done;
-                case CustomYieldInstruction y: return !y.keepWaiting;
                 default: return true;
             }
         }
 
-        static void RunCoroutines(object phase)
+        static void RunCoroutines()
         {
             foreach (Coroutine co in coroutines.ToArray())
             {
                 if (co.done || !coroutines.Contains(co)) continue;
                 if (co.owner.destroyed || !co.owner.gameObject.activeInHierarchy) { Finish(co); continue; }
-                if (Ready(co, phase)) Advance(co);
+                if (Ready(co)) Advance(co);
             }
         }
 
@@ -478,8 +477,7 @@ namespace UnityEngine
             Input.BeginFrame();
 
             // Start comes before a behaviour's first FixedUpdate or Update.
-            foreach (MonoBehaviour mb in Live())
-                if (!mb.started && !mb.destroyed && mb.isActiveAndEnabled) { mb.started = true; Call(mb, "Start"); }
+            StartPending();
 
             fixedAccumulator += Time.deltaTime;
             while (Time.fixedDeltaTime > 0 && fixedAccumulator >= Time.fixedDeltaTime)
@@ -493,24 +491,27 @@ namespace UnityEngine
                     Physics2D.Step(Time.fixedDeltaTime);
                 }
                 finally { inFixedUpdate = false; }
-                RunCoroutines(new WaitForFixedUpdate());
             }
 
-            foreach (MonoBehaviour mb in Live())
-                if (!mb.started && !mb.destroyed && mb.isActiveAndEnabled) { mb.started = true; Call(mb, "Start"); }
+            StartPending();
             foreach (MonoBehaviour mb in Live())
                 if (mb.started && mb.isActiveAndEnabled) Call(mb, "Update");
             RunInvokes();
-            RunCoroutines(null);
+            RunCoroutines();
             foreach (GameObject go in SceneObjects())
                 if (go.activeInHierarchy)
                     foreach (Component c in go.components.ToArray())
                         if (c is Animator a && a.enabled) a.Tick(Time.deltaTime);
             foreach (MonoBehaviour mb in Live())
                 if (mb.started && mb.isActiveAndEnabled) Call(mb, "LateUpdate");
-            RunCoroutines(new WaitForEndOfFrame());
             RunDestroys();
             if (pendingScene != null) SceneManagement.SceneManager.CompleteLoad();
+        }
+
+        static void StartPending()
+        {
+            foreach (MonoBehaviour mb in Live())
+                if (!mb.started && !mb.destroyed && mb.isActiveAndEnabled) { mb.started = true; Call(mb, "Start"); }
         }
 
         static MonoBehaviour[] Live()

@@ -12,7 +12,6 @@ namespace UnityEngine
     {
         static float dt, unscaledDt, scale = 1f;
         public static float time { get; private set; }
-        public static float unscaledTime { get; private set; }
         public static int frameCount { get; private set; }
         public static float deltaTime { get { return Runtime.inFixedUpdate ? fixedDeltaTime : dt; } }
         public static float unscaledDeltaTime { get { return unscaledDt; } }
@@ -28,13 +27,12 @@ namespace UnityEngine
         {
             frameCount++;
             unscaledDt = frame;
-            unscaledTime += frame;
             dt = frame * scale;
             time += dt;
         }
         internal static void Reset()
         {
-            dt = unscaledDt = 0; scale = 1f; time = unscaledTime = 0; frameCount = 0; fixedDeltaTime = 0.02f;
+            dt = unscaledDt = 0; scale = 1f; time = 0; frameCount = 0; fixedDeltaTime = 0.02f;
         }
     }
 
@@ -55,7 +53,7 @@ namespace UnityEngine
     {
         static Touch[] current = new Touch[0];
         static Touch[] next;
-        static readonly HashSet<KeyCode> keysDown = new HashSet<KeyCode>(), keysHeld = new HashSet<KeyCode>(), nextKeys = new HashSet<KeyCode>();
+        static readonly HashSet<KeyCode> keysDown = new HashSet<KeyCode>(), nextKeys = new HashSet<KeyCode>();
         static readonly bool[] buttons = new bool[3], nextButtons = new bool[3], down = new bool[3], up = new bool[3];
         static Vector3 nextMouse;
 
@@ -80,8 +78,8 @@ namespace UnityEngine
         {
             current = next ?? new Touch[0];
             next = null;
-            keysDown.Clear(); keysHeld.Clear();
-            foreach (KeyCode k in nextKeys) { keysDown.Add(k); keysHeld.Add(k); }
+            keysDown.Clear();
+            keysDown.UnionWith(nextKeys);
             nextKeys.Clear();
             mousePosition = nextMouse;
             for (int i = 0; i < 3; i++)
@@ -93,7 +91,7 @@ namespace UnityEngine
         }
         internal static void Reset()
         {
-            current = new Touch[0]; next = null; keysDown.Clear(); keysHeld.Clear(); nextKeys.Clear();
+            current = new Touch[0]; next = null; keysDown.Clear(); nextKeys.Clear();
             for (int i = 0; i < 3; i++) buttons[i] = nextButtons[i] = down[i] = up[i] = false;
             nextMouse = mousePosition = Vector3.zero;
         }
@@ -191,20 +189,11 @@ namespace UnityEngine
     }
 
     public class YieldInstruction { }
-    public abstract class CustomYieldInstruction : IEnumerator
-    {
-        public abstract bool keepWaiting { get; }
-        public object Current { get { return null; } }
-        public bool MoveNext() { return keepWaiting; }
-        public void Reset() { }
-    }
     public sealed class WaitForSeconds : YieldInstruction
     {
         internal readonly float seconds;
         public WaitForSeconds(float seconds) { this.seconds = seconds; }
     }
-    public sealed class WaitForEndOfFrame : YieldInstruction { }
-    public sealed class WaitForFixedUpdate : YieldInstruction { }
     public sealed class Coroutine : YieldInstruction
     {
         internal MonoBehaviour owner;
