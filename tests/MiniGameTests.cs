@@ -179,7 +179,7 @@ public class TapItemGameTests
 
         UnityHost.Run(1.0f);
         Assert.Single(game.sndMoveHand.played);
-        Assert.Equal(1, hand.GetComponents<iTween>().Length);
+        Assert.Single(hand.GetComponents<iTween>());
         Assert.NotNull(UnityHost.FindActive("eff_starstamp_scale(Clone)"));
         Assert.False(item.GetComponent<BoxCollider>().enabled);
         UnityHost.Run(0.85f);

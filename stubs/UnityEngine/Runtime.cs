@@ -425,7 +425,7 @@ namespace UnityEngine
 
         static bool Serialized(FieldInfo f, bool engineType)
         {
-            if (f.IsStatic || f.IsInitOnly || f.IsNotSerialized) return false;
+            if (f.IsStatic || f.IsInitOnly || f.IsDefined(typeof(NonSerializedAttribute), false)) return false;
             if (f.DeclaringType.Assembly == typeof(Object).Assembly && (f.DeclaringType == typeof(Object) || f.DeclaringType == typeof(Component)
                 || f.DeclaringType == typeof(Behaviour) || f.DeclaringType == typeof(MonoBehaviour) || typeof(Transform).IsAssignableFrom(f.DeclaringType)))
                 return false;
@@ -458,7 +458,7 @@ namespace UnityEngine
                 foreach (object item in (IList)v) copy.Add(Remap(item, map));
                 return copy;
             }
-            if (t.IsClass && t != typeof(string) && t.IsSerializable && !typeof(Delegate).IsAssignableFrom(t)
+            if (t.IsClass && t != typeof(string) && t.IsDefined(typeof(SerializableAttribute), false) && !typeof(Delegate).IsAssignableFrom(t)
                 && t.Assembly != typeof(object).Assembly)
             {
                 object copy = Activator.CreateInstance(t, true);
