@@ -66,8 +66,6 @@ namespace Player
                 move.Fish = fish;
                 move.TouchObj_DropZone = drop;
                 move.Sound_Manager = sound;
-                move.rb = rb;
-                move.Force = 10;
                 move.index = i;
                 move.Sound = tile.AddComponent<AudioSource>();
                 move.Sound.clip = Kit.Clip("Bump");
