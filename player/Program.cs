@@ -74,6 +74,8 @@ namespace Player
             if (text != null) s += " text=\"" + text.text + "\"";
             var tmp = go.GetComponentInChildren<TMPro.TMP_Text>(true);
             if (tmp != null) s += " text=\"" + tmp.text + "\"";
+            var audio = go.GetComponent<AudioSource>();
+            if (audio != null && audio.clip != null) s += " clip=" + audio.clip.name;
             return s;
         }
     }

@@ -508,7 +508,7 @@ namespace UnityEngine
             if (pendingScene != null) SceneManagement.SceneManager.CompleteLoad();
         }
 
-        static void StartPending()
+        internal static void StartPending()
         {
             foreach (MonoBehaviour mb in Live())
                 if (!mb.started && !mb.destroyed && mb.isActiveAndEnabled) { mb.started = true; Call(mb, "Start"); }

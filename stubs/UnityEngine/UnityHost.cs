@@ -63,7 +63,8 @@ namespace UnityEngine
             Step();
         }
 
-        // ---- UI pointer events, as the event system sends them ----
+        // ---- UI pointer events, as the event system sends them: in the Update phase, after
+        // the pending Start calls ----
         static readonly PointerEventData pointer = new PointerEventData(null);
         public static PointerEventData Pointer { get { return pointer; } }
 
@@ -84,6 +85,7 @@ namespace UnityEngine
 
         public static bool PointerDown(GameObject go)
         {
+            Runtime.StartPending();
             if (!Reachable(go)) return false;
             Aim(go);
             pointer.pointerPress = ExecuteEvents.ExecuteHierarchy<IPointerDownHandler>(go, h => h.OnPointerDown(pointer))
@@ -93,6 +95,7 @@ namespace UnityEngine
         }
         public static bool PointerUp(GameObject go)
         {
+            Runtime.StartPending();
             if (go == null) return false;
             Aim(go);
             GameObject press = pointer.pointerPress ?? go;
@@ -101,12 +104,14 @@ namespace UnityEngine
         }
         public static bool PointerEnter(GameObject go)
         {
+            Runtime.StartPending();
             if (!Reachable(go)) return false;
             Aim(go);
             return ExecuteEvents.ExecuteHierarchy<IPointerEnterHandler>(go, h => h.OnPointerEnter(pointer)) != null;
         }
         public static bool PointerExit(GameObject go)
         {
+            Runtime.StartPending();
             if (go == null || !go.activeInHierarchy) return false;
             Aim(go);
             return ExecuteEvents.ExecuteHierarchy<IPointerExitHandler>(go, h => h.OnPointerExit(pointer)) != null;
@@ -114,6 +119,7 @@ namespace UnityEngine
         /// <summary>A press and release on the object: down, up and click.</summary>
         public static bool Click(GameObject go)
         {
+            Runtime.StartPending();
             if (!Reachable(go)) return false;
             PointerDown(go);
             GameObject press = pointer.pointerPress;
@@ -125,6 +131,7 @@ namespace UnityEngine
         /// <summary>Clicks the Button on the object: it must be active, enabled and interactable.</summary>
         public static bool PressButton(GameObject go)
         {
+            Runtime.StartPending();
             var b = go == null ? null : go.GetComponent<UI.Button>();
             if (b == null || !b.IsInteractable()) return false;
             return Click(go);
@@ -133,6 +140,7 @@ namespace UnityEngine
         /// <summary>Presses on from, drags it in steps to target's position, and drops it there.</summary>
         public static bool Drag(GameObject from, GameObject target, int steps = 5)
         {
+            Runtime.StartPending();
             if (!Reachable(from)) return false;
             PointerDown(from);
             if (pointer.pointerDrag == null) { PointerUp(from); return false; }
