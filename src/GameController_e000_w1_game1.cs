@@ -134,7 +134,7 @@ public class GameController_e000_w1_game1 : MonoBehaviour {
 	}
 
 	private void CheckTouchInput() {
-		if(!isInputUser)
+		if(!isInputUser && !isMove)
 			return;
 		
 		Ray ray;

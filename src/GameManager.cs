@@ -371,6 +371,7 @@ public class GameManager : MonoBehaviour {
         Sound_Manager.PlaySound(18);
         // The count shows instantly up to Score-50, then takes 0.03s per step, and 0.1s for each
         // of the last five; for example a score of 200 skips to 150 and ends about 1.9s later.
+        Result_Score.text = string.Empty + 0;
         for (int i = 1; i <= Score; i++) {
             if (i > Score - 5) {
                 Result_Score.text = string.Empty + i;

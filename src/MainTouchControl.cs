@@ -216,7 +216,9 @@ public class MainTouchControl : MonoBehaviour
     public void OnQuitNo()
     {
         Debug.Log("MainTouchControl::OnQuitNo");
-        // The gate is cleared without being checked first.
+        if (isActiveMain == false)
+            return;
+
         isActiveMain = false;
 
         StartCoroutine(ActivePanel((int)mainButtonType_Prev, false));

@@ -131,12 +131,11 @@ public class TraceTouchControl : MonoBehaviour, IPointerDownHandler
                         }
                         else if (i == (dragIndex + 1))
                         {
-                            // After the last point, i equals dragIndex+1 only for a
-                            // "TargetInPoint" object outside this list. That step raises dragIndex
-                            // to Length and reports it.
-                            if (++dragIndex == objTouchIn.Length)
+                            // Reaching the last point completes the drag and reports the point
+                            // count.
+                            if (++dragIndex == objTouchIn.Length - 1)
                             {
-                                IsSuccess(dragIndex);
+                                IsSuccess(objTouchIn.Length);
                             }
                             else
                             {

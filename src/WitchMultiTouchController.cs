@@ -427,6 +427,7 @@ public class WitchMultiTouchController : MonoBehaviour
 		
 		Debug.Log("EffHandTouch Enable");
 		if (EffHandTouch != null) {
+			EffHandTouch.transform.position = posHandTouch_Org;
 			EffHandTouch.SetActive(true);
 		}
 		
@@ -491,10 +492,10 @@ public class WitchMultiTouchController : MonoBehaviour
 	{
 		Debug.Log("ActiveDialog type=" + type);
 		
-		// Idle timing pauses and resets during each switch, and starts again at the end for every
-		// type.
+		// Idle timing and the hint step pause and reset during each switch, and timing starts
+		// again at the end for every type.
 		isStart_WaitTime = false;
-		waitTime = 0.0f;
+		ResetWaitTime();
 		switch (type)
 		{
 		case SCENE_TYPE.Start:
@@ -558,7 +559,8 @@ public class WitchMultiTouchController : MonoBehaviour
 				MoveHand();
 			}
 			
-			isActiveStart = false;
+			// With no dialog the hand picks when it arrives, so Update must not pick as well.
+			isActiveStart = DialogData[(int)type] == null;
 			
 			sceneType = type;
 			break;

@@ -159,8 +159,8 @@ public class WitchOneTouchController : MonoBehaviour {
 				}
 			break;
 			case SCENE_TYPE.AutoWait01:
-				// A null AutoWait01 slot reaches here after MoveHand already ran, so the item can
-				// be selected here and again when the hand arrives.
+				// A null AutoWait01 slot never reaches here: ActiveDialog keeps isActiveStart set,
+				// as the hand selects when it arrives.
 				if(!isActiveStart && DialogData[(int)sceneType] == null)
 				{
 					isActiveStart = true;
@@ -463,7 +463,8 @@ public class WitchOneTouchController : MonoBehaviour {
 					isInputUser = false;
 					MoveHand();
 				}
-				isActiveStart = false;
+				// Without a dialog the hand selects when it arrives, so Update must not select too.
+				isActiveStart = DialogData[(int)type] == null;
 				sceneType = type;
 				break;
 			case SCENE_TYPE.GameEnd:

@@ -138,8 +138,8 @@ public class WitchTouchController : MonoBehaviour {
 				}
 			break;
 			case SCENE_TYPE.AutoWait01:
-				// A null slot here reaches this after MoveHand already ran, so selection can
-				// happen here and again when the hand arrives.
+				// A null slot never reaches here: ActiveDialog keeps isActiveStart set, as the
+				// hand selects when it arrives.
 				if(!isActiveStart && DialogData[(int)sceneType] == null)
 				{
 					isActiveStart = true;
@@ -421,7 +421,8 @@ public class WitchTouchController : MonoBehaviour {
 					isInputUser = false;
 					MoveHand();
 				}
-				isActiveStart = false;
+				// Without a dialog the hand selects when it arrives, so Update must not select too.
+				isActiveStart = DialogData[(int)type] == null;
 				sceneType = type;
 				break;
 			case SCENE_TYPE.GameEnd:

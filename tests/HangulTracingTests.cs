@@ -208,3 +208,36 @@ public class HangulTracingTests
         }
     }
 }
+
+// TraceTouchControl: no scene holds it, so the test plays the host and touches its points.
+public class TraceTouchControlTests
+{
+    [Fact]
+    public void DraggingThroughEveryPointInOrderCompletesOnTheLastPoint()
+    {
+        UnityHost.Reset();
+        TraceTouchControl trace;
+        GameObject[] points = new GameObject[4];
+        using (UnityHost.Build())
+        {
+            trace = MiniGameHost.CameraAt("Trace", 0).AddComponent<TraceTouchControl>();
+            trace.GameCamera = trace.GetComponent<Camera>();
+            Transform target = Kit.Obj("Target_00", null).transform;
+            for (int i = 0; i < points.Length; i++)
+            {
+                points[i] = Kit.Obj("Img_" + i.ToString("d2"), target, 2 * i - 3, 0);
+                points[i].AddComponent<BoxCollider>();
+                points[i].tag = "TargetInPoint";
+            }
+            trace.pointTarget = new[] { target };
+            trace.isInputUser = true;
+        }
+        UnityHost.Step();
+        Camera cam = trace.GameCamera;
+        MiniGameHost.Touch(cam.WorldToScreenPoint(points[0].transform.position));
+        for (int i = 1; i < points.Length; i++)
+            MiniGameHost.Touch(cam.WorldToScreenPoint(points[i].transform.position), TouchPhase.Moved);
+        var result = typeof(TraceTouchControl).GetField("successIndex", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);
+        Assert.Equal(points.Length, result.GetValue(trace));
+    }
+}

@@ -66,6 +66,15 @@ static class MiniGameHost
         Kit.Obj("eff_starstamp_scale", root.transform, 2, 0, 10);
         return root;
     }
+    /// <summary>Closes the success dialog and checks the end holds: one effect, no second pick.</summary>
+    public static void EndsAfterOnePick(GameObject success, GameObject end, System.Func<bool> ended)
+    {
+        success.SetActive(false);
+        UnityHost.Run(2f);
+        Assert.True(end.activeSelf && ended());
+        Assert.False(success.activeSelf);
+        Assert.Single(Object.FindObjectsOfType<Transform>(), t => t.name == "eff_starstamp_scale(Clone)");
+    }
     public static Transform AutoPoint(float x)
     {
         GameObject point = Hand("HandPoint", null);
@@ -180,10 +189,40 @@ public class TapItemGameTests
         UnityHost.Run(1.0f);
         Assert.Single(game.sndMoveHand.played);
         Assert.Single(hand.GetComponents<iTween>());
+        Assert.Null(UnityHost.FindAny("eff_starstamp_scale(Clone)"));      // the pick waits for the hand
+        UnityHost.Run(2.0f);
         Assert.NotNull(UnityHost.FindActive("eff_starstamp_scale(Clone)"));
         Assert.False(item.GetComponent<BoxCollider>().enabled);
         UnityHost.Run(0.85f);
         Assert.True(dlg[2].activeSelf);
+        MiniGameHost.EndsAfterOnePick(dlg[2], dlg[5], () => game.sceneType == WitchOneTouchController.SCENE_TYPE.GameEnd);
+    }
+
+    [Fact]
+    public void LeftIdleTheTouchGameHintMovesTheHandAndPicksTheItemOnce()
+    {
+        UnityHost.Reset();
+        GameObject[] dlg;
+        WitchTouchController game;
+        using (UnityHost.Build())
+        {
+            GameObject root = MiniGameHost.WitchRig(out _, out _);
+            game = root.AddComponent<WitchTouchController>();
+            game.DialogData = dlg = MiniGameHost.Dialogs("Start", "Success", "Wait01", null, "GameEnd");
+            game.pointAutoSelected = MiniGameHost.AutoPoint(0);
+            game.NEXT_WAITTIME = 2;
+            game.HINT2_WAITTIME = 1;
+            MiniGameHost.Starter(root, "GameStart");
+        }
+        UnityHost.Step();
+        dlg[0].SetActive(false);
+        UnityHost.Run(3.1f);
+        Assert.True(dlg[2].activeSelf);
+        Assert.Single(game.EffHandTouch.GetComponents<iTween>());
+        Assert.Null(UnityHost.FindAny("eff_starstamp_scale(Clone)"));
+        UnityHost.Run(2.85f);
+        Assert.True(dlg[1].activeSelf);
+        MiniGameHost.EndsAfterOnePick(dlg[1], dlg[4], () => game.sceneType == WitchTouchController.SCENE_TYPE.GameEnd);
     }
 
     static WitchMultiTouchController Multi(out GameObject[] dlg, out GameObject[] items, out Camera[] cams, params string[] dialogs)
@@ -226,6 +265,9 @@ public class TapItemGameTests
         UnityHost.Step(2);
         GameObject[] waits = game.EffTouchWait;
         Assert.True(waits[0].activeSelf && waits[1].activeSelf);
+        UnityHost.Run(3.1f);
+        Assert.True(game.WaitDialog[0].activeSelf);                     // a tap during the hint
+        game.WaitDialog[0].SetActive(false);
 
         MiniGameHost.Touch(MiniGameHost.Centre);
         Assert.True(game.isTouched[0] && !game.isTouched[1]);
@@ -238,6 +280,9 @@ public class TapItemGameTests
         dlg[1].SetActive(false);
         UnityHost.Step(2);
         Assert.True(waits[1].activeSelf && !waits[0].activeSelf);
+        UnityHost.Run(3.1f);
+        Assert.True(game.WaitDialog[0].activeSelf);                     // the next round hints again
+        Assert.Empty(game.EffHandTouch.GetComponents<iTween>());
 
         MiniGameHost.Touch(cams[1].WorldToScreenPoint(items[0].transform.position));
         Assert.Same(items[0], game.hitObject);
@@ -253,9 +298,9 @@ public class TapItemGameTests
     }
 
     [Fact]
-    public void MultiIdleHintPicksOneThenTheHandReachesItsPointAndPicksTheLast()
+    public void MultiIdleHintMovesTheHandToItsPointPicksOneAndTheLastIsTappedInTheNextRound()
     {
-        var game = Multi(out GameObject[] dlg, out _, out _, "Start", null, null, null, null, "GameEnd");
+        var game = Multi(out GameObject[] dlg, out GameObject[] items, out Camera[] cams, "Start", null, null, null, null, "GameEnd");
         GameObject hand = game.EffHandTouch;
         Transform point = game.pointAutoSelected;
         UnityHost.Step();
@@ -263,11 +308,8 @@ public class TapItemGameTests
         UnityHost.Run(3.1f);
         Assert.True(game.WaitDialog[0].activeSelf);
         UnityHost.Run(3.0f);
-        int first = game.selectIndex;
-        Assert.True(game.isTouched[first]);
-        Assert.False(hand.activeSelf);
-        UnityHost.Run(0.85f);
-        game.SuccessDialog[first].SetActive(false);
+        Assert.False(game.isTouched[0] || game.isTouched[1]);        // the pick waits for the hand
+        Assert.Single(hand.GetComponents<iTween>());
 
         UnityHost.Run(1.1f);
         Assert.True(point.position == hand.transform.position);
@@ -275,6 +317,15 @@ public class TapItemGameTests
         Assert.True(point.Find("UI_effhand").gameObject.activeSelf);
         UnityHost.Run(1.0f);
         Assert.False(point.gameObject.activeSelf);
+        int first = game.selectIndex;
+        Assert.Equal(1, game.isTouched.Count(t => t));
+        UnityHost.Run(0.85f);
+        game.SuccessDialog[first].SetActive(false);
+        UnityHost.Run(0.2f);
+        Assert.True(hand.activeSelf);
+        Assert.False(dlg[5].activeSelf);
+
+        MiniGameHost.Touch(cams[1].WorldToScreenPoint(items[1 - first].transform.position));
         Assert.True(game.isTouched[1 - first]);
         UnityHost.Run(0.85f);
         game.SuccessDialog[1 - first].SetActive(false);
