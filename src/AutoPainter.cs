@@ -76,6 +76,9 @@ public class AutoPainter : MonoBehaviour {
 	public void CreatePaintPanel(int panel)
 	{
 		// Make Texture
+		// Rebuilding the same panel destroys its old copy; another panel keeps showing its own.
+		if (panel == panelIndex)
+			Destroy(baseTexture_Tex_Used);
 		panelIndex = panel;
 		baseTexture_Tex_Used = null;
 		// brushTexture is indexed by panelIndex too, so both arrays need an entry per panel.
@@ -269,10 +272,9 @@ public class AutoPainter : MonoBehaviour {
 				
 				HintStart = false;
 		    	HintEnd = false;
+				return;
 			}				
 			
-				// Still paints once more on the ending frame, after the count, so that stamp is
-				// not counted.
 				if (DetectGuideStartTex())
             	{
              		PaintBrushCol((int)pixelUV_Tex.x, (int)pixelUV_Tex.y, brushTexture[panelIndex]);
@@ -299,6 +301,7 @@ public class AutoPainter : MonoBehaviour {
 				
 				GuideStart = false;
 		    	GuideEnd = false;
+				return;
 			}	
 			
 				if (DetectGuideStartTex())
@@ -315,7 +318,7 @@ public class AutoPainter : MonoBehaviour {
 			posPen += GuidePen_GapPosition;
 		}
 		else
-			posPen += GuidePen_GapPosition;	
+			posPen -= GuidePen_GapPosition;	
 		
 		return posPen;
 	}
@@ -369,7 +372,7 @@ public class AutoPainter : MonoBehaviour {
 	private bool DetectGuideStartTex()
 	{
 		RaycastHit hitInfo;	
-		// The pen position plus its gap offset is projected to screen; z is zeroed so the ray
+		// The pen position minus its gap offset is projected to screen; z is zeroed so the ray
 		// starts at the near plane.
 		Vector3 posPenScreen = GetComponent<Camera>().WorldToScreenPoint(SetBrushPoint(false, GuidePen[penIndex].transform.position)); 
         posPenScreen.z = 0.0f;

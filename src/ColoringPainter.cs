@@ -89,6 +89,9 @@ public class ColoringPainter : MonoBehaviour
 
 	public void CreatePaintPanel(int panel)
 	{
+		// Rebuilding the same panel destroys its old copy; another panel keeps showing its own.
+		if (panel == panelIndex)
+			Destroy(baseTexture_Tex_Used);
 		panelIndex = panel;
 		baseTexture_Tex_Used = null;
 		// A fresh copy each call so painting never writes into the shared source asset; redo calls

@@ -27,7 +27,10 @@ public class SanPainter : MonoBehaviour
     {
         // Works on a copy so the texture asset itself is never painted; the copy replaces the
         // shared material's main texture, so every renderer using that material shows the strokes.
-        baseTexture_Tex = (Texture2D)Instantiate(baseTexture_Tex, Vector3.zero, Quaternion.identity);
+        if (baseTexture_Tex != null)
+        {
+            baseTexture_Tex = (Texture2D)Instantiate(baseTexture_Tex, Vector3.zero, Quaternion.identity);
+        }
         BrushInit();
 
         if (baseTexture_Tex != null)
@@ -51,9 +54,9 @@ public class SanPainter : MonoBehaviour
     }
  
     void Update() {
-        // Counting runs on release even when paintable is false, and scans every pixel, so a
-        // 512x512 texture costs 262144 GetPixel calls in one frame.
-        if (Input.GetMouseButtonUp(0))
+        // Counting runs on release even when paintable is false (not without a texture), and scans
+        // every pixel, so a 512x512 texture costs 262144 GetPixel calls in one frame.
+        if (Input.GetMouseButtonUp(0) && proceed)
         {
             _count = 0;
 

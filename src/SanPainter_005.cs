@@ -46,7 +46,8 @@ public class SanPainter_005 : MonoBehaviour
     public void CreatePaintPanel()
     {
         // Each call makes a fresh copy of baseTexture_Tex, so calling it again clears all strokes
-        // and resets _count through BrushInit.
+        // and resets _count through BrushInit; the previous copy is destroyed.
+        Destroy(baseTexture_Tex_Used);
         baseTexture_Tex_Used = null;
         baseTexture_Tex_Used = (Texture2D)Instantiate(baseTexture_Tex, Vector3.zero, Quaternion.identity);
         BrushInit();
@@ -76,10 +77,10 @@ public class SanPainter_005 : MonoBehaviour
         // checks.
         if(HintStart)
         {
-            // _count is added to, not reset, so each finished pass adds the full number of painted
-            // pixels again.
+            // Each finished pass recounts the painted pixels from zero.
             if (HintEnd)
             {
+                _count = 0;
                 for (int y = 0; y < baseTexture_Tex_Used.height; y++)
                 {
                     for (int x = 0; x < baseTexture_Tex_Used.width; x++)
@@ -95,9 +96,8 @@ public class SanPainter_005 : MonoBehaviour
 
                 HintStart = false;
                 HintEnd = false;
+                return;
             }
-            // Still paints this frame after HintStart is cleared, one last stamp at the pen's
-            // final spot.
             if (DetectGuideStartTex())
             {
                 PaintBrushCol((int)pixelUV_Tex.x, (int)pixelUV_Tex.y, brushTexture);
@@ -107,6 +107,7 @@ public class SanPainter_005 : MonoBehaviour
         {
             if(GuideEnd)
             {
+                _count = 0;
                 for (int y = 0; y < baseTexture_Tex_Used.height; y++)
                 {
                     for (int x = 0; x < baseTexture_Tex_Used.width; x++)
@@ -122,6 +123,7 @@ public class SanPainter_005 : MonoBehaviour
 
                 GuideStart = false;
                 GuideEnd = false;
+                return;
             }
 
             if (DetectGuideStartTex())
@@ -161,9 +163,10 @@ public class SanPainter_005 : MonoBehaviour
                 }
             }
 
-            // Each release rescans the whole texture and adds to _count.
+            // Each release recounts the whole texture.
             if (TouchControl.IsTouchUp())
             {
+                _count = 0;
                 for (int y = 0; y < baseTexture_Tex_Used.height; y++)
                 {
                     for (int x = 0; x < baseTexture_Tex_Used.width; x++)
@@ -206,16 +209,18 @@ public class SanPainter_005 : MonoBehaviour
             }
 
             {
-                // Unlike SanPainter, no check that the brush fits, so stamps near the edge write
-                // outside the texture; SetPixel ignores or wraps those writes depending on wrap
-                // mode.
+                // Unlike SanPainter, stamps near the edge are clipped: pixels outside the texture
+                // are skipped, while j still advances for every brush pixel.
                 for (int _y = 0; _y < texture.height; _y++)
 
                 {
 
                     for (int _x = 0; _x < texture.width; _x++)
                     {
-                        baseTexture_Tex_Used.SetPixel((x - texture.width / 2) + _x, y + _y - texture.height / 2, brushUV_Col[j]);
+                        if ((x - texture.width / 2) + _x >= 0 && (x - texture.width / 2) + _x < baseTexture_Tex_Used.width && y + _y - texture.height / 2 >= 0 && y + _y - texture.height / 2 < baseTexture_Tex_Used.height)
+                        {
+                            baseTexture_Tex_Used.SetPixel((x - texture.width / 2) + _x, y + _y - texture.height / 2, brushUV_Col[j]);
+                        }
 
                         j++;
                     }

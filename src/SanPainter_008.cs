@@ -48,6 +48,7 @@ public class SanPainter_008 : MonoBehaviour
 
     public void CreatePaintPanel()
     {
+        Destroy(baseTexture_Tex_Used);
         baseTexture_Tex_Used = null;
         baseTexture_Tex_Used = (Texture2D)Instantiate(baseTexture_Tex, Vector3.zero, Quaternion.identity);
         BrushInit();
@@ -90,8 +91,8 @@ public class SanPainter_008 : MonoBehaviour
 
     public void SetGuideEnd()
     {
-        // The colour changes now, but Update only counts pixels and clears the flags on the next
-        // frame.
+        // The colour changes now; Update counts pixels and clears the flags on the next frame,
+        // painting nothing more.
         GuideEnd = true;
         ChangeColor();
     }
@@ -133,6 +134,7 @@ public class SanPainter_008 : MonoBehaviour
         {
             if (HintEnd)
             {
+                _count = 0;
                 for (int y = 0; y < baseTexture_Tex_Used.height; y++)
                 {
                     for (int x = 0; x < baseTexture_Tex_Used.width; x++)
@@ -147,6 +149,7 @@ public class SanPainter_008 : MonoBehaviour
 
                 HintStart = false;
                 HintEnd = false;
+                return;
             }
             if (DetectGuideStartTex())
             {
@@ -157,6 +160,7 @@ public class SanPainter_008 : MonoBehaviour
         {
             if(GuideEnd)
             {
+                _count = 0;
                 for (int y = 0; y < baseTexture_Tex_Used.height; y++)
                 {
                     for (int x = 0; x < baseTexture_Tex_Used.width; x++)
@@ -172,6 +176,7 @@ public class SanPainter_008 : MonoBehaviour
 
                 GuideStart = false;
                 GuideEnd = false;
+                return;
             }
 
             if (DetectGuideStartTex())
@@ -217,6 +222,7 @@ public class SanPainter_008 : MonoBehaviour
             // Counts and changes colour only for strokes that started on the surface.
             if (isMove && TouchControl.IsTouchUp())
             {
+                _count = 0;
                 for (int y = 0; y < baseTexture_Tex_Used.height; y++)
                 {
                     for (int x = 0; x < baseTexture_Tex_Used.width; x++)

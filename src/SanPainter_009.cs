@@ -63,6 +63,7 @@ public class SanPainter_009 : MonoBehaviour {
     {
        
 
+        Destroy(baseTexture_Tex_Used);
         baseTexture_Tex_Used = null;
         // Paints a copy so the source asset stays unchanged; the copy then replaces the shared
         // material's main texture.
@@ -104,6 +105,7 @@ public class SanPainter_009 : MonoBehaviour {
 
                 // Counts pixels with alpha above 0.6 as painted. This runs once, on the first
                 // frame after GuideEnd is set, and it scans every pixel.
+                _count = 0;
                 for (int a = 0; a < baseTexture_Tex_Used.height; a++)
                 {
                     for (int b = 0; b < baseTexture_Tex_Used.width; b++)
@@ -111,8 +113,6 @@ public class SanPainter_009 : MonoBehaviour {
 
                         if (baseTexture_Tex_Used.GetPixel(b, a).a > 0.6f)
                         {
-                            // _count is not reset here, so repeated guides add to the total left
-                            // by BrushInit.
                             _count++;
                         }
                     }
@@ -120,6 +120,7 @@ public class SanPainter_009 : MonoBehaviour {
                 
                 GuideStart = false;
                 GuideEnd = false;
+                return;
             }
 
            
@@ -160,9 +161,11 @@ public class SanPainter_009 : MonoBehaviour {
                 for (int v = 0; v < texture.width; v++)
                 {
 
-                    // No bounds check, so a stroke near the edge depends on the texture's wrap
-                    // mode for SetPixel and GetPixel outside the picture.
-                    baseTexture_Tex_Used.SetPixel(x - texture.width / 2 + v, y + r - texture.height / 2, brushUV_Col[j]);
+                    // Pixels outside the picture are skipped; j still advances for every brush pixel.
+                    if (x - texture.width / 2 + v >= 0 && x - texture.width / 2 + v < baseTexture_Tex_Used.width && y + r - texture.height / 2 >= 0 && y + r - texture.height / 2 < baseTexture_Tex_Used.height)
+                    {
+                        baseTexture_Tex_Used.SetPixel(x - texture.width / 2 + v, y + r - texture.height / 2, brushUV_Col[j]);
+                    }
                     j++;
                 }
             }

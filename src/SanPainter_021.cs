@@ -81,6 +81,11 @@ public class SanPainter_021 : MonoBehaviour
 
     public void CreatePaintPanel(int panel)
     {
+        // Rebuilding the same panel destroys its old copy; another panel keeps showing its own.
+        if (panel == panelIndex)
+        {
+            Destroy(baseTexture_Tex_Used);
+        }
         panelIndex = panel;
 
         baseTexture_Tex_Used = null;
@@ -260,6 +265,7 @@ public class SanPainter_021 : MonoBehaviour
 
                 HintStart = false;
                 HintEnd = false;
+                return;
             }
 
 
@@ -293,6 +299,7 @@ public class SanPainter_021 : MonoBehaviour
 
                     GuideStart = false;
                     GuideEnd = false;
+                    return;
                 }
 
 
@@ -397,7 +404,7 @@ public class SanPainter_021 : MonoBehaviour
         }
         else
         {
-            posPen = posPen + GuidePen_GapPosition[colorIndex];
+            posPen = posPen - GuidePen_GapPosition[colorIndex];
         }
 
         return posPen;
@@ -503,7 +510,7 @@ public class SanPainter_021 : MonoBehaviour
     {
         RaycastHit hit;
 
-        // The pen's gap offset is added before projecting, so the painted spot matches where the
+        // The pen's gap offset is removed before projecting, so the painted spot matches where the
         // pen was placed from a hit.
         Vector3 posPen =  GetComponent<Camera>().WorldToScreenPoint( SetBrushPoint(false, GuidePen[colorIndex].transform.position));
         posPen.z = 0;

@@ -21,8 +21,8 @@ public class SanPainter_023 : MonoBehaviour
     public GameObject[] GuidePen;
 
     /// <summary>
-    /// This small z offset is added to every pen position, both for placement and for the guide
-    /// ray.
+    /// This small z offset is added to a hit to place the pen, and removed from the pen for the
+    /// guide ray.
     /// </summary>
     public Vector3 GuidePen_GapPosition= new Vector3(0,0, -0.046f);
     public Vector3 GuidePen_BasicAngle = new  Vector3(0, 180, 0);
@@ -86,6 +86,11 @@ public class SanPainter_023 : MonoBehaviour
 
     public void CreatePaintPanel(int panel)
     {
+        // Rebuilding the same panel destroys its old copy; another panel keeps showing its own.
+        if (panel == panelIndex)
+        {
+            Destroy(baseTexture_Tex_Used);
+        }
         panelIndex = panel;
 
         baseTexture_Tex_Used = null;
@@ -270,6 +275,7 @@ public class SanPainter_023 : MonoBehaviour
 
                 HintStart = false;
                 HintEnd = false;
+                return;
             }
 
 
@@ -303,6 +309,7 @@ public class SanPainter_023 : MonoBehaviour
 
                     GuideStart = false;
                     GuideEnd = false;
+                    return;
                 }
 
 
@@ -406,7 +413,7 @@ public class SanPainter_023 : MonoBehaviour
         }
         else
         {
-            posPen = posPen + GuidePen_GapPosition;
+            posPen = posPen - GuidePen_GapPosition;
         }
 
         return posPen;
@@ -516,7 +523,7 @@ public class SanPainter_023 : MonoBehaviour
     {
         RaycastHit hit;
 
-        // The guide ray is cast through the pen after adding GuidePen_GapPosition, matching the
+        // The guide ray is cast through the pen after removing GuidePen_GapPosition, undoing the
         // offset applied when the pen is placed.
         Vector3 posPen =  GetComponent<Camera>().WorldToScreenPoint( SetBrushPoint(false, GuidePen[colorIndex].transform.position));
         posPen.z = 0;

@@ -84,6 +84,9 @@ public class SanPainter_031 : MonoBehaviour
 
     public void CreatePaintPanel(int panel)
     {
+        // Rebuilding the same panel destroys its old copy; another panel keeps showing its own.
+        if (panel == panelIndex)
+            Destroy(baseTexture_Tex_Used);
         panelIndex = panel;
         baseTexture_Tex_Used = null;
 
@@ -255,6 +258,7 @@ public class SanPainter_031 : MonoBehaviour
 
                 HintStart = false;
                 HintEnd = false;
+                return;
             }
 
             //Send Out The Raycast
@@ -286,6 +290,7 @@ public class SanPainter_031 : MonoBehaviour
 
                 GuideStart = false;
                 GuideEnd = false;
+                return;
             }
 
             //Send Out The Raycast
@@ -371,7 +376,7 @@ public class SanPainter_031 : MonoBehaviour
     }
 
     /// <summary>
-    /// Both branches add the same offset.
+    /// A hit plus the offset places the pen; the pen minus it is the point it paints.
     /// </summary>
     Vector3 SetBrushPoint(bool isHitToBrush, Vector3 posPen)
     {
@@ -381,7 +386,7 @@ public class SanPainter_031 : MonoBehaviour
         }
         else
         {
-            posPen += GuidePen_GapPosition;
+            posPen -= GuidePen_GapPosition;
         }
 
         return posPen;

@@ -43,8 +43,8 @@ public class SanPainter_034 : MonoBehaviour
     bool isMove = false;
 
     /// <summary>
-    /// Added to every ray hit before the pen is placed, and added again to the pen position when
-    /// the guide ray is cast.
+    /// Added to every ray hit before the pen is placed, and taken off the pen position when the
+    /// guide ray is cast.
     /// </summary>
     public Vector3 GuidePen_GapPosition = new Vector3(0, 0, 0);
     public Vector3 GuidePen_BasicAngle = new Vector3(0, 0, 0);
@@ -86,6 +86,9 @@ public class SanPainter_034 : MonoBehaviour
     public void CreatePaintPanel(int panel)
     {
 
+        // Rebuilding the same panel destroys its old copy; another panel keeps showing its own.
+        if (panel == panelIndex)
+            Destroy(baseTexture_Tex_Used);
         panelIndex = panel;
         baseTexture_Tex_Used = null;
 
@@ -268,6 +271,7 @@ public class SanPainter_034 : MonoBehaviour
 
                 HintStart = false;
                 HintEnd = false;
+                return;
             }
 
             //Send Out The Raycast
@@ -300,6 +304,7 @@ public class SanPainter_034 : MonoBehaviour
 
                 GuideStart = false;
                 GuideEnd = false;
+                return;
             }
 
             //Send Out The Raycast
@@ -397,7 +402,7 @@ public class SanPainter_034 : MonoBehaviour
         }
     }
     /// <summary>
-    /// Both branches add the same offset.
+    /// A hit plus the offset places the pen; the pen minus it is the point it paints.
     /// </summary>
     Vector3 SetBrushPoint(bool isHitToBrush, Vector3 posPen)
     {
@@ -407,7 +412,7 @@ public class SanPainter_034 : MonoBehaviour
         }
         else
         {
-            posPen += GuidePen_GapPosition;
+            posPen -= GuidePen_GapPosition;
         }
 
         return posPen;

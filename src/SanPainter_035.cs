@@ -43,8 +43,8 @@ public class SanPainter_035 : MonoBehaviour
     bool isMove = false;
 
     /// <summary>
-    /// Added to every ray hit before the guide pen is placed there. DetectGuideStartTex adds it
-    /// again to the pen position, so the pen sits at that offset from the painted point.
+    /// Added to every ray hit before the guide pen is placed there. DetectGuideStartTex takes it
+    /// off the pen position, so the pen sits at that offset from the painted point.
     /// </summary>
     public Vector3 GuidePen_GapPosition = new Vector3(0, 0, 0);
     public Vector3 GuidePen_BasicAngle = new Vector3(0, 0, 0);
@@ -88,6 +88,9 @@ public class SanPainter_035 : MonoBehaviour
     public void CreatePaintPanel(int panel)
     {
 
+        // Rebuilding the same panel destroys its old copy; another panel keeps showing its own.
+        if (panel == panelIndex)
+            Destroy(baseTexture_Tex_Used);
         panelIndex = panel;
         baseTexture_Tex_Used = null;
 
@@ -278,6 +281,7 @@ public class SanPainter_035 : MonoBehaviour
 
                 HintStart = false;
                 HintEnd = false;
+                return;
             }
 
             //Send Out The Raycast
@@ -287,8 +291,6 @@ public class SanPainter_035 : MonoBehaviour
                 PaintBrushCol((int)pixelUV_Tex.x, (int)pixelUV_Tex.y, brushTexture[panelIndex]);
             }
 
-            // Even on the closing frame, one more stamp is painted at the pen's position before
-            // the mode stops.
             return;
         }
 
@@ -312,6 +314,7 @@ public class SanPainter_035 : MonoBehaviour
 
                 GuideStart = false;
                 GuideEnd = false;
+                return;
             }
 
             //Send Out The Raycast
@@ -410,7 +413,7 @@ public class SanPainter_035 : MonoBehaviour
         }
     }
     /// <summary>
-    /// Both branches add the same offset, so isHitToBrush has no effect on the result.
+    /// A hit plus the offset places the pen; the pen minus it is the point it paints.
     /// </summary>
     Vector3 SetBrushPoint(bool isHitToBrush, Vector3 posPen)
     {
@@ -420,7 +423,7 @@ public class SanPainter_035 : MonoBehaviour
         }
         else
         {
-            posPen += GuidePen_GapPosition;
+            posPen -= GuidePen_GapPosition;
         }
 
         return posPen;

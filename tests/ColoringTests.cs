@@ -321,6 +321,22 @@ public class TouchPainterTests
     }
 
     [Fact]
+    public void SanPainter005RecountsTheOpaquePanelOnEachReleaseAndPassEnd()
+    {
+        dynamic p = Paint.Rig(typeof(SanPainter_005), 1, Paint.Red);
+        p.paintable = true;
+        Paint.Stroke(Paint.At(0, 20, 40), Paint.At(0, 22, 40));
+        Paint.Stroke(Paint.At(0, 40, 40), Paint.At(0, 42, 40));
+        Assert.Equal(Paint.Size * Paint.Size, (int)p._count);
+        p.GuideStart = p.GuideEnd = true;
+        UnityHost.Step();
+        Assert.Equal(Paint.Size * Paint.Size, (int)p._count);
+        p.HintStart = p.HintEnd = true;
+        UnityHost.Step();
+        Assert.Equal(Paint.Size * Paint.Size, (int)p._count);
+    }
+
+    [Fact]
     public void SanPainter008TakesTheNextPaletteColourForEachStroke()
     {
         dynamic p = Paint.Rig(typeof(SanPainter_008), 1, Paint.Red, Paint.Green);
@@ -332,6 +348,23 @@ public class TouchPainterTests
         Paint.Near(Paint.Over(Paint.Red, 0.9f), Paint.Px(panel, 23, 40));
         Paint.Near(Paint.Over(Paint.Green, 0.9f), Paint.Px(panel, 43, 40));
         Paint.Near(Paint.Over(Paint.Red, 0.9f), Paint.Px(panel, 63, 40));
+        Assert.Equal(Paint.Size * Paint.Size, (int)p._count);   // each release recounts the opaque panel
+
+        p.SetHintStart();                                       // the pen is still over texel (62, 40)
+        UnityHost.Step();
+        Color hinted = Paint.Green * 0.9f + Paint.Over(Paint.Red, 0.9f) * 0.1f;
+        Paint.Near(hinted, Paint.Px(panel, 63, 40));
+        p.SetHintEnd();                                         // the palette moves on to red
+        UnityHost.Step();
+        Paint.Near(hinted, Paint.Px(panel, 63, 40));            // no dab in the next colour
+        Assert.Equal(Paint.Size * Paint.Size, (int)p._count);
+        p.SetGuideStart(false);
+        UnityHost.Step();
+        Color guided = Paint.Red * 0.9f + hinted * 0.1f;
+        p.SetGuideEnd();
+        UnityHost.Step();
+        Paint.Near(guided, Paint.Px(panel, 63, 40));
+        Assert.Equal(Paint.Size * Paint.Size, (int)p._count);
     }
 
     [Theory]
@@ -361,8 +394,8 @@ public class TouchPainterTests
 /// <summary>Job 3: guided painting, where a pen the test moves paints where it projects.</summary>
 public class GuidedPainterTests
 {
-    /// <summary>Puts the pen so that it, plus the gap, projects onto that screen point.</summary>
-    static void PenAt(GameObject pen, Vector2 screen, Vector3 gap) { pen.transform.position = Paint.World(screen) - gap; }
+    /// <summary>Puts the pen where a touch at that screen point puts it: the gap away from the point.</summary>
+    static void PenAt(GameObject pen, Vector2 screen, Vector3 gap) { pen.transform.position = Paint.World(screen) + gap; }
 
     [Fact]
     public void AutoPainterPaintsUnderThePenKeepsStrokesOnItsPanelAndShowsTheCompleteImage()
@@ -387,7 +420,7 @@ public class GuidedPainterTests
         UnityHost.Step();
         Paint.Near(Paint.Over(Paint.Green, 0.675f), Paint.Px(panels[1], 0, 50));   // edge stamp, brush columns 2 and 3
         Paint.Near(Paint.Over(Paint.Green, 0.9f), Paint.Px(panels[1], 1, 50));
-        Paint.Near(Paint.Over(Paint.Red, 0.99f), Paint.Px(panels[1], 21, 20));      // the hint's stroke, kept
+        Paint.Near(Paint.Over(Paint.Red, 0.9f), Paint.Px(panels[1], 21, 20));       // the hint's stroke, kept
         p.SetGuideEnd(false);
         Assert.False(panels[1].activeSelf);
         Assert.Equal(new Vector3(0, 0, -0.4f), images[1].transform.position);
@@ -407,9 +440,14 @@ public class GuidedPainterTests
         Paint.Near(Paint.Over(Color.blue, 0.9f), Paint.Px(panel, 31, 30));
         p.GuideEnd = true;
         UnityHost.Step();
+        Assert.Equal(Paint.Size * Paint.Size, (int)p._count);   // the white panel is opaque throughout
         PenAt(pen, Paint.At(0, 60, 30), Vector3.zero);
         UnityHost.Step();
         Paint.Near(Paint.White, Paint.Px(panel, 61, 30));
+        p.GuideStart = true;                                    // a second guide recounts from zero
+        p.GuideEnd = true;
+        UnityHost.Step();
+        Assert.Equal(Paint.Size * Paint.Size, (int)p._count);
     }
 
     [Theory]
@@ -441,6 +479,6 @@ public class GuidedPainterTests
         PenAt(pens[0], Paint.At(0, 70, 70), Paint.Gap);
         UnityHost.Step();
         Paint.Near(Paint.White, Paint.Px(panels[0], 71, 70));
-        Paint.Near(Paint.Over(Paint.Red, 0.99f), Paint.Px(panels[0], 21, 20));
+        Paint.Near(Paint.Over(Paint.Red, 0.9f), Paint.Px(panels[0], 21, 20));    // no stamp on the closing frame
     }
 }
