@@ -31,6 +31,7 @@ public class DirectionMovingObject : MonoBehaviour {
 
     void OnEnable() {
         isMove = false;
+        isMoveOriginal = false;
         posMove = posOriginal = targetObject.GetComponent<RectTransform>().anchoredPosition3D;
         count = moveCount;
         switch(axisType) {

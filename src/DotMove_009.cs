@@ -34,7 +34,7 @@ public class DotMove_009 : MonoBehaviour
     {
         orgPos = transform.position;
         orgAngle = transform.rotation.eulerAngles;
-        moveAngle = transform.rotation.eulerAngles;
+        moveAngle = Vector3.zero;
 
         // 0: 왼쪽으로 꺾을수있는 방향으로 회전중
         // 1: 오른쪽으로 꺾을수있은 방향으로 회전중
@@ -97,15 +97,15 @@ public class DotMove_009 : MonoBehaviour
         if (!isTrunRight)
         {
             //왼쪽으로 꺾을수 있는 방향...
-            moveAngle.z += moveAngleZ;
+            moveAngle.z = moveAngleZ;
         }
         else
         {
             //오른쪽으로 꺾을수 있는 방향...
-            moveAngle.z -= moveAngleZ;
+            moveAngle.z = -moveAngleZ;
         }
-        // moveAngle accumulates by moveAngleZ every frame and is applied as a relative rotation,
-        // so the spin per frame keeps growing (5, 10, 15 degrees with the default).
+        // moveAngle is this frame's turn of moveAngleZ, applied as a relative rotation, so the
+        // heading drifts steadily and keeps the turns made at the edge.
         transform.Rotate(moveAngle);
 
         // Step is scaled by deltaTime, so speed is in world units per second along the object's up

@@ -13,13 +13,13 @@ public class FireAniSetActive : MonoBehaviour
     }
 
     /// <summary>
-    /// Resets the trigger, position and scale after deactivating, so the next activation starts
-    /// from PosIni's layout.
+    /// Sets the Idle trigger while still active, then deactivates and resets position and scale,
+    /// so the next activation starts from PosIni's layout.
     /// </summary>
     public void SetOff()
     {
-        gameObject.SetActive(false);
         gameObject.GetComponent<Animator>().SetTrigger("Idle");
+        gameObject.SetActive(false);
         gameObject.GetComponent<RectTransform>().anchoredPosition = PosIni.anchoredPosition;
         gameObject.GetComponent<RectTransform>().localScale = PosIni.localScale;
     }

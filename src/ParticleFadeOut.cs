@@ -58,6 +58,7 @@ public class ParticleFadeOut : MonoBehaviour
         if(isFadeOut) {
             fadeTime += Time.deltaTime;
             if(fadeTime >= fadeTime_Interval) {
+                fadeTime = 0f;
                 // A step can pass zero; EndFadeOut clamps the cap back to 0.
                 if((particle.maxParticles -= fadeCount) <= 0) {
                     EndFadeOut();
@@ -67,6 +68,7 @@ public class ParticleFadeOut : MonoBehaviour
         if(isFadeIn) {
             fadeTime += Time.deltaTime;
             if(fadeTime >= fadeTime_Interval) {
+                fadeTime = 0f;
                 // A step can pass fadeMax; EndFadeIn clamps it to exactly fadeMax.
                 if((particle.maxParticles += fadeCount) >= fadeMax) {
                     EndFadeIn();
@@ -78,6 +80,7 @@ public class ParticleFadeOut : MonoBehaviour
     void FadeOut()
     {
         fadeTime = 0f;
+        isFadeIn = false;
         isFadeOut = true;
 
         Debug.Log(name + " FadeOut MaxParticles.........");
@@ -86,6 +89,7 @@ public class ParticleFadeOut : MonoBehaviour
     void FadeIn()
     {
         fadeTime = 0f;
+        isFadeOut = false;
         isFadeIn = true;
 
         Debug.Log(name + " FadeIn MaxParticles.........");

@@ -28,9 +28,9 @@ public class SimpleMath : MonoBehaviour {
                 if(j == i)  isEnd = true;      // 첫번째에서는 j < i 가 되지 않고 나옵니다.
 
                 // 무한루프 체크!!!!
-                if((checkTime += Time.deltaTime) > 3f) {
-                    // deltaTime does not change within one call, so this counts draws: about 180
-                    // per element at 60 fps. Callers get null.
+                if((checkTime += 0.001f) > 3f) {
+                    // Counts draws, 3000 per element, whatever the frame time (0 while paused).
+                    // Callers get null.
                     Debug.Log(" SetRandomValue :: Stop Loop!!!  min=" + min + " max=" + max + " arrayCount=" + arrayCount);
                     return null;
                 }
@@ -60,7 +60,7 @@ public class SimpleMath : MonoBehaviour {
             }
 
             // 무한루프 체크!!!!
-            if((checkTime += Time.deltaTime) > 3f) {
+            if((checkTime += 0.001f) > 3f) {
                 Debug.Log(" SetRandomValue :: Stop Loop!!!  min=" + min + " max=" + max + " compareValue=" + compareValue + " returnValue=" + value);
                 // Fails, for example, for min 3, max 4 and compareValue 3, where only 3 can be
                 // drawn.

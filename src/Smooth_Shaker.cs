@@ -51,20 +51,20 @@ public class Smooth_Shaker : MonoBehaviour
 		if (bRightActionPlay) {
 			bRightActionPlay = false;
 			if (Axis == "a"){
-				iTween.RotateTo(shaker, iTween.Hash("name", ITWEEN_NAME, "rotation", (shakeAngleVector + (rotateValueVector*2f)), "time", cycleTime, "oncomplete", "OnCompleteRight", "oncompletetarget", gameObject, "easetype", iTween.EaseType.linear));
+				iTween.RotateTo(shaker, iTween.Hash("name", ITWEEN_NAME, "rotation", (shakeAngleVector + rotateValueVector), "time", cycleTime, "oncomplete", "OnCompleteRight", "oncompletetarget", gameObject, "easetype", iTween.EaseType.linear));
 			}else{
 				// Swings span twice rotateValue because they run from +rotateValue to -rotateValue
 				// around shakeAngle, e.g. 10 gives +10 to -10, a 20 degree move over cycleTime.
-				iTween.RotateTo(shaker, iTween.Hash("name", ITWEEN_NAME, Axis, (shakeAngle + (rotateValue*2f)), "time", cycleTime, "oncomplete", "OnCompleteRight", "oncompletetarget", gameObject, "easetype", iTween.EaseType.linear));
+				iTween.RotateTo(shaker, iTween.Hash("name", ITWEEN_NAME, Axis, (shakeAngle + rotateValue), "time", cycleTime, "oncomplete", "OnCompleteRight", "oncompletetarget", gameObject, "easetype", iTween.EaseType.linear));
 			}
 		}
 
 		if (bLeftActionPlay) {
 			bLeftActionPlay = false;
 			if (Axis == "a"){
-				iTween.RotateTo(shaker, iTween.Hash("name", ITWEEN_NAME, "rotation", (shakeAngleVector - (rotateValueVector*2f)), "time", cycleTime, "oncomplete", "OnCompleteLeft", "oncompletetarget", gameObject, "easetype", iTween.EaseType.linear));
+				iTween.RotateTo(shaker, iTween.Hash("name", ITWEEN_NAME, "rotation", (shakeAngleVector - rotateValueVector), "time", cycleTime, "oncomplete", "OnCompleteLeft", "oncompletetarget", gameObject, "easetype", iTween.EaseType.linear));
 			}else{
-				iTween.RotateTo(shaker, iTween.Hash("name", ITWEEN_NAME, Axis, (shakeAngle - (rotateValue*2f)), "time", cycleTime, "oncomplete", "OnCompleteLeft", "oncompletetarget", gameObject, "easetype", iTween.EaseType.linear));
+				iTween.RotateTo(shaker, iTween.Hash("name", ITWEEN_NAME, Axis, (shakeAngle - rotateValue), "time", cycleTime, "oncomplete", "OnCompleteLeft", "oncompletetarget", gameObject, "easetype", iTween.EaseType.linear));
 			}
 		}
 	}

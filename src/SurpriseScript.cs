@@ -8,8 +8,7 @@ public class SurpriseScript : MonoBehaviour {
 	private float _fDeltaTime = 0;
 	
 	/// <summary>
-	/// Starts at 255, so the color stays fully opaque for about 20 ticks of decay after the 0.4 s
-	/// wait.
+	/// Counts down from 255 after the 0.4 s wait; the colour's alpha is this over 255.
 	/// </summary>
 	private float alphacolor = 255;
 	
@@ -28,8 +27,8 @@ public class SurpriseScript : MonoBehaviour {
 		
 		if(_fDeltaTime > 0.4f){
 			alphacolor *= 0.763f;
-			square.GetComponent<Renderer>().material.SetColor("_Color", new Color(255, 255, 255, alphacolor));
-			exclamation.GetComponent<Renderer>().material.SetColor("_Color", new Color(255, 255, 255, alphacolor));
+			square.GetComponent<Renderer>().material.SetColor("_Color", new Color(255, 255, 255, alphacolor / 255));
+			exclamation.GetComponent<Renderer>().material.SetColor("_Color", new Color(255, 255, 255, alphacolor / 255));
 			
 			// 255 × 0.763^n reaches 1 at about n = 21 ticks.
 			if(alphacolor <= 1){

@@ -288,6 +288,7 @@ public class BlinksFadesAndSwaps
         UnityHost.Reset();
         Renderer glow, blink;
         ParticleSystem sparks;
+        ParticleFadeOut fade;
         EffectSceneController ctrl;
         using (UnityHost.Build())
         {
@@ -300,7 +301,7 @@ public class BlinksFadesAndSwaps
             sparks = Kit.Add<ParticleSystem>("Sparks", null);
             ParticleSystem.MainModule main = sparks.main;
             main.maxParticles = 5;
-            EffectFrames.Add<ParticleFadeOut>(sparks.gameObject, p => { p.controllerName = "Controller"; p.fadeCount = 2; });
+            fade = EffectFrames.Add<ParticleFadeOut>(sparks.gameObject, p => { p.controllerName = "Controller"; p.fadeCount = 2; });
         }
         Func<Renderer, float> tint = r => r.material.GetColor("_TintColor").a;
 
@@ -315,6 +316,14 @@ public class BlinksFadesAndSwaps
         UnityHost.Step(3);
         Assert.Equal(0, sparks.main.maxParticles);
         Assert.Equal(new[] { "EndFadeIn", "EndFadeOut" }, ctrl.got);
+        // FadeOut while the fade-in of a new enable runs: the cap goes down and the end is told.
+        fade.enabled = false;
+        fade.enabled = true;
+        UnityHost.Step(2);
+        sparks.SendMessage("FadeOut");
+        UnityHost.Step(2);
+        Assert.Equal(0, sparks.main.maxParticles);
+        Assert.Equal(new[] { "EndFadeIn", "EndFadeOut", "EndFadeOut" }, ctrl.got);
 
         float[][] t = EffectFrames.Trace(75, () => tint(glow), () => tint(blink));
         // Fades up to 1 and down to 0.2 at 2 a second, over and over, keeping its tint.
@@ -419,7 +428,7 @@ public class CameraFacingEmotes
         Near(new Vector3(-1, 0, 0), Part(laugh, 0).transform.localPosition);
         Assert.True(Emits(knock, 2));
         float a = Part(surprise, 1).GetComponent<Renderer>().material.GetColor("_Color").a;
-        Assert.True(a > 1 && a < 255, "surprise fading: " + a);
+        Assert.True(a > 0 && a < 1, "surprise fading: " + a);
 
         EffectFrames.At(1.0f);
         Assert.Equal(0, Clones("Wave"));

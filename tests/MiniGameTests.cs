@@ -519,6 +519,7 @@ public class WanderingMoverTests
             dot8.boundary = bounds;
             dot8.dotAxis = DotMove_008.DotAxis.z;
             dot8.speed = 6;
+            movers[1].transform.rotation = Quaternion.Euler(0, 0, -90);          // heading for the right edge
             var dot9 = movers[1].AddComponent<DotMove_009>();
             dot9.boundary = bounds;
             dot9.speed = 3;
@@ -535,18 +536,20 @@ public class WanderingMoverTests
         Vector3[] start = movers.Select(m => m.transform.position).ToArray(), last = start.ToArray();
         int[] moves = new int[3], turns = new int[3];
         Bounds box = bounds.GetComponent<Renderer>().bounds;
+        Quaternion spin = movers[1].transform.rotation;
         for (int f = 0; f < 900; f++)
         {
             UnityHost.Step();
             for (int i = 0; i < 3; i++)
             {
                 Vector3 p = movers[i].transform.position;
-                // DotMove_009 steps on its ever-growing spin after each turn, so only the look-ahead
-                // movers are held inside.
-                if (i != 1) Assert.True(box.Contains(p), movers[i].name + " left the boundary at " + p);
+                Assert.True(box.Contains(p), movers[i].name + " left the boundary at " + p);
                 if (p == last[i]) turns[i]++; else moves[i]++;   // a turn at the edge stands still
                 last[i] = p;
             }
+            // DotMove_009 spins a steady 5 degrees (moveAngleZ) a frame until its first turn at the edge.
+            if (turns[1] == 0) Assert.Equal(5f, Quaternion.Angle(spin, movers[1].transform.rotation), 2);
+            spin = movers[1].transform.rotation;
         }
         Assert.True(moves.All(n => n > 450) && turns.All(n => n > 0), string.Join(",", moves.Concat(turns)));
 

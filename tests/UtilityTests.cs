@@ -130,8 +130,8 @@ public class MoversAndOneShotHelpers
             max = Mathf.Max(max, SignedZ(shaker.transform));
         }
         Assert.Equal(new[] { "EndShake" }, ctrl.received);
-        Assert.InRange(max, 19.9f, 20.1f);
-        Assert.InRange(min, -20.1f, -19.9f);
+        Assert.InRange(max, 9.9f, 10.1f);
+        Assert.InRange(min, -10.1f, -9.9f);
         Assert.Equal(0, SignedZ(shaker.transform), 3);
         UnityHost.Run(0.5f);
         Assert.Single(ctrl.received);
@@ -244,7 +244,7 @@ public class ScreenFitting
         {
             GameObject cam = Kit.Add<Camera>("Main Camera", null).gameObject;
             cam.tag = "MainCamera";
-            Kit.Add<CameraRectCtrl>("CameraRect", null).Camera = new[] { cam };
+            Kit.Add<CameraRectCtrl>("CameraRect", null).Camera = new GameObject[0];   // left empty: found by tag
             Kit.Add<ScreenRateObject>("Backdrop", null);
 
             Transform canvas = Kit.Canvas();
@@ -287,6 +287,23 @@ public class ScreenFitting
         Assert.Equal(new Vector3(3, 7, 9), Local("Board"));
         Assert.Equal(new Vector2(100, 50), Anchored("Side"));
         Assert.Equal(new Vector3(5, -100, 0), Local("Floor"));
+    }
+}
+
+public class DistinctRandomPicks
+{
+    [Fact]
+    public void AnImpossibleRequestEndsWhilePausedAndValidOnesHoldAtALowFrameRate()
+    {
+        UnityHost.Reset();
+        Random.InitState(18);
+        Time.timeScale = 0;                                              // paused: deltaTime is 0
+        UnityHost.Step();
+        var pick = System.Threading.Tasks.Task.Run(() => SimpleMath.SetRandomValue(0, 2, 3));
+        Assert.True(pick.Wait(5000) && pick.Result == null);
+        Time.timeScale = 6;                                              // frames of 0.1 s, as at 10 fps
+        UnityHost.Step();
+        for (int i = 0; i < 20; i++) Assert.Equal(20, SimpleMath.SetRandomValue(0, 20, 20)?.Distinct().Count());
     }
 }
 
