@@ -293,14 +293,15 @@ public class ScreenFitting
 public class DistinctRandomPicks
 {
     [Fact]
-    public void AnImpossibleRequestEndsWhilePausedAndValidOnesHoldAtALowFrameRate()
+    public async System.Threading.Tasks.Task AnImpossibleRequestEndsWhilePausedAndValidOnesHoldAtALowFrameRate()
     {
         UnityHost.Reset();
         Random.InitState(18);
         Time.timeScale = 0;                                              // paused: deltaTime is 0
         UnityHost.Step();
         var pick = System.Threading.Tasks.Task.Run(() => SimpleMath.SetRandomValue(0, 2, 3));
-        Assert.True(pick.Wait(5000) && pick.Result == null);
+        Assert.Same(pick, await System.Threading.Tasks.Task.WhenAny(pick, System.Threading.Tasks.Task.Delay(5000)));
+        Assert.Null(await pick);
         Time.timeScale = 6;                                              // frames of 0.1 s, as at 10 fps
         UnityHost.Step();
         for (int i = 0; i < 20; i++) Assert.Equal(20, SimpleMath.SetRandomValue(0, 20, 20)?.Distinct().Count());
