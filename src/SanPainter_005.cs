@@ -217,9 +217,10 @@ public class SanPainter_005 : MonoBehaviour
 
                     for (int _x = 0; _x < texture.width; _x++)
                     {
-                        if ((x - texture.width / 2) + _x >= 0 && (x - texture.width / 2) + _x < baseTexture_Tex_Used.width && y + _y - texture.height / 2 >= 0 && y + _y - texture.height / 2 < baseTexture_Tex_Used.height)
+                        int pixelX = (x - texture.width / 2) + _x, pixelY = y + _y - texture.height / 2;
+                        if (pixelX >= 0 && pixelX < baseTexture_Tex_Used.width && pixelY >= 0 && pixelY < baseTexture_Tex_Used.height)
                         {
-                            baseTexture_Tex_Used.SetPixel((x - texture.width / 2) + _x, y + _y - texture.height / 2, brushUV_Col[j]);
+                            baseTexture_Tex_Used.SetPixel(pixelX, pixelY, brushUV_Col[j]);
                         }
 
                         j++;

@@ -162,9 +162,10 @@ public class SanPainter_009 : MonoBehaviour {
                 {
 
                     // Pixels outside the picture are skipped; j still advances for every brush pixel.
-                    if (x - texture.width / 2 + v >= 0 && x - texture.width / 2 + v < baseTexture_Tex_Used.width && y + r - texture.height / 2 >= 0 && y + r - texture.height / 2 < baseTexture_Tex_Used.height)
+                    int pixelX = x - texture.width / 2 + v, pixelY = y + r - texture.height / 2;
+                    if (pixelX >= 0 && pixelX < baseTexture_Tex_Used.width && pixelY >= 0 && pixelY < baseTexture_Tex_Used.height)
                     {
-                        baseTexture_Tex_Used.SetPixel(x - texture.width / 2 + v, y + r - texture.height / 2, brushUV_Col[j]);
+                        baseTexture_Tex_Used.SetPixel(pixelX, pixelY, brushUV_Col[j]);
                     }
                     j++;
                 }

@@ -237,7 +237,6 @@ public class TraceTouchControlTests
         MiniGameHost.Touch(cam.WorldToScreenPoint(points[0].transform.position));
         for (int i = 1; i < points.Length; i++)
             MiniGameHost.Touch(cam.WorldToScreenPoint(points[i].transform.position), TouchPhase.Moved);
-        var result = typeof(TraceTouchControl).GetField("successIndex", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);
-        Assert.Equal(points.Length, result.GetValue(trace));
+        Assert.Equal(points.Length, Utilities.Private(trace, "successIndex"));
     }
 }

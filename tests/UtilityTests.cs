@@ -358,7 +358,7 @@ public class PersistentObjects
 
 public class Utilities
 {
-    static object Private(object owner, string field)
+    internal static object Private(object owner, string field)
     {
         return owner.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(owner);
     }
