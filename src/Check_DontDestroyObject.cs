@@ -86,7 +86,7 @@ public class Check_DontDestroyObject : MonoBehaviour
 	/// </summary>
 	public void CreateDonDestroyObject(GameObject donObj)
 	{
-		DonDestroyObject = (GameObject)Instantiate(donObj);
+		DonDestroyObject = Instantiate(donObj);
 		DonDestroyObject.name = DontDestroyObjectName;
 		if (DonDestroyObject.name == string.Empty)
 		{

@@ -72,7 +72,7 @@ public class Find_DontDestroyObject : MonoBehaviour {
 	/// <param name="donObj">Don object.</param>
 	public void CreateDonDestroyObject(GameObject donObj) {
 		// Keeps a copy, not donObj itself; the source is hidden so only the copy shows.
-		DonDestroyObject = Instantiate(donObj) as GameObject;
+		DonDestroyObject = Instantiate(donObj);
 		DonDestroyObject.name = DontDestroyObjectName;
 		// An empty configured name falls back to a fixed placeholder name.
 		if(DonDestroyObject.name == string.Empty) {

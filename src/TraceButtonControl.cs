@@ -99,7 +99,7 @@ public class TraceButtonControl : MonoBehaviour
         // Two quick touches start two coroutines. Only the first to wake builds, and it reads
         // btnNowIndex then, so it shows the latest letter touched.
         if(objNowTrace == null)
-            objNowTrace = (GameObject)Instantiate(prefabTrace[btnNowIndex], pointTrace);
+            objNowTrace = Instantiate(prefabTrace[btnNowIndex], pointTrace);
     }
 
     private void ChangeButtonColor()
