@@ -151,7 +151,7 @@ public class TouchControl : MonoBehaviour
         if (angleValue == 0)
             return Quaternion.Euler(0, 0, -0.1f);
         else
-            return Quaternion.Euler(0, 0, -Mathf.Atan2(posEnd.x - posStart.x, posEnd.y - posStart.y) * 57.29578f);
+            return Quaternion.Euler(0, 0, -Mathf.Atan2(posEnd.x - posStart.x, posEnd.y - posStart.y) * Mathf.Rad2Deg);
     }
     #endregion
 }
