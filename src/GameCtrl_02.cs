@@ -114,11 +114,11 @@ public class GameCtrl_02 : MonoBehaviour
         // orientation. 1.9 and above marks a tall screen.
         if (Screen.height > Screen.width)
         {
-            screenRate = (float)((float)Screen.height / (float)Screen.width);
+            screenRate = (float)Screen.height / Screen.width;
         }
         else if (Screen.height < Screen.width)
         {
-            screenRate = (float)((float)Screen.width / (float)Screen.height);
+            screenRate = (float)Screen.width / Screen.height;
         }
         else
         {
@@ -144,8 +144,7 @@ public class GameCtrl_02 : MonoBehaviour
         // On tall screens the game area is shifted up by a fixed offset.
         if (screenRate >= 1.9f)
         {
-            GameObject obj = GameObject.Find("GameComponent");
-            obj.GetComponent<RectTransform>().anchoredPosition = new Vector3(0, 196);
+            GameObject.Find("GameComponent").GetComponent<RectTransform>().anchoredPosition = new Vector3(0, 196);
         }
     }
 
@@ -246,13 +245,11 @@ public class GameCtrl_02 : MonoBehaviour
     }
     public void QuestionSoundPlay(int num)
     {
-        AudioClip Sound = storageObject.soundClip[num];
-        QuestionSound.GetComponent<AudioSource>().clip = Sound;
+        QuestionSound.GetComponent<AudioSource>().clip = storageObject.soundClip[num];
         QuestionSound.GetComponent<AudioSource>().Play();
     }
     public void EffectPlay(GameObject obj, string nameFile)
     {
-        AudioClip Sound;
         int SoundIndex = -1;
         // The first clip whose name matches exactly is played. A missing name only logs and plays
         // nothing.
@@ -261,8 +258,7 @@ public class GameCtrl_02 : MonoBehaviour
             if (storageObject.soundClip[i].name.Equals(nameFile))
             {
                 Debug.Log("SceneCtrl::LoadObject:: " + nameFile + " is there.... storageObject.soundClip[" + i + "].name=" + storageObject.soundClip[i].name);
-                Sound = storageObject.soundClip[i];
-                obj.GetComponent<AudioSource>().clip = Sound;
+                obj.GetComponent<AudioSource>().clip = storageObject.soundClip[i];
                 obj.GetComponent<AudioSource>().Play();
                 SoundIndex = i;
                 return;
@@ -273,17 +269,17 @@ public class GameCtrl_02 : MonoBehaviour
             Debug.Log("SceneCtrl::LoadObject:: Sound - " + nameFile + " is not there....");
         }
     }
-    public void StartTweenpath(GameObject gameObject)
+    public void StartTweenpath(GameObject fire)
     {
         if (screenRate < 1.9f)
         {
             // Each fire drifts right by 5 units over 3 s, or 6 on tall screens. LimitCheck is
             // expected to call limitActive if it gets away.
-            iTween.MoveBy(gameObject, iTween.Hash("x", 5, "easeType", "linear", "time", 3f));
+            iTween.MoveBy(fire, iTween.Hash("x", 5, "easeType", "linear", "time", 3f));
         }
         else
         {
-            iTween.MoveBy(gameObject, iTween.Hash("x", 6, "easeType", "linear", "time", 3f));
+            iTween.MoveBy(fire, iTween.Hash("x", 6, "easeType", "linear", "time", 3f));
         }
     }
 
@@ -667,14 +663,14 @@ public class GameCtrl_02 : MonoBehaviour
         iTween.Stop(Fire[num]);
         Fire[num].GetComponent<Animator>().SetTrigger("Pung");
     }
-    IEnumerator ResultAnimation(int i)
+    IEnumerator ResultAnimation(int misses)
     {
         yield return new WaitForSeconds(2f);
         BGMSound.GetComponent<AudioSource>().Stop();
         EffectPlay(EffectSound, "event_awards_ceremony_1s");
         yield return new WaitForSeconds(1.5f);
         // More than two misses plays the defeat sequence, and anything else the victory one.
-        if (i > 2)
+        if (misses > 2)
         {
             EffectPlay(EffectSound2, "C-37");
             EffectPlay(EffectSound, "defeat");
@@ -925,23 +921,22 @@ public class GameCtrl_02 : MonoBehaviour
         ButtonCtrl.isFireTouch = false;
     }
 
-    public void ResultButtonActive(bool bol)
+    public void ResultButtonActive(bool active)
     {
         for (int i = 0; i < ResultButton.Length; i++)
         {
-            ResultButton[i].GetComponent<Button>().enabled = bol;
+            ResultButton[i].GetComponent<Button>().enabled = active;
         }
     }
 
-    public void CreatePrefab(GameObject obj1, GameObject obj2)
+    public void CreatePrefab(GameObject prefab, GameObject parent)
     {
-        GameObject Obj = null;
-        Obj = Instantiate(obj1);
+        GameObject instance = Instantiate(prefab);
         // Setting parent this way keeps world position, so the local transform is reset afterwards
         // to sit the star at the parent's origin.
-        Obj.transform.parent = obj2.transform;
-        Obj.transform.localPosition = new Vector3(0.0f, 0.0f, 0.0f);
-        Obj.transform.localEulerAngles = new Vector3(0.0f, 0.0f, 0.0f);
-        Obj.transform.localScale = new Vector3(1.0f, 1.0f, 1.0f);
+        instance.transform.parent = parent.transform;
+        instance.transform.localPosition = new Vector3(0.0f, 0.0f, 0.0f);
+        instance.transform.localEulerAngles = new Vector3(0.0f, 0.0f, 0.0f);
+        instance.transform.localScale = new Vector3(1.0f, 1.0f, 1.0f);
     }
 }
