@@ -122,13 +122,13 @@ public class Game2ButtonCtrl : MonoBehaviour
 		}
 	}
 
-	public void PauseOnOff(bool bol)
+	public void PauseOnOff(bool play)
 	{
 		if(!isTouchButton) {
 			Debug.Log("TraceButtonControl :: OnBack - TouchButton Disable!!!");
 			return;
 		}
-		if(!bol)
+		if(!play)
 		{
 			PauseBtn.SetActive(false);
 			PlayBtn.SetActive(true);
