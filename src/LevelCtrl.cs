@@ -66,9 +66,7 @@ public class LevelCtrl : MonoBehaviour
         
         // Started by reference rather than by name, so this coroutine cannot be stopped with
         // StopCoroutine("ChoiceEvent").
-        IEnumerator eventChoice;
-        eventChoice = ChoiceEvent(num);
-        StartCoroutine(eventChoice);
+        StartCoroutine(ChoiceEvent(num));
     }
 
     
@@ -77,11 +75,9 @@ public class LevelCtrl : MonoBehaviour
     {
         GameCtrl.ResultButtonActive(false);
         
-        string eventChoice;
-        eventChoice = "ResultChoiceEvent";
         // Started by name, so the target must stay a method named ResultChoiceEvent on this
         // component.
-        StartCoroutine(eventChoice);
+        StartCoroutine("ResultChoiceEvent");
     }
 
     

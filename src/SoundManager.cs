@@ -46,9 +46,7 @@ public class SoundManager : MonoBehaviour
     /// </summary>
     public IEnumerator Sound_call(int num,int num2, float playtime,float playtime2)
     {
-        int ran = Random.Range(0, 2);
-
-        switch (ran)
+        switch (Random.Range(0, 2))
         {
             case 0: Sound.clip = TouchAudio[num];
                 Sound.Play();
