@@ -18,14 +18,14 @@ public class MonsterFish : MonoBehaviour {
     }
 
     /// <summary>
-    /// Every state parameter is reset first so only the named one is 1; it goes back to -1 after v
-    /// seconds.
+    /// Every state parameter is reset first so only the named one is 1; it goes back to -1 after
+    /// the given seconds.
     /// </summary>
-    public IEnumerator Animation(string var, float v) {
+    public IEnumerator Animation(string parameter, float seconds) {
         AniInit();
-        Ani.SetInteger(var, 1);
-        yield return new WaitForSeconds(v);
-        Ani.SetInteger(var, -1);
+        Ani.SetInteger(parameter, 1);
+        yield return new WaitForSeconds(seconds);
+        Ani.SetInteger(parameter, -1);
     }
 
     void AniReset() {
