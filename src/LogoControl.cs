@@ -75,11 +75,11 @@ public class LogoControl : MonoBehaviour
         objTrain.GetComponent<AppearUIObject>().MoveObject();
     }
 
-    private void ActiveScaleTitle(Vector3 scalePos)
+    private void ActiveScaleTitle(Vector3 scale)
     {
         // Each leg takes half of scaleTime_Title. iTween calls EndScaleTitle on this object to
         // chain the next leg.
-        iTween.ScaleTo(objTitle, iTween.Hash("scale", scalePos, "time", scaleTime_Title / 2f, "loopType", iTween.LoopType.none, "easetype", iTween.EaseType.linear, "oncomplete", "EndScaleTitle", "oncompletetarget", gameObject));
+        iTween.ScaleTo(objTitle, iTween.Hash("scale", scale, "time", scaleTime_Title / 2f, "loopType", iTween.LoopType.none, "easetype", iTween.EaseType.linear, "oncomplete", "EndScaleTitle", "oncompletetarget", gameObject));
     }
 
     private void EndScaleTitle()
