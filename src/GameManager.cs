@@ -226,21 +226,21 @@ public class GameManager : MonoBehaviour {
 
         int answernum = 0;
         int answer = 0;
-        int answer2 = 0;
+        int answerSlot = 0;
 
-        // answer2 is the last visible slot (3 tiles in normal, 5 in hard), which receives the
+        // answerSlot is the last visible slot (3 tiles in normal, 5 in hard), which receives the
         // answer before the distractors are drawn.
         if (HardMode) {
-            answer2 = 4;
+            answerSlot = 4;
             Drop.Nomal_Score = 70;
         }
         else {
-            answer2 = 2;
+            answerSlot = 2;
             Drop.Nomal_Score = 50;
         }
 
         // 정답에 만들어진 정답 배열의 수를 주기
-        TouchObj[answer2].GetComponent<objMove>().Determine_Answer = AnswerNum;
+        TouchObj[answerSlot].GetComponent<objMove>().Determine_Answer = AnswerNum;
 
         for (int i = 0; i < hangul_Word_ArrCount - 1; i++) {// 임의로 만들어진 오답 단어를 기존에 정답에 만들어진 단어와 비교
 
@@ -260,7 +260,7 @@ public class GameManager : MonoBehaviour {
             }
             // A distractor that matches the answer tile is redrawn too, so the answer appears on
             // exactly one tile.
-            if (TouchObj[i].GetComponent<objMove>().Determine_Answer.Equals(TouchObj[answer2].GetComponent<objMove>().Determine_Answer))
+            if (TouchObj[i].GetComponent<objMove>().Determine_Answer.Equals(TouchObj[answerSlot].GetComponent<objMove>().Determine_Answer))
                 i -= 1;
         }
 
