@@ -73,20 +73,20 @@ public class TouchUI_MainControl : MonoBehaviour
 
         }
 
-        temp = GameObject.FindGameObjectWithTag("SoundStorage");
+        GameObject soundStorage = GameObject.FindGameObjectWithTag("SoundStorage");
         for (int i = 0; i < sndTouchAni.Length; i++)
         {
             if (i == 0)
             {
-                sndTouchAni[0] = temp.transform.FindChild("Basic").GetComponent<AudioSource>();
+                sndTouchAni[0] = soundStorage.transform.FindChild("Basic").GetComponent<AudioSource>();
             }
             else
             {
-                sndTouchAni[i] = temp.transform.FindChild("Active_" + string.Format("{0:d2}", (i - 1))).GetComponent<AudioSource>();
+                sndTouchAni[i] = soundStorage.transform.FindChild("Active_" + string.Format("{0:d2}", (i - 1))).GetComponent<AudioSource>();
             }
         }
-        sndCompleteOne = temp.transform.FindChild("CompleteOne").GetComponent<AudioSource>();
-        sndCompleteAll = temp.transform.FindChild("CompleteAll").GetComponent<AudioSource>();
+        sndCompleteOne = soundStorage.transform.FindChild("CompleteOne").GetComponent<AudioSource>();
+        sndCompleteAll = soundStorage.transform.FindChild("CompleteAll").GetComponent<AudioSource>();
 
         sndSpeech = GetComponent<AudioSource>();
     }
