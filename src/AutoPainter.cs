@@ -82,7 +82,7 @@ public class AutoPainter : MonoBehaviour {
 		panelIndex = panel;
 		baseTexture_Tex_Used = null;
 		// brushTexture is indexed by panelIndex too, so both arrays need an entry per panel.
-		baseTexture_Tex_Used = Instantiate(baseTexture_Tex[panelIndex], Vector3.zero, Quaternion.identity) as Texture2D;
+		baseTexture_Tex_Used = Instantiate(baseTexture_Tex[panelIndex], Vector3.zero, Quaternion.identity);
         // Initialize Brush Texture
         BrushInit();
 
