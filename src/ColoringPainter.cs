@@ -96,7 +96,7 @@ public class ColoringPainter : MonoBehaviour
 		baseTexture_Tex_Used = null;
 		// A fresh copy each call so painting never writes into the shared source asset; redo calls
 		// this again to start from a clean image.
-		baseTexture_Tex_Used = (Texture2D)Instantiate(baseTexture_Tex, Vector3.zero, Quaternion.identity);
+		baseTexture_Tex_Used = Instantiate(baseTexture_Tex, Vector3.zero, Quaternion.identity);
 
 		// Resets the brush buffer and _count along with the texture.
 		BrushInit();
@@ -547,8 +547,7 @@ public class ColoringPainter : MonoBehaviour
 	/// </summary>
 	bool DetectGuideStartTex()
 	{
-		Vector3 pointScreen = Vector3.zero;
-		Ray ray = GetComponent<Camera>().ScreenPointToRay(pointScreen);
+		Ray ray = GetComponent<Camera>().ScreenPointToRay(Vector3.zero);
 		if (Physics.Raycast(ray, out hit, distanceRaycast))
 		{
 			Debug.DrawLine(ray.origin, hit.point);
