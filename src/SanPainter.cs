@@ -29,7 +29,7 @@ public class SanPainter : MonoBehaviour
         // shared material's main texture, so every renderer using that material shows the strokes.
         if (baseTexture_Tex != null)
         {
-            baseTexture_Tex = (Texture2D)Instantiate(baseTexture_Tex, Vector3.zero, Quaternion.identity);
+            baseTexture_Tex = Instantiate(baseTexture_Tex, Vector3.zero, Quaternion.identity);
         }
         BrushInit();
 
@@ -65,11 +65,9 @@ public class SanPainter : MonoBehaviour
             {
                 for (int x = 0; x < baseTexture_Tex.width; x++)
                 {
-                    Color Pixel_Color = baseTexture_Tex.GetPixel(x, y);
-
                     // Only pixels with alpha above 0.5 count as painted; transparent parts of the
                     // base texture are left out.
-                    if (Pixel_Color.a > 0.5f)
+                    if (baseTexture_Tex.GetPixel(x, y).a > 0.5f)
                     {
                         _count++;
                     }
