@@ -49,7 +49,7 @@ public class SanPainter_005 : MonoBehaviour
         // and resets _count through BrushInit; the previous copy is destroyed.
         Destroy(baseTexture_Tex_Used);
         baseTexture_Tex_Used = null;
-        baseTexture_Tex_Used = (Texture2D)Instantiate(baseTexture_Tex, Vector3.zero, Quaternion.identity);
+        baseTexture_Tex_Used = Instantiate(baseTexture_Tex, Vector3.zero, Quaternion.identity);
         BrushInit();
 
         if (baseTexture_Tex_Used != null)
@@ -85,10 +85,8 @@ public class SanPainter_005 : MonoBehaviour
                 {
                     for (int x = 0; x < baseTexture_Tex_Used.width; x++)
                     {
-                        Color Pixel_Color = baseTexture_Tex_Used.GetPixel(x, y);
-
                         // Threshold here is 0.6, stricter than the 0.5 used by SanPainter.
-                        if (Pixel_Color.a > 0.6f) {
+                        if (baseTexture_Tex_Used.GetPixel(x, y).a > 0.6f) {
                             _count++;
                         }
                     }
@@ -112,9 +110,7 @@ public class SanPainter_005 : MonoBehaviour
                 {
                     for (int x = 0; x < baseTexture_Tex_Used.width; x++)
                     {
-                        Color Pixel_Color = baseTexture_Tex_Used.GetPixel(x, y);
-
-                        if (Pixel_Color.a > 0.6f)
+                        if (baseTexture_Tex_Used.GetPixel(x, y).a > 0.6f)
                         {
                             _count++;
                         }
@@ -171,9 +167,7 @@ public class SanPainter_005 : MonoBehaviour
                 {
                     for (int x = 0; x < baseTexture_Tex_Used.width; x++)
                     {
-                        Color Pixel_Color = baseTexture_Tex_Used.GetPixel(x, y);
-
-                        if (Pixel_Color.a > 0.6f)
+                        if (baseTexture_Tex_Used.GetPixel(x, y).a > 0.6f)
                         {
                             _count++;
                         }
