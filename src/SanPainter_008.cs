@@ -50,7 +50,7 @@ public class SanPainter_008 : MonoBehaviour
     {
         Destroy(baseTexture_Tex_Used);
         baseTexture_Tex_Used = null;
-        baseTexture_Tex_Used = (Texture2D)Instantiate(baseTexture_Tex, Vector3.zero, Quaternion.identity);
+        baseTexture_Tex_Used = Instantiate(baseTexture_Tex, Vector3.zero, Quaternion.identity);
         BrushInit();
 
         if (baseTexture_Tex_Used != null)
@@ -139,9 +139,7 @@ public class SanPainter_008 : MonoBehaviour
                 {
                     for (int x = 0; x < baseTexture_Tex_Used.width; x++)
                     {
-                        Color Pixel_Color = baseTexture_Tex_Used.GetPixel(x, y);
-
-                        if (Pixel_Color.a > 0.6f) {
+                        if (baseTexture_Tex_Used.GetPixel(x, y).a > 0.6f) {
                             _count++;
                         }
                     }
@@ -165,9 +163,7 @@ public class SanPainter_008 : MonoBehaviour
                 {
                     for (int x = 0; x < baseTexture_Tex_Used.width; x++)
                     {
-                        Color Pixel_Color = baseTexture_Tex_Used.GetPixel(x, y);
-
-                        if (Pixel_Color.a > 0.6f)
+                        if (baseTexture_Tex_Used.GetPixel(x, y).a > 0.6f)
                         {
                             _count++;
                         }
@@ -227,9 +223,7 @@ public class SanPainter_008 : MonoBehaviour
                 {
                     for (int x = 0; x < baseTexture_Tex_Used.width; x++)
                     {
-                        Color Pixel_Color = baseTexture_Tex_Used.GetPixel(x, y);
-
-                        if (Pixel_Color.a > 0.6f)
+                        if (baseTexture_Tex_Used.GetPixel(x, y).a > 0.6f)
                         {
                             _count++;
                         }
@@ -290,14 +284,14 @@ public class SanPainter_008 : MonoBehaviour
             {
                 for (int _x = 0; _x < texture.width; _x++)
                 {
-                    int xx = (x - texture.width / 2) + _x;
-                    int yy = y + _y - texture.height / 2;
+                    int pixelX = (x - texture.width / 2) + _x;
+                    int pixelY = y + _y - texture.height / 2;
 
                     // Pixels outside the texture are skipped, but j still advances so brush slots
                     // stay lined up with their positions.
-                    if (xx >= 0 && xx < baseTexture_Tex_Used.width && yy >= 0 && yy < baseTexture_Tex_Used.height)
+                    if (pixelX >= 0 && pixelX < baseTexture_Tex_Used.width && pixelY >= 0 && pixelY < baseTexture_Tex_Used.height)
                     {
-                        baseTexture_Tex_Used.SetPixel(xx, yy, brushUV_Col[j]);
+                        baseTexture_Tex_Used.SetPixel(pixelX, pixelY, brushUV_Col[j]);
                     }
                     j++;
                 }
