@@ -67,7 +67,7 @@ public class SanPainter_009 : MonoBehaviour {
         baseTexture_Tex_Used = null;
         // Paints a copy so the source asset stays unchanged; the copy then replaces the shared
         // material's main texture.
-        baseTexture_Tex_Used = (Texture2D)Instantiate(baseTexture_Tex, Vector3.zero, Quaternion.identity);
+        baseTexture_Tex_Used = Instantiate(baseTexture_Tex, Vector3.zero, Quaternion.identity);
 
         BrushInit();
 
@@ -106,12 +106,12 @@ public class SanPainter_009 : MonoBehaviour {
                 // Counts pixels with alpha above 0.6 as painted. This runs once, on the first
                 // frame after GuideEnd is set, and it scans every pixel.
                 _count = 0;
-                for (int a = 0; a < baseTexture_Tex_Used.height; a++)
+                for (int y = 0; y < baseTexture_Tex_Used.height; y++)
                 {
-                    for (int b = 0; b < baseTexture_Tex_Used.width; b++)
+                    for (int x = 0; x < baseTexture_Tex_Used.width; x++)
                     {
 
-                        if (baseTexture_Tex_Used.GetPixel(b, a).a > 0.6f)
+                        if (baseTexture_Tex_Used.GetPixel(x, y).a > 0.6f)
                         {
                             _count++;
                         }
@@ -143,26 +143,26 @@ public class SanPainter_009 : MonoBehaviour {
         if (!areaCheck)
         {
 
-            for (int a = 0; a < texture.height; a++)
+            for (int row = 0; row < texture.height; row++)
             {
-                for (int b = 0; b < texture.width; b++)
+                for (int column = 0; column < texture.width; column++)
                 {
                     // Alpha blend per brush texel: weight = brush alpha * brushOpacity, result =
                     // colour*weight + existing*(1-weight). With alpha 1 and opacity 0.9, the
                     // result is 90% colour and 10% existing pixel.
-                    brushUV_Col[i] = colour * texture.GetPixel(b, a).a * brushOpacity + baseTexture_Tex_Used.GetPixel(x - texture.width / 2 + b, y - texture.height / 2 + a) * (1.0f - texture.GetPixel(b, a).a * brushOpacity);
+                    brushUV_Col[i] = colour * texture.GetPixel(column, row).a * brushOpacity + baseTexture_Tex_Used.GetPixel(x - texture.width / 2 + column, y - texture.height / 2 + row) * (1.0f - texture.GetPixel(column, row).a * brushOpacity);
                     i++;
                 }
             }
             // Must run after the whole blend pass, because the blend reads pixels that this pass
             // overwrites.
-            for (int r = 0; r < texture.height; r++)
+            for (int row = 0; row < texture.height; row++)
             {
-                for (int v = 0; v < texture.width; v++)
+                for (int column = 0; column < texture.width; column++)
                 {
 
                     // Pixels outside the picture are skipped; j still advances for every brush pixel.
-                    int pixelX = x - texture.width / 2 + v, pixelY = y + r - texture.height / 2;
+                    int pixelX = x - texture.width / 2 + column, pixelY = y + row - texture.height / 2;
                     if (pixelX >= 0 && pixelX < baseTexture_Tex_Used.width && pixelY >= 0 && pixelY < baseTexture_Tex_Used.height)
                     {
                         baseTexture_Tex_Used.SetPixel(pixelX, pixelY, brushUV_Col[j]);
@@ -182,11 +182,11 @@ public class SanPainter_009 : MonoBehaviour {
 
     private void PaintBaseTextureAll()
     {
-        for (int a = 0; a < baseTexture_Tex_Used.height; a++)
+        for (int y = 0; y < baseTexture_Tex_Used.height; y++)
         {
-            for (int b = 0; b < baseTexture_Tex_Used.width; b++)
+            for (int x = 0; x < baseTexture_Tex_Used.width; x++)
             {
-                baseTexture_Tex_Used.SetPixel(b, a, colour);
+                baseTexture_Tex_Used.SetPixel(x, y, colour);
             }
         }
         baseTexture_Tex_Used.Apply();
