@@ -89,7 +89,7 @@ public class SanPainter_021 : MonoBehaviour
         panelIndex = panel;
 
         baseTexture_Tex_Used = null;
-        baseTexture_Tex_Used = (Texture2D)Instantiate(baseTexture_Tex[panelIndex], Vector3.zero, Quaternion.identity);
+        baseTexture_Tex_Used = Instantiate(baseTexture_Tex[panelIndex], Vector3.zero, Quaternion.identity);
 
         BrushInit();
 
@@ -251,12 +251,12 @@ public class SanPainter_021 : MonoBehaviour
                 // _count is reset here, unlike in the single-panel version, so each scan gives an
                 // absolute count.
                 _count = 0;
-                for (int a = 0; a < baseTexture_Tex_Used.height; a++)
+                for (int y = 0; y < baseTexture_Tex_Used.height; y++)
                 {
-                    for (int b = 0; b < baseTexture_Tex_Used.width; b++)
+                    for (int x = 0; x < baseTexture_Tex_Used.width; x++)
                     {
 
-                        if (baseTexture_Tex_Used.GetPixel(b, a).a > 0.6f)
+                        if (baseTexture_Tex_Used.GetPixel(x, y).a > 0.6f)
                         {
                             _count++;
                         }
@@ -285,12 +285,12 @@ public class SanPainter_021 : MonoBehaviour
                 {
 
                     _count = 0;
-                    for (int a = 0; a < baseTexture_Tex_Used.height; a++)
+                    for (int y = 0; y < baseTexture_Tex_Used.height; y++)
                     {
-                        for (int b = 0; b < baseTexture_Tex_Used.width; b++)
+                        for (int x = 0; x < baseTexture_Tex_Used.width; x++)
                         {
 
-                            if (baseTexture_Tex_Used.GetPixel(b, a).a > 0.6f)
+                            if (baseTexture_Tex_Used.GetPixel(x, y).a > 0.6f)
                             {
                                 _count++;
                             }
@@ -364,15 +364,15 @@ public class SanPainter_021 : MonoBehaviour
                        
 
                         _count = 0;
-                        for (int a = 0; a < baseTexture_Tex_Used.height; a++)
+                        for (int y = 0; y < baseTexture_Tex_Used.height; y++)
                         {
-                            for (int b = 0; b < baseTexture_Tex_Used.width; b++)
+                            for (int x = 0; x < baseTexture_Tex_Used.width; x++)
                             {
 
                                 // Touch painting counts pixels with alpha below 0.1, which is the
                                 // reverse of the guide and hint scans. This gives how much is left
                                 // transparent.
-                                if (baseTexture_Tex_Used.GetPixel(b, a).a < 0.1f)
+                                if (baseTexture_Tex_Used.GetPixel(x, y).a < 0.1f)
                                 {
                                     _count++;
                                 }
@@ -416,13 +416,13 @@ public class SanPainter_021 : MonoBehaviour
     {
         if (!areaCheck)
         {
-            for (int a = 0; a < texture.height; a++)
+            for (int h = 0; h < texture.height; h++)
             {
-                for (int b = 0; b < texture.width; b++)
+                for (int w = 0; w < texture.width; w++)
                 {
                     // Same alpha blend as the single-panel painter, using the selected colour;
                     // edge reads still go through GetPixel outside the texture.
-                    brushUV_Col[i] = colour[colorIndex] * texture.GetPixel(b, a).a * brushOpacity + baseTexture_Tex_Used.GetPixel(x - texture.width / 2 + b, y - texture.height / 2 + a) * (1.0f - texture.GetPixel(b, a).a * brushOpacity);
+                    brushUV_Col[i] = colour[colorIndex] * texture.GetPixel(w, h).a * brushOpacity + baseTexture_Tex_Used.GetPixel(x - texture.width / 2 + w, y - texture.height / 2 + h) * (1.0f - texture.GetPixel(w, h).a * brushOpacity);
 
                     i++;
                 }
@@ -456,11 +456,11 @@ public class SanPainter_021 : MonoBehaviour
 
     private void PaintBaseTextureAll()
     {
-        for (int a = 0; a < baseTexture_Tex_Used.height; a++)
+        for (int y = 0; y < baseTexture_Tex_Used.height; y++)
         {
-            for (int b = 0; b < baseTexture_Tex_Used.width; b++)
+            for (int x = 0; x < baseTexture_Tex_Used.width; x++)
             {
-                baseTexture_Tex_Used.SetPixel(b, a, colour[colorIndex]);
+                baseTexture_Tex_Used.SetPixel(x, y, colour[colorIndex]);
             }
         }
         baseTexture_Tex_Used.Apply();
