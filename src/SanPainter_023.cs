@@ -94,7 +94,7 @@ public class SanPainter_023 : MonoBehaviour
         panelIndex = panel;
 
         baseTexture_Tex_Used = null;
-        baseTexture_Tex_Used = (Texture2D)Instantiate(baseTexture_Tex[panelIndex], Vector3.zero, Quaternion.identity);
+        baseTexture_Tex_Used = Instantiate(baseTexture_Tex[panelIndex], Vector3.zero, Quaternion.identity);
 
         BrushInit();
 
@@ -261,12 +261,12 @@ public class SanPainter_023 : MonoBehaviour
                 // The hint scan restarts _count from zero and counts pixels with alpha above 0.6
                 // on the frame after HintEnd.
                 _count = 0;
-                for (int a = 0; a < baseTexture_Tex_Used.height; a++)
+                for (int y = 0; y < baseTexture_Tex_Used.height; y++)
                 {
-                    for (int b = 0; b < baseTexture_Tex_Used.width; b++)
+                    for (int x = 0; x < baseTexture_Tex_Used.width; x++)
                     {
 
-                        if (baseTexture_Tex_Used.GetPixel(b, a).a > 0.6f)
+                        if (baseTexture_Tex_Used.GetPixel(x, y).a > 0.6f)
                         {
                             _count++;
                         }
@@ -295,12 +295,12 @@ public class SanPainter_023 : MonoBehaviour
                 {
 
                     _count = 0;
-                    for (int a = 0; a < baseTexture_Tex_Used.height; a++)
+                    for (int y = 0; y < baseTexture_Tex_Used.height; y++)
                     {
-                        for (int b = 0; b < baseTexture_Tex_Used.width; b++)
+                        for (int x = 0; x < baseTexture_Tex_Used.width; x++)
                         {
 
-                            if (baseTexture_Tex_Used.GetPixel(b, a).a > 0.6f)
+                            if (baseTexture_Tex_Used.GetPixel(x, y).a > 0.6f)
                             {
                                 _count++;
                             }
@@ -372,14 +372,14 @@ public class SanPainter_023 : MonoBehaviour
                        
 
                         _count = 0;
-                        for (int a = 0; a < baseTexture_Tex_Used.height; a++)
+                        for (int y = 0; y < baseTexture_Tex_Used.height; y++)
                         {
-                            for (int b = 0; b < baseTexture_Tex_Used.width; b++)
+                            for (int x = 0; x < baseTexture_Tex_Used.width; x++)
                             {
 
                                 // Here touch-up counts pixels with alpha above 0.6, the same test
                                 // as the guide and hint scans.
-                                if (baseTexture_Tex_Used.GetPixel(b, a).a > 0.6f)
+                                if (baseTexture_Tex_Used.GetPixel(x, y).a > 0.6f)
                                 {
                                     _count++;
 
@@ -425,13 +425,13 @@ public class SanPainter_023 : MonoBehaviour
     {
         if (!areaCheck)
         {
-            for (int a = 0; a < texture.height; a++)
+            for (int h = 0; h < texture.height; h++)
             {
-                for (int b = 0; b < texture.width; b++)
+                for (int w = 0; w < texture.width; w++)
                 {
                     // Blend weight = brush alpha * opacity; at opacity 0.9 a fully opaque brush
                     // texel keeps 10% of the old pixel.
-                    brushUV_Col[i] = colour[colorIndex] * texture.GetPixel(b, a).a * brushOpacity + baseTexture_Tex_Used.GetPixel(x - texture.width / 2 + b, y - texture.height / 2 + a) * (1.0f - texture.GetPixel(b, a).a * brushOpacity);
+                    brushUV_Col[i] = colour[colorIndex] * texture.GetPixel(w, h).a * brushOpacity + baseTexture_Tex_Used.GetPixel(x - texture.width / 2 + w, y - texture.height / 2 + h) * (1.0f - texture.GetPixel(w, h).a * brushOpacity);
 
                     i++;
                 }
@@ -464,11 +464,11 @@ public class SanPainter_023 : MonoBehaviour
 
     private void PaintBaseTextureAll()
     {
-        for (int a = 0; a < baseTexture_Tex_Used.height; a++)
+        for (int y = 0; y < baseTexture_Tex_Used.height; y++)
         {
-            for (int b = 0; b < baseTexture_Tex_Used.width; b++)
+            for (int x = 0; x < baseTexture_Tex_Used.width; x++)
             {
-                baseTexture_Tex_Used.SetPixel(b, a, colour[colorIndex]);
+                baseTexture_Tex_Used.SetPixel(x, y, colour[colorIndex]);
             }
         }
         baseTexture_Tex_Used.Apply();
