@@ -91,7 +91,7 @@ public class SanPainter_031 : MonoBehaviour
         baseTexture_Tex_Used = null;
 
         // The asset is copied so painting never alters the source texture.
-        baseTexture_Tex_Used = Instantiate(baseTexture_Tex[panelIndex], Vector3.zero, Quaternion.identity) as Texture2D;
+        baseTexture_Tex_Used = Instantiate(baseTexture_Tex[panelIndex], Vector3.zero, Quaternion.identity);
 
         BrushInit();
 
@@ -240,16 +240,16 @@ public class SanPainter_031 : MonoBehaviour
         // of this frame.
         if (HintStart)
         {
-            // One-time count in the first frame after SetHintEnd. It reads pixel (y, x), so x
-            // walks rows. A 512x512 texture costs 262,144 GetPixel calls in one frame.
+            // One-time count in the first frame after SetHintEnd. A 512x512 texture costs 262,144
+            // GetPixel calls in one frame.
             if (HintEnd)
             {
                 _count = 0;
-                for (int x = 0; x < baseTexture_Tex_Used.height; x++)
+                for (int y = 0; y < baseTexture_Tex_Used.height; y++)
                 {
-                    for (int y = 0; y < baseTexture_Tex_Used.width; y++)
+                    for (int x = 0; x < baseTexture_Tex_Used.width; x++)
                     {
-                        if (baseTexture_Tex_Used.GetPixel(y, x).a > 0.6f)
+                        if (baseTexture_Tex_Used.GetPixel(x, y).a > 0.6f)
                         {
                             _count += 1;
                         }
@@ -277,11 +277,11 @@ public class SanPainter_031 : MonoBehaviour
             if (GuideEnd)
             {
                 _count = 0;
-                for (int x = 0; x < baseTexture_Tex_Used.height; x++)
+                for (int y = 0; y < baseTexture_Tex_Used.height; y++)
                 {
-                    for (int y = 0; y < baseTexture_Tex_Used.width; y++)
+                    for (int x = 0; x < baseTexture_Tex_Used.width; x++)
                     {
-                        if (baseTexture_Tex_Used.GetPixel(y, x).a > 0.6f)
+                        if (baseTexture_Tex_Used.GetPixel(x, y).a > 0.6f)
                         {
                             _count += 1;
                         }
@@ -350,11 +350,11 @@ public class SanPainter_031 : MonoBehaviour
                 if (TouchControl.IsTouchUp())
                 {
                     _count = 0;
-                    for (int x = 0; x < baseTexture_Tex_Used.height; x++)
+                    for (int y = 0; y < baseTexture_Tex_Used.height; y++)
                     {
-                        for (int y = 0; y < baseTexture_Tex_Used.width; y++)
+                        for (int x = 0; x < baseTexture_Tex_Used.width; x++)
                         {
-                            if (baseTexture_Tex_Used.GetPixel(y, x).a > 0.6f)
+                            if (baseTexture_Tex_Used.GetPixel(x, y).a > 0.6f)
                             {
                                 _count += 1;
                             }
@@ -401,13 +401,13 @@ public class SanPainter_031 : MonoBehaviour
         if (areaCheck == false)
         {
             //Draw The Part Of The Texture To The BrushUV. This Is The 'Brush'.
-            for (int W = 0; W < texture.height; W++)
+            for (int row = 0; row < texture.height; row++)
             {
-                for (int E = 0; E < texture.width; E++)
+                for (int column = 0; column < texture.width; column++)
                 {
                     // out = colour * a * opacity + base * (1 - a * opacity). At a = 1 and opacity
                     // 0.9 this gives 90% colour.
-                    brushUV_Col[i] = colour[colorIndex] * texture.GetPixel(E, W).a * brushOpacity + baseTexture_Tex_Used.GetPixel(x - texture.width / 2 + E, y - texture.height / 2 + W) * (1.0f - (texture.GetPixel(E, W).a * brushOpacity));
+                    brushUV_Col[i] = colour[colorIndex] * texture.GetPixel(column, row).a * brushOpacity + baseTexture_Tex_Used.GetPixel(x - texture.width / 2 + column, y - texture.height / 2 + row) * (1.0f - (texture.GetPixel(column, row).a * brushOpacity));
                     i++;
                 }
             }
@@ -445,11 +445,11 @@ public class SanPainter_031 : MonoBehaviour
     //Color Base Texture All
     void PaintBaseTextureAll()
     {
-        for (int x = 0; x < baseTexture_Tex_Used.height; x++)
+        for (int y = 0; y < baseTexture_Tex_Used.height; y++)
         {
-            for (int y = 0; y < baseTexture_Tex_Used.width; y++)
+            for (int x = 0; x < baseTexture_Tex_Used.width; x++)
             {
-                baseTexture_Tex_Used.SetPixel(y, x, colour[colorIndex]);
+                baseTexture_Tex_Used.SetPixel(x, y, colour[colorIndex]);
             }
         }
 
