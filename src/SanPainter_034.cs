@@ -93,7 +93,7 @@ public class SanPainter_034 : MonoBehaviour
         baseTexture_Tex_Used = null;
 
         // The asset is copied so painting never alters the source texture.
-        baseTexture_Tex_Used = Instantiate(baseTexture_Tex[panelIndex], Vector3.zero, Quaternion.identity) as Texture2D;
+        baseTexture_Tex_Used = Instantiate(baseTexture_Tex[panelIndex], Vector3.zero, Quaternion.identity);
 
 
         BrushInit();
@@ -252,16 +252,16 @@ public class SanPainter_034 : MonoBehaviour
         // Hint takes priority. The return keeps guide and free painting out of this frame.
         if (HintStart)
         {
-            // One-time count in the first frame after SetHintEnd. It reads pixel (y, x), so x
-            // walks rows. A 512x512 texture costs 262,144 GetPixel calls.
+            // One-time count in the first frame after SetHintEnd. A 512x512 texture costs 262,144
+            // GetPixel calls.
             if (HintEnd)
             {
                 _count = 0;
-                for (int x = 0; x < baseTexture_Tex_Used.height; x++)
+                for (int y = 0; y < baseTexture_Tex_Used.height; y++)
                 {
-                    for (int y = 0; y < baseTexture_Tex_Used.width; y++)
+                    for (int x = 0; x < baseTexture_Tex_Used.width; x++)
                     {
-                        if (baseTexture_Tex_Used.GetPixel(y, x).a > 0.6f)
+                        if (baseTexture_Tex_Used.GetPixel(x, y).a > 0.6f)
                         {
                             _count += 1;
 
@@ -290,11 +290,11 @@ public class SanPainter_034 : MonoBehaviour
             if (GuideEnd)
             {
                 _count = 0;
-                for (int x = 0; x < baseTexture_Tex_Used.height; x++)
+                for (int y = 0; y < baseTexture_Tex_Used.height; y++)
                 {
-                    for (int y = 0; y < baseTexture_Tex_Used.width; y++)
+                    for (int x = 0; x < baseTexture_Tex_Used.width; x++)
                     {
-                        if (baseTexture_Tex_Used.GetPixel(y, x).a > 0.6f)
+                        if (baseTexture_Tex_Used.GetPixel(x, y).a > 0.6f)
                         {
                             _count += 1;
 
@@ -373,11 +373,11 @@ public class SanPainter_034 : MonoBehaviour
                 if (TouchControl.IsTouchUp())
                 {
                     _count = 0;
-                    for (int x = 0; x < baseTexture_Tex_Used.height; x++)
+                    for (int y = 0; y < baseTexture_Tex_Used.height; y++)
                     {
-                        for (int y = 0; y < baseTexture_Tex_Used.width; y++)
+                        for (int x = 0; x < baseTexture_Tex_Used.width; x++)
                         {
-                            if (baseTexture_Tex_Used.GetPixel(y, x).a > 0.6f)
+                            if (baseTexture_Tex_Used.GetPixel(x, y).a > 0.6f)
                             {
                                 _count += 1;
 
@@ -428,13 +428,13 @@ public class SanPainter_034 : MonoBehaviour
         if (areaCheck == false)
         {
             //Draw The Part Of The Texture To The BrushUV. This Is The 'Brush'.
-            for (int W = 0; W < texture.height; W++)
+            for (int row = 0; row < texture.height; row++)
             {
-                for (int E = 0; E < texture.width; E++)
+                for (int column = 0; column < texture.width; column++)
                 {
                     // 色 = 아이템의 색 * 파렛트 텍스츠의 상지점에 그려지게 되는 픽셀의 알파값  * 드래그에 의한 알파값  + 아이템의 픽셀 * (1.0f - 파렛트 텍스츠의 상지점에 그려지게 되는 픽셀의 알파값  * 드래그에 의한 알파값 )
 
-                    brushUV_Col[i] = colour[colorIndex] * texture.GetPixel(E, W).a * brushOpacity + baseTexture_Tex_Used.GetPixel(x - texture.width / 2 + E, y - texture.height / 2 + W) * (1.0f - (texture.GetPixel(E, W).a * brushOpacity)); //Send out the part of the brush texture, the texture to be painted and the brush colour
+                    brushUV_Col[i] = colour[colorIndex] * texture.GetPixel(column, row).a * brushOpacity + baseTexture_Tex_Used.GetPixel(x - texture.width / 2 + column, y - texture.height / 2 + row) * (1.0f - (texture.GetPixel(column, row).a * brushOpacity)); //Send out the part of the brush texture, the texture to be painted and the brush colour
                     i++;
 
                 }
@@ -479,11 +479,11 @@ public class SanPainter_034 : MonoBehaviour
     //Color Base Texture All
     void PaintBaseTextureAll()
     {
-        for (int x = 0; x < baseTexture_Tex_Used.height; x++)
+        for (int y = 0; y < baseTexture_Tex_Used.height; y++)
         {
-            for (int y = 0; y < baseTexture_Tex_Used.width; y++)
+            for (int x = 0; x < baseTexture_Tex_Used.width; x++)
             {
-                baseTexture_Tex_Used.SetPixel(y, x, colour[colorIndex]);
+                baseTexture_Tex_Used.SetPixel(x, y, colour[colorIndex]);
 
             }
         }
