@@ -96,7 +96,7 @@ public class SanPainter_035 : MonoBehaviour
 
         // The asset is copied so painting never writes into the shared source texture. Every
         // renderer that uses the same material shows this copy.
-        baseTexture_Tex_Used = Instantiate(baseTexture_Tex[panelIndex], Vector3.zero, Quaternion.identity) as Texture2D;
+        baseTexture_Tex_Used = Instantiate(baseTexture_Tex[panelIndex], Vector3.zero, Quaternion.identity);
 
 
         // Sizes the stamp buffer for this panel's brush. It has to run before any PaintBrushCol
@@ -261,17 +261,16 @@ public class SanPainter_035 : MonoBehaviour
         // modes out of the same frame.
         if (HintStart)
         {
-            // Runs once, in the first frame after SetHintEnd. The loop reads pixel (y, x), so x
-            // walks rows and y walks columns. A 512x512 texture costs 262,144 GetPixel calls in
-            // that one frame.
+            // Runs once, in the first frame after SetHintEnd. A 512x512 texture costs 262,144
+            // GetPixel calls in that one frame.
             if (HintEnd)
             {
                 _count = 0;
-                for (int x = 0; x < baseTexture_Tex_Used.height; x++)
+                for (int y = 0; y < baseTexture_Tex_Used.height; y++)
                 {
-                    for (int y = 0; y < baseTexture_Tex_Used.width; y++)
+                    for (int x = 0; x < baseTexture_Tex_Used.width; x++)
                     {
-                        if (baseTexture_Tex_Used.GetPixel(y, x).a > 0.6f)
+                        if (baseTexture_Tex_Used.GetPixel(x, y).a > 0.6f)
                         {
                             _count += 1;
 
@@ -300,11 +299,11 @@ public class SanPainter_035 : MonoBehaviour
             if (GuideEnd)
             {
                 _count = 0;
-                for (int x = 0; x < baseTexture_Tex_Used.height; x++)
+                for (int y = 0; y < baseTexture_Tex_Used.height; y++)
                 {
-                    for (int y = 0; y < baseTexture_Tex_Used.width; y++)
+                    for (int x = 0; x < baseTexture_Tex_Used.width; x++)
                     {
-                        if (baseTexture_Tex_Used.GetPixel(y, x).a > 0.6f)
+                        if (baseTexture_Tex_Used.GetPixel(x, y).a > 0.6f)
                         {
                             _count += 1;
 
@@ -384,11 +383,11 @@ public class SanPainter_035 : MonoBehaviour
                 if (TouchControl.IsTouchUp())
                 {
                     _count = 0;
-                    for (int x = 0; x < baseTexture_Tex_Used.height; x++)
+                    for (int y = 0; y < baseTexture_Tex_Used.height; y++)
                     {
-                        for (int y = 0; y < baseTexture_Tex_Used.width; y++)
+                        for (int x = 0; x < baseTexture_Tex_Used.width; x++)
                         {
-                            if (baseTexture_Tex_Used.GetPixel(y, x).a > 0.6f)
+                            if (baseTexture_Tex_Used.GetPixel(x, y).a > 0.6f)
                             {
                                 _count += 1;
 
@@ -439,13 +438,13 @@ public class SanPainter_035 : MonoBehaviour
         if (areaCheck == false)
         {
             //Draw The Part Of The Texture To The BrushUV. This Is The 'Brush'.
-            for (int W = 0; W < texture.height; W++)
+            for (int row = 0; row < texture.height; row++)
             {
-                for (int E = 0; E < texture.width; E++)
+                for (int column = 0; column < texture.width; column++)
                 {
                     // 色 = 아이템의 색 * 파렛트 텍스츠의 상지점에 그려지게 되는 픽셀의 알파값  * 드래그에 의한 알파값  + 아이템의 픽셀 * (1.0f - 파렛트 텍스츠의 상지점에 그려지게 되는 픽셀의 알파값  * 드래그에 의한 알파값 )
 
-                    brushUV_Col[i] = colour[colorIndex] * texture.GetPixel(E, W).a * brushOpacity + baseTexture_Tex_Used.GetPixel(x - texture.width / 2 + E, y - texture.height / 2 + W) * (1.0f - (texture.GetPixel(E, W).a * brushOpacity)); //Send out the part of the brush texture, the texture to be painted and the brush colour
+                    brushUV_Col[i] = colour[colorIndex] * texture.GetPixel(column, row).a * brushOpacity + baseTexture_Tex_Used.GetPixel(x - texture.width / 2 + column, y - texture.height / 2 + row) * (1.0f - (texture.GetPixel(column, row).a * brushOpacity)); //Send out the part of the brush texture, the texture to be painted and the brush colour
                     i++;
 
                 }
@@ -490,11 +489,11 @@ public class SanPainter_035 : MonoBehaviour
     //Color Base Texture All
     void PaintBaseTextureAll()
     {
-        for (int x = 0; x < baseTexture_Tex_Used.height; x++)
+        for (int y = 0; y < baseTexture_Tex_Used.height; y++)
         {
-            for (int y = 0; y < baseTexture_Tex_Used.width; y++)
+            for (int x = 0; x < baseTexture_Tex_Used.width; x++)
             {
-                baseTexture_Tex_Used.SetPixel(y, x, colour[colorIndex]);
+                baseTexture_Tex_Used.SetPixel(x, y, colour[colorIndex]);
 
             }
         }
