@@ -339,10 +339,10 @@ public class WitchMultiTouchController : MonoBehaviour
 		isTouched[index] = true;
 		
 		if (isItemPosition_EffetSelected) {
-			((GameObject)GameObject.Instantiate(effectSelected[selectIndex], touchItems[selectIndex].transform.position, effectSelected[selectIndex].transform.rotation)).SetActive(true);
+			GameObject.Instantiate(effectSelected[selectIndex], touchItems[selectIndex].transform.position, effectSelected[selectIndex].transform.rotation).SetActive(true);
 			Debug.Log("Game End :: effectSelected....Position is Item-Position");
 		} else {
-			((GameObject)GameObject.Instantiate(effectSelected[selectIndex], effectSelected[selectIndex].transform.position, effectSelected[selectIndex].transform.rotation)).SetActive(true);
+			GameObject.Instantiate(effectSelected[selectIndex], effectSelected[selectIndex].transform.position, effectSelected[selectIndex].transform.rotation).SetActive(true);
 			Debug.Log("Game End :: effectSelected....Position is effectSelected-Position");
 		}
 		// Set at once so FixedUpdate stops counting idle time before the delayed dialog opens.

@@ -276,13 +276,13 @@ public class WitchOneTouchController : MonoBehaviour {
 			if(isItemPosition_EffetSelected)
 			{
 				// The effect object stays as a hidden template; each call spawns a visible copy.
-				GameObject c = Instantiate(effectSelected, item.transform.position, effectSelected.transform.rotation) as GameObject;
+				GameObject c = Instantiate(effectSelected, item.transform.position, effectSelected.transform.rotation);
 				c.SetActive(true);// 게임 종료 후 "..." + 흔들리는 효과음 끝..."
 				Debug.Log("Game End :: effectSelected....Position is Item-Position");
 			}
 			else
 			{
-				GameObject c = Instantiate(effectSelected, effectSelected.transform.position, effectSelected.transform.rotation) as GameObject;
+				GameObject c = Instantiate(effectSelected, effectSelected.transform.position, effectSelected.transform.rotation);
 				c.SetActive(true);// 게임 종료 후 "..." + 흔들리는 효과음 끝..."
 				Debug.Log("Game End :: effectSelected....Position is effectSelected-Position");
 			}

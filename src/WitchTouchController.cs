@@ -250,13 +250,13 @@ public class WitchTouchController : MonoBehaviour {
 			if(isItemPosition_EffetSelected)
 			{
 				// The scene's effect stays hidden as a template; the copy is what shows.
-				GameObject c = Instantiate(effectSelected, item.transform.position, effectSelected.transform.rotation) as GameObject;
+				GameObject c = Instantiate(effectSelected, item.transform.position, effectSelected.transform.rotation);
 				c.SetActive(true);// 게임 종료 후 "..." + 흔들리는 효과음 끝..."
 				Debug.Log("Game End :: effectSelected....Position is Item-Position");
 			}
 			else
 			{
-				GameObject c = Instantiate(effectSelected, effectSelected.transform.position, effectSelected.transform.rotation) as GameObject;
+				GameObject c = Instantiate(effectSelected, effectSelected.transform.position, effectSelected.transform.rotation);
 				c.SetActive(true);// 게임 종료 후 "..." + 흔들리는 효과음 끝..."
 				Debug.Log("Game End :: effectSelected....Position is effectSelected-Position");
 			}
