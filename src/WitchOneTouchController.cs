@@ -9,7 +9,7 @@ using System.Collections.Generic;
 public class WitchOneTouchController : MonoBehaviour {
 
 	/// <summary>
-	/// The first four values index DialogData, so their order must match the dialog slots assigned
+	/// Every value but Non indexes DialogData, so their order must match the dialog slots assigned
 	/// in the inspector.
 	/// </summary>
 	public enum SCENE_TYPE{Start = 0, TouchWait, Success, Wait01, AutoWait01, GameEnd, Non}
