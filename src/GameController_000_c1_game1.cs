@@ -48,7 +48,7 @@ public class GameController_000_c1_game1 : MonoBehaviour {
 	private bool isActiveStart = false;
 	
 	private const float SCALE_RATE = 1.1f; // 1 + 1/10f
-	private RaycastHit hit, hit2;
+	private RaycastHit hit, mainCameraHit;
 	private bool isMove = false;
 	private int selectIndex = 0;
 
@@ -187,9 +187,9 @@ public class GameController_000_c1_game1 : MonoBehaviour {
 				// Release counts only when both the game camera and the main camera hit a
 				// TargetPoint.
 				if(hit.transform.gameObject.CompareTag("TargetPoint")) {
-					Ray ray2 =  Camera.main.ScreenPointToRay(TouchControl.GetScreenPoint());
-					if(Physics.Raycast(ray2, out hit2)) {
-						if(hit2.transform.gameObject.CompareTag("TargetPoint")) {
+					Ray mainCameraRay =  Camera.main.ScreenPointToRay(TouchControl.GetScreenPoint());
+					if(Physics.Raycast(mainCameraRay, out mainCameraHit)) {
+						if(mainCameraHit.transform.gameObject.CompareTag("TargetPoint")) {
 							DeActiveEffHand_Touch();
 						}
 					}
