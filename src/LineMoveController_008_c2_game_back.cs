@@ -189,9 +189,9 @@ public class LineMoveController_008_c2_game_back : MonoBehaviour
     private void SetMoveObject(int pointIndex)
     {
         Vector3 EulerAngles = Vector3.zero;
-        Vector3 createLocalPos = Vector3.zero;
+        Vector3 createPos = Vector3.zero;
 
-        float rotateTargerValue = 0f;
+        float angleStep = 0f;
         float angle = 0f;
 
         // One parent object per piece type; each holds that type's ring and carries the mover.
@@ -204,12 +204,12 @@ public class LineMoveController_008_c2_game_back : MonoBehaviour
             Cycles[i].transform.parent = mainCycle.transform;
         }
 
-        float Xtemp, Ytemp;
+        float offsetX, offsetY;
         for (int i = 0; i < MoveObjects.Length; i++)
         {
             // Even spacing around the ring: a count of 8 gives 45 degrees between copies. A count
             // of zero divides by zero and gives infinity.
-            rotateTargerValue = 360f / cycleLines_MaxCount[i];
+            angleStep = 360f / cycleLines_MaxCount[i];
             angle = 0f;
 
             Debug.Log("SetMoveObject : i=" + i + " cycleLines_MaxCount[i]=" + cycleLines_MaxCount[i]);
@@ -219,11 +219,11 @@ public class LineMoveController_008_c2_game_back : MonoBehaviour
                 #region 1. 각도 를 정해서 gameObject 를 Create
                 // World position of the start point plus the polar offset; radius 2 at 90 degrees
                 // adds (0, 2).
-                createLocalPos = cycleLines_StartPoint[pointIndex].position;
-                Xtemp = cycleLines_Radius[i] * Mathf.Cos(angle * Mathf.Deg2Rad);
-                Ytemp = cycleLines_Radius[i] * Mathf.Sin(angle * Mathf.Deg2Rad);
-                createLocalPos.x += Xtemp;
-                createLocalPos.y += Ytemp;
+                createPos = cycleLines_StartPoint[pointIndex].position;
+                offsetX = cycleLines_Radius[i] * Mathf.Cos(angle * Mathf.Deg2Rad);
+                offsetY = cycleLines_Radius[i] * Mathf.Sin(angle * Mathf.Deg2Rad);
+                createPos.x += offsetX;
+                createPos.y += offsetY;
 
                 EulerAngles = MoveObjects[i].transform.rotation.eulerAngles;
                 // Each copy is also turned by its ring angle so it faces along the circle.
@@ -231,10 +231,10 @@ public class LineMoveController_008_c2_game_back : MonoBehaviour
 
                 // cycleLines[i].Obj must hold at least cycleLines_MaxCount[i] slots or this
                 // throws.
-                cycleLines[i].Obj[j] = Instantiate(MoveObjects[i], createLocalPos, Quaternion.Euler(EulerAngles));
+                cycleLines[i].Obj[j] = Instantiate(MoveObjects[i], createPos, Quaternion.Euler(EulerAngles));
                 cycleLines[i].Obj[j].transform.parent = Cycles[i].transform;
                 cycleLines[i].Obj[j].SetActive(true);
-                angle += rotateTargerValue;
+                angle += angleStep;
                 #endregion 1. 각도 를 정해서 gameObject 를 Create
             }
 
