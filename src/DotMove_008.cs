@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// Like the wanderer above, but moves along local right and steers around a chosen axis.
+/// Like CycleMove_008, but moves along local right and steers around a chosen axis.
 /// </summary>
 public class DotMove_008 : MonoBehaviour 
 {

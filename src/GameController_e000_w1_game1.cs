@@ -2,8 +2,8 @@ using UnityEngine;
 using System.Collections;
 
 /// <summary>
-/// Same dialog flow as the other controller with one hand hint; it counts idle time only in
-/// Start01.
+/// Same dialog flow as GameController_000_c1_game1 with one hand hint; it counts idle time only
+/// in Start01.
 /// </summary>
 public class GameController_e000_w1_game1 : MonoBehaviour {
 

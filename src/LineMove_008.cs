@@ -59,7 +59,7 @@ public class LineMove_008 : MonoBehaviour
 
     private void Move()
     {
-        // Unlike the x-axis variant there is no speed factor; distance per frame is MOVE_VALUE
+        // Unlike LineCycleMove_008 there is no speed factor; distance per frame is MOVE_VALUE
         // times smoothed frame time.
         moveGap = MOVE_VALUE * Time.smoothDeltaTime;
 
