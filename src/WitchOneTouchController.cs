@@ -9,7 +9,7 @@ using System.Collections.Generic;
 public class WitchOneTouchController : MonoBehaviour {
 
 	/// <summary>
-	/// The first four values index DialogData, so their order must match the dialog slots assigned
+	/// Every value but Non indexes DialogData, so their order must match the dialog slots assigned
 	/// in the inspector.
 	/// </summary>
 	public enum SCENE_TYPE{Start = 0, TouchWait, Success, Wait01, AutoWait01, GameEnd, Non}
@@ -276,13 +276,13 @@ public class WitchOneTouchController : MonoBehaviour {
 			if(isItemPosition_EffetSelected)
 			{
 				// The effect object stays as a hidden template; each call spawns a visible copy.
-				GameObject c = Instantiate(effectSelected, item.transform.position, effectSelected.transform.rotation) as GameObject;
+				GameObject c = Instantiate(effectSelected, item.transform.position, effectSelected.transform.rotation);
 				c.SetActive(true);// 게임 종료 후 "..." + 흔들리는 효과음 끝..."
 				Debug.Log("Game End :: effectSelected....Position is Item-Position");
 			}
 			else
 			{
-				GameObject c = Instantiate(effectSelected, effectSelected.transform.position, effectSelected.transform.rotation) as GameObject;
+				GameObject c = Instantiate(effectSelected, effectSelected.transform.position, effectSelected.transform.rotation);
 				c.SetActive(true);// 게임 종료 후 "..." + 흔들리는 효과음 끝..."
 				Debug.Log("Game End :: effectSelected....Position is effectSelected-Position");
 			}
