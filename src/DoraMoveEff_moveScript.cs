@@ -17,7 +17,7 @@ public class DoraMoveEff_moveScript : MonoBehaviour {
 	void Start () {
 		// The circle is parented to this object's parent, not to this object, so it does not
 		// inherit the pulsing scale.
-		GameObject _goCircle = (GameObject)Instantiate(circle, transform.position, Quaternion.identity);
+		GameObject _goCircle = Instantiate(circle, transform.position, Quaternion.identity);
 		_goCircle.transform.parent= transform.parent;
 	}
 	// Update is called once per frame
@@ -49,7 +49,7 @@ public class DoraMoveEff_moveScript : MonoBehaviour {
 		
 		// Spawned circles are never tracked here; each must remove itself.
 		if(_fStartDeltaTime > 1.4f){
-			GameObject _goCircle = (GameObject)Instantiate(circle, transform.position, Quaternion.identity);
+			GameObject _goCircle = Instantiate(circle, transform.position, Quaternion.identity);
 			_goCircle.transform.parent= transform.parent;
 			_fStartDeltaTime = 0;
 		}

@@ -18,7 +18,7 @@ public class HearingScript : MonoBehaviour {
 		_fDeltaTime += Time.deltaTime;
 		
 		if(_fDeltaTime > 1.1f){
-			GameObject hear_1 = (GameObject)Instantiate(hearing_1, transform.position, Quaternion.identity);
+			GameObject hear_1 = Instantiate(hearing_1, transform.position, Quaternion.identity);
 			hear_1.transform.parent = gameObject.transform.parent;
 			_fDeltaTime = 0;
 		}
