@@ -35,8 +35,8 @@ public class LimitCheck : MonoBehaviour
         }
 
         //현재 위치에서 Ray를 쏘아 닿은 오브젝터의 태그를 확인한다.
-        var mousePos = GameCamera.ScreenPointToRay(GameCamera.WorldToScreenPoint(this.transform.position));
-        if (Physics.Raycast(mousePos, out hit))
+        var ray = GameCamera.ScreenPointToRay(GameCamera.WorldToScreenPoint(this.transform.position));
+        if (Physics.Raycast(ray, out hit))
         {
             //이미 시간이 멈춰져 있는 상태라면 실행하지 않음
             if (Time.timeScale.Equals(0f))
