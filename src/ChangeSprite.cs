@@ -16,7 +16,7 @@ public class ChangeSprite : MonoBehaviour {
     bool isActive;
     float waitTime;
     int i;
-    int maxCount;
+    int swapCount;
 
     // Use this for initialization
     void Start() {
@@ -26,13 +26,13 @@ public class ChangeSprite : MonoBehaviour {
     void OnEnable() {
         isActive = true;
         waitTime = 0;
-        maxCount = 0;
+        swapCount = 0;
     }
 
     void OnDisable() {
         isActive = false;
         waitTime = 0;
-        maxCount = 0;
+        swapCount = 0;
     }
 
     // Update is called once per frame
@@ -45,30 +45,30 @@ public class ChangeSprite : MonoBehaviour {
                     if (isReverse) {
                         // isReverse decides what the first tick shows: basic when set, changed
                         // otherwise.
-                        if (maxCount % 2 == 0) {
+                        if (swapCount % 2 == 0) {
                             imageBasic[i].sprite = spriteBasic[i];
                         } else {
                             imageBasic[i].sprite = spriteChange[i];
                         }
                     } else {
-                        if (maxCount % 2 == 0) {
+                        if (swapCount % 2 == 0) {
                             imageBasic[i].sprite = spriteChange[i];
                         } else {
                             imageBasic[i].sprite = spriteBasic[i];
                         }
                     }
                 }
-                maxCount++;
+                swapCount++;
                 // A positive changeCount stops after that many swaps by disabling this component.
                 // Example: 5 gives change, basic, change, basic, change. Zero or less toggles
-                // forever, with maxCount kept at 0 or 1.
+                // forever, with swapCount kept at 0 or 1.
                 if (changeCount > 0) {
-                    if (maxCount == changeCount) {
+                    if (swapCount == changeCount) {
                         enabled = false;
                     }
                 } else {
-                    if (maxCount == 2) {
-                        maxCount = 0;
+                    if (swapCount == 2) {
+                        swapCount = 0;
                     }
                 }
             }
