@@ -67,7 +67,7 @@ public class TouchObj_Drop : MonoBehaviour, IDropHandler, IPointerEnterHandler, 
         }
     }
 
-    public void OnPointerClick(PointerEventData eventDate)
+    public void OnPointerClick(PointerEventData eventData)
     {
         if (GameManager.GameStart && AniPlay == false)
         {
