@@ -141,7 +141,7 @@ public class TouchControl : MonoBehaviour
     }
 	
     /// <summary>
-    /// Atan2(dx, dy) measures from the screen's up axis; negated and scaled by 57.29578 (degrees
+    /// Atan2(dx, dy) measures from the screen's up axis; negated and scaled by Mathf.Rad2Deg (degrees
     /// per radian) for a z rotation. Example: dx=1, dy=0 gives 90 degrees, so -90 on z.
     /// </summary>
     public static Quaternion GetRotFromVectors(Vector2 posStart, Vector2 posEnd)
