@@ -21,11 +21,11 @@ public class ScreenRateObject : MonoBehaviour
 		// Uses the longer side over the shorter, so orientation doesn't matter; a square screen
 		// leaves the scale untouched.
 		if(Screen.height > Screen.width) {
-			screenRate = (float)Screen.height / (float)Screen.width;
+			screenRate = (float)Screen.height / Screen.width;
             Debug.Log("ScreenRateObject:: " + gameObject.name + " CameraSetting Portrait Mode Width=" + Screen.width + " Height=" + Screen.height);
         }
         else if(Screen.height < Screen.width) {
-			screenRate = (float)Screen.width / (float)Screen.height;
+			screenRate = (float)Screen.width / Screen.height;
             Debug.Log("ScreenRateObject:: " + gameObject.name + " CameraSetting Landscape Mode Width=" + Screen.width + " Height=" + Screen.height);
         }
 		else {

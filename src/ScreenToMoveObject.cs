@@ -35,10 +35,10 @@ public class ScreenToMoveObject : MonoBehaviour
     {
         screenRate = 0f;
         if(Screen.height > Screen.width) {
-            screenRate = (float)Screen.height / (float)Screen.width;
+            screenRate = (float)Screen.height / Screen.width;
         }
         else {
-            screenRate = (float)Screen.width / (float)Screen.height;
+            screenRate = (float)Screen.width / Screen.height;
         }
 
         if(isLocalPositoin_3D) {

@@ -33,13 +33,13 @@ public class ScreenToMoveObject_Rate : MonoBehaviour
         // Mius is the long side over the short (at least 1), and Plus is its inverse (at most 1).
         screenRate_Plus = screenRate_Mius = 0f;
         if(Screen.height > Screen.width) {
-            screenRate_Mius = (float)Screen.height / (float)Screen.width;
-            screenRate_Plus = (float)Screen.width / (float)Screen.height;
+            screenRate_Mius = (float)Screen.height / Screen.width;
+            screenRate_Plus = (float)Screen.width / Screen.height;
 
         }
         else {
-            screenRate_Mius = (float)Screen.width / (float)Screen.height;
-            screenRate_Plus = (float)Screen.height / (float)Screen.width;
+            screenRate_Mius = (float)Screen.width / Screen.height;
+            screenRate_Plus = (float)Screen.height / Screen.width;
         }
 
         if(isLocalPositoin_3D) {
